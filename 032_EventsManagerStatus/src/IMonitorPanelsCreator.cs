@@ -1,0 +1,10 @@
+namespace EventsManagerStatus
+{
+    public interface IMonitorPanelsCreator
+    {
+        /// <summary>
+        /// The type of the result depends on method.
+        /// </summary>
+        object SendRequest(string senderId, string recipientId, string method, params object[] list);
+    }
+}
