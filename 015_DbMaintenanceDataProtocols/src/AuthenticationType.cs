@@ -18,6 +18,13 @@ namespace DbMaintenanceDataProtocols
 		/// Authentication using Windows Active Directory functionality. The
 		/// Windows accounts are used to authenticate the user.
 		/// </summary>
-		Windows
+		Windows,
+
+		// Names the callers use for the same authentication types
+		Sql = SQLServer,
+		SqlAuthentication = SQLServer,
+		DB_SERVER = SQLServer,
+		IntegratedSecurity = Windows,
+		WINDOWS = Windows
 	}
 }

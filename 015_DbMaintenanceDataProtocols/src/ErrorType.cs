@@ -56,6 +56,10 @@ namespace DbMaintenanceDataProtocols
         /// or reordering members changes the numbers any stored or serialized results carry, so new
         /// members belong at the end.
         /// </summary>
-        SourceDatabaseArleadyExists
+        SourceDatabaseArleadyExists,
+
+        // Names the callers use for the same errors
+        ConnectionFailed = CannotConnectToServer,
+        UpdateDatabaseFailed = CannotUpdateTable
 	}
 }

@@ -394,6 +394,26 @@ namespace GarreNo
 	{
 		gfilogError			= 0,
 		gfilogWarning		= 1,
-		gfilogInformation	= 2
+		gfilogInformation	= 2,
+
+		// Names the callers use for the error level
+		Error = gfilogError, error = gfilogError, ERROR = gfilogError, eError = gfilogError,
+		etError = gfilogError, ltError = gfilogError, ftError = gfilogError, ftException = gfilogError,
+		logError = gfilogError, logERROR = gfilogError, ErrorLog = gfilogError, DbError = gfilogError,
+		gfiltERROR = gfilogError, gfilogtypeError = gfilogError, landetroLogError = gfilogError,
+		LANDETRO_LOGERROR = gfilogError, Fatal = gfilogError, ltCritical = gfilogError, Alert = gfilogError,
+
+		// Names the callers use for the warning level
+		Warning = gfilogWarning, warning = gfilogWarning, WarningLog = gfilogWarning, DbWarning = gfilogWarning,
+		gfiltWARNING = gfilogWarning, LANDETRO_LOGWARNING = gfilogWarning, LANDETROMessageW = gfilogWarning,
+
+		// Names the callers use for the information level
+		Information = gfilogInformation, Info = gfilogInformation, Informative = gfilogInformation,
+		InformationType = gfilogInformation, gfiltINFORMATION = gfilogInformation,
+		gfilogtypeInformation = gfilogInformation, ltInfo = gfilogInformation, msg = gfilogInformation,
+		Notify = gfilogInformation, Application = gfilogInformation, ftLog = gfilogInformation,
+		LANDETRO_LOGOTHER = gfilogInformation, DbGeneral = gfilogInformation, Debug = gfilogInformation,
+		Trace = gfilogInformation, ltDebug = gfilogInformation, logDEBUG = gfilogInformation,
+		DevelopmentDebugging = gfilogInformation, logDetailedReportingTrace = gfilogInformation
 	}
 }

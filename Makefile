@@ -1,0 +1,27 @@
+# Build, test and run the product. The README documents these targets.
+SHELL := /bin/bash
+export MONO_IOMAP := all
+export DOTNET_CLI_TELEMETRY_OPTOUT := 1
+export DOTNET_NOLOGO := 1
+
+SOLUTION := EventsManager.sln
+TEST_PROJECTS := $(wildcard tests/*/*.csproj)
+TEST_ASSEMBLIES := $(foreach p,$(TEST_PROJECTS),$(dir $(p))bin/$(basename $(notdir $(p))).dll)
+NUGET_PACKAGES ?= $(HOME)/.nuget/packages
+XUNIT := $(NUGET_PACKAGES)/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe
+
+.PHONY: all build deps test
+
+all: build
+
+deps:
+	apt-get update
+	DEBIAN_FRONTEND=noninteractive apt-get install -y mono-complete xvfb xauth libgdiplus gcc
+
+build:
+	dotnet build $(SOLUTION) -nologo -v q -clp:NoSummary
+
+test: build
+	rm -f TestResults/*.xml; mkdir -p TestResults
+	status=0; xvfb-run -a mono $(XUNIT) $(TEST_ASSEMBLIES) -noshadow -nologo -xml TestResults/results.xml || status=$$?; \
+	python3 -c 'import sys,xml.etree.ElementTree as E; a=E.parse(sys.argv[1]).getroot().findall("assembly"); p=sum(int(x.get("passed")) for x in a); f=sum(int(x.get("failed"))+int(x.get("errors",0)) for x in a); print(f"{p} passed, {f} failed"); sys.exit(1 if f or not p else 0)' TestResults/results.xml && exit $$status
