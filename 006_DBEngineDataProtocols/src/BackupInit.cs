@@ -1,6 +1,6 @@
 using System;
 
-using selmcrmi.FiltersSettings;
+using static selmcrmi.FiltersSettings;
 namespace DBEngineDataProtocols
 {
   /// <summary>

@@ -1,4 +1,4 @@
-using selmcrmi.FiltersSettings;
+using static selmcrmi.FiltersSettings;
 namespace DBEngineDataProtocols
 {
 	/// <summary>

@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using selmcrmi.FiltersSettings;
+using static selmcrmi.FiltersSettings;
 
 namespace DBEngineDataProtocols
 {

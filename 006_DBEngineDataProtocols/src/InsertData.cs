@@ -1,7 +1,7 @@
 using System;
 
 using ODBCModuleWrapper;
-using selmcrmi.FiltersSettings;
+using static selmcrmi.FiltersSettings;
 
 namespace DBEngineDataProtocols
 {

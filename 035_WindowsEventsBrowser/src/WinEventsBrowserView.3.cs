@@ -18,7 +18,7 @@ namespace WindowsEventsBrowser
     using LogBrowsersUtils.Dialogs;
     using ODBCModuleWrapper;
     using selmcrmi;
-    using selmcrmi.FiltersSettings;
+    using static selmcrmi.FiltersSettings;
     using WindowsEventsBrowser.Properties;
 
     public partial class WinEventsBrowserView : PageControl

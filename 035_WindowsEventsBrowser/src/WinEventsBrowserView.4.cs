@@ -14,7 +14,7 @@ namespace WindowsEventsBrowser
     using CalvaTro;
     using CalvaTro.UI;
     using GarreNo;
-    using selmcrmi.FiltersSettings;
+    using static selmcrmi.FiltersSettings;
     using CommonUtils;
     using FilterModuleWrapper;
     using LogBrowsersUtils;

@@ -5,8 +5,7 @@ using System.Collections.Generic;
 using GarreNo;
 using selmcrmi;
 using selmcrmi.DbStructure;
-using selmcrmi.Filters;
-using selmcrmi.FiltersSettings;
+using static selmcrmi.FiltersSettings;
 using selmcrmi.PannelSettings;
 using selmcrmi.SyslogInfo;
 

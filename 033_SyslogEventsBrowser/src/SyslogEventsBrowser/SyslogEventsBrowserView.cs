@@ -16,7 +16,7 @@ using LogBrowsersUtils;
 using LogBrowsersUtils.Dialogs;
 using selmcrmi;
 using selmcrmi.DbStructure;
-using selmcrmi.FiltersSettings;
+using static selmcrmi.FiltersSettings;
 using FilterModuleWrapper;
 using ODBCModuleWrapper;
 using CommonUtils;

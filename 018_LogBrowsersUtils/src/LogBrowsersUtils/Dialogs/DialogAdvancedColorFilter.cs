@@ -9,7 +9,7 @@ using FilterModuleWrapper;
 using GarreNo;
 using selmcrmi;
 using selmcrmi.DbStructure;
-using selmcrmi.FiltersSettings;
+using static selmcrmi.FiltersSettings;
 
 namespace LogBrowsersUtils.Dialogs
 {
