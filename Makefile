@@ -9,6 +9,8 @@ TEST_PROJECTS := $(wildcard tests/*/*.csproj)
 TEST_ASSEMBLIES := $(foreach p,$(TEST_PROJECTS),$(dir $(p))bin/$(basename $(notdir $(p))).dll)
 NUGET_PACKAGES ?= $(HOME)/.nuget/packages
 XUNIT := $(NUGET_PACKAGES)/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe
+# stubs/native/NAME.c -> bin/libNAME.so, the file Mono loads for [DllImport("NAME.dll")]
+NATIVE := $(patsubst stubs/native/%.c,bin/lib%.so,$(wildcard stubs/native/*.c))
 
 .PHONY: all build deps test
 
@@ -18,8 +20,11 @@ deps:
 	apt-get update
 	DEBIAN_FRONTEND=noninteractive apt-get install -y mono-complete xvfb xauth libgdiplus gcc
 
-build:
+build: $(NATIVE)
 	dotnet build $(SOLUTION) -nologo -v q -clp:NoSummary
+
+bin/lib%.so: stubs/native/%.c
+	mkdir -p bin && gcc -shared -fPIC -O2 -o $@ $<
 
 test: build
 	rm -f TestResults/*.xml; mkdir -p TestResults
