@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using General.Properties;
 using selmcrmi;
 using CommonUtils;
-using CommonUtils.Licensing;
 using selmcrmi.ComputersSettings;
 
 namespace General

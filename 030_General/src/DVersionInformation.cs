@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using CalvaTro.Services;
 using selmcrmi;
 using CommonUtils.PropertyPage;
-using CommonUtils.Licensing;
 
 namespace General
 {

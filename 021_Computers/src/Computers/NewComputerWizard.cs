@@ -6,7 +6,6 @@ using CommonUtils;
 using CommonUtils.Computers;
 using CommonUtils.Wizard;
 using selmcrmi.ComputersSettings;
-using CommonUtils.gui;
 using System.Drawing;
 
 namespace Computers
