@@ -22,11 +22,12 @@ deps:
 
 build: $(NATIVE)
 	dotnet build $(SOLUTION) -nologo -v q -clp:NoSummary
+	dotnet build stubs/sqlserver/SqlServerStub.csproj -nologo -v q -clp:NoSummary
 
 bin/lib%.so: stubs/native/%.c
 	mkdir -p bin && gcc -shared -fPIC -O2 -o $@ $<
 
 test: build
 	rm -f TestResults/*.xml; mkdir -p TestResults
-	status=0; xvfb-run -a mono $(XUNIT) $(TEST_ASSEMBLIES) -noshadow -nologo -xml TestResults/results.xml || status=$$?; \
+	status=0; stubs/sqlserver/with-stub.sh xvfb-run -a mono $(XUNIT) $(TEST_ASSEMBLIES) -noshadow -nologo -xml TestResults/results.xml || status=$$?; \
 	python3 -c 'import sys,xml.etree.ElementTree as E; a=E.parse(sys.argv[1]).getroot().findall("assembly"); p=sum(int(x.get("passed")) for x in a); f=sum(int(x.get("failed"))+int(x.get("errors",0)) for x in a); print(f"{p} passed, {f} failed"); sys.exit(1 if f or not p else 0)' TestResults/results.xml && exit $$status
