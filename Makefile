@@ -12,7 +12,7 @@ XUNIT := $(NUGET_PACKAGES)/xunit.runner.console/2.9.3/tools/net48/xunit.console.
 # stubs/native/NAME.c -> bin/libNAME.so, the file Mono loads for [DllImport("NAME.dll")]
 NATIVE := $(patsubst stubs/native/%.c,bin/lib%.so,$(wildcard stubs/native/*.c))
 
-.PHONY: all build deps test
+.PHONY: all build deps test console
 
 all: build
 
@@ -26,6 +26,10 @@ build: $(NATIVE)
 
 bin/lib%.so: stubs/native/%.c
 	mkdir -p bin && gcc -shared -fPIC -O2 -o $@ $<
+
+# The console, from bin/ (its HomeFolder), in a virtual display when there is none
+console: build
+	cd bin && if [ -n "$$DISPLAY" ]; then mono esmui.exe; else xvfb-run -a -s "-screen 0 1280x1024x24" mono esmui.exe; fi
 
 test: build
 	rm -f TestResults/*.xml; mkdir -p TestResults
