@@ -216,6 +216,17 @@ namespace SqlServerStub
                 }
             }
 
+            for (int i = 0; i < t.Count; i++)
+            {
+                if (Is(t[i], "FROM"))
+                {
+                    var joins = new Joins(t, i + 1);
+                    List<string> source = joins.Source();
+                    t.RemoveRange(i + 1, joins.Position - i - 1);
+                    t.InsertRange(i + 1, source);
+                }
+            }
+
             if (At(t, 0, "CREATE") && At(t, 1, "TABLE"))
             {
                 int open = t.IndexOf("(");
@@ -281,6 +292,86 @@ namespace SqlServerStub
                 translated.SelectItems = SplitList(t, from, end);
             }
             return translated;
+        }
+
+        /// <summary>
+        /// The table sources of a FROM clause. SQL Server nests a join whose ON follows a later join's ON
+        /// ("A JOIN B JOIN C ON c1 ON c2"); SQLite needs that inner join in parentheses: "A JOIN (B JOIN C ON c1) ON c2".
+        /// </summary>
+        class Joins
+        {
+            static readonly string[] JoinWords = { "JOIN", "LEFT", "RIGHT", "FULL", "INNER", "CROSS" };
+            static readonly string[] ClauseEnds = { "WHERE", "GROUP", "ORDER", "HAVING", "UNION", "EXCEPT", "INTERSECT", "LIMIT", ")", ";" };
+            readonly List<string> m_t;
+            public int Position;
+
+            public Joins(List<string> tokens, int start)
+            {
+                m_t = tokens;
+                Position = start;
+            }
+
+            // LEFT( and RIGHT( are functions, not joins
+            bool AtJoin => Position < m_t.Count && JoinWords.Any(w => Is(m_t[Position], w)) &&
+                           (Position + 1 == m_t.Count || m_t[Position + 1] != "(");
+            bool AtOn => Position < m_t.Count && Is(m_t[Position], "ON");
+
+            /// <summary>Tokens up to the next join, ON or end of the clause, outside parentheses.</summary>
+            List<string> Until()
+            {
+                var result = new List<string>();
+                while (Position < m_t.Count && !AtJoin && !AtOn && !ClauseEnds.Any(w => Is(m_t[Position], w)))
+                {
+                    int end = m_t[Position] == "(" ? Closing(m_t, Position) : Position;
+                    for (; Position <= end && Position < m_t.Count; Position++)
+                        result.Add(m_t[Position]);
+                }
+                return result;
+            }
+
+            List<string> Operator()
+            {
+                var result = new List<string>();
+                while (!Is(m_t[Position], "JOIN"))
+                    result.Add(m_t[Position++]);
+                result.Add(m_t[Position++]);
+                return result;
+            }
+
+            /// <summary>Appends the next join: its operator, its right side and its ON condition.</summary>
+            void Join(List<string> left)
+            {
+                left.AddRange(Operator());
+                left.AddRange(Right());
+                if (AtOn)
+                {
+                    Position++;
+                    left.Add("ON");
+                    left.AddRange(Until());
+                }
+            }
+
+            public List<string> Source()
+            {
+                List<string> left = Until();
+                while (AtJoin)
+                    Join(left);
+                return left;
+            }
+
+            List<string> Right()
+            {
+                List<string> right = Until();
+                while (AtJoin)
+                {
+                    var nested = new List<string> { "(" };
+                    nested.AddRange(right);
+                    Join(nested);
+                    nested.Add(")");
+                    right = nested;
+                }
+                return right;
+            }
         }
 
         /// <summary>A column definition of CREATE TABLE or ALTER TABLE … ADD.</summary>
