@@ -233,19 +233,28 @@ namespace SqlServerStub
                 byte[] data;
                 while ((data = ReadMessage(out type, out status)) != null)
                 {
-                    m_session.Tokens = m_out;
-                    // RESETCONNECTION (0x08) and RESETCONNECTIONSKIPTRAN (0x10): a pooled connection is reused
-                    if ((status & 0x18) != 0)
-                        m_session.Reset();
-                    switch (type)
+                    try
                     {
-                        case 0x12: PreLogin(); break;
-                        case 0x10: Login(data); break;
-                        case 0x01: m_session.Batch(Encoding.Unicode.GetString(data, HeadersLength(data), data.Length - HeadersLength(data)), null, false); break;
-                        case 0x03: Rpc(data); break;
-                        case 0x0E: Transaction(data); break;
-                        case 0x06: m_out.DoneToken(TokenWriter.Done, 0x20, 0); break;
-                        default: throw new IOException("Unsupported TDS packet type " + type);
+                        m_session.Tokens = m_out;
+                        // RESETCONNECTION (0x08) and RESETCONNECTIONSKIPTRAN (0x10): a pooled connection is reused
+                        if ((status & 0x18) != 0)
+                            m_session.Reset();
+                        switch (type)
+                        {
+                            case 0x12: PreLogin(); break;
+                            case 0x10: Login(data); break;
+                            case 0x01: m_session.Batch(Encoding.Unicode.GetString(data, HeadersLength(data), data.Length - HeadersLength(data)), null, false); break;
+                            case 0x03: Rpc(data); break;
+                            case 0x0E: Transaction(data); break;
+                            case 0x06: m_out.DoneToken(TokenWriter.Done, 0x20, 0); break;
+                            default: throw new StubError(8016, "TDS packet type " + type + " is not supported by the SQL Server stand-in.");
+                        }
+                    }
+                    catch (Exception e)
+                    {
+                        m_out = new TokenWriter();
+                        m_out.ErrorToken(e is StubError s ? s.Number : 50000, e.Message);
+                        m_out.DoneToken(TokenWriter.Done, TokenWriter.Error, 0);
                     }
                     Send(0x04);
                 }
@@ -517,22 +526,14 @@ namespace SqlServerStub
         void Transaction(byte[] data)
         {
             int request = BitConverter.ToUInt16(data, HeadersLength(data));
-            try
+            switch (request)
             {
-                switch (request)
-                {
-                    case 5: m_out.EnvChangeTransaction(8, m_session.Transaction("BEGIN")); break;
-                    case 7: m_out.EnvChangeTransaction(9, m_session.Transaction("COMMIT")); break;
-                    case 8: m_out.EnvChangeTransaction(10, m_session.Transaction("ROLLBACK")); break;
-                    default: throw new StubError(8016, "Transaction request " + request + " is not supported by the SQL Server stand-in.");
-                }
-                m_out.DoneToken(TokenWriter.Done, 0, 0);
+                case 5: m_out.EnvChangeTransaction(8, m_session.Transaction("BEGIN")); break;
+                case 7: m_out.EnvChangeTransaction(9, m_session.Transaction("COMMIT")); break;
+                case 8: m_out.EnvChangeTransaction(10, m_session.Transaction("ROLLBACK")); break;
+                default: throw new StubError(8016, "Transaction request " + request + " is not supported by the SQL Server stand-in.");
             }
-            catch (Exception e)
-            {
-                m_out.ErrorToken(e is StubError s ? s.Number : 50000, e.Message);
-                m_out.DoneToken(TokenWriter.Done, TokenWriter.Error, 0);
-            }
+            m_out.DoneToken(TokenWriter.Done, 0, 0);
         }
     }
 }

@@ -256,7 +256,12 @@ namespace SqlServerStub
                         result.AddRange(t.Take(add));
                         result.Add("ADD");
                         result.Add("COLUMN");
-                        result.AddRange(Column(column));
+                        List<string> definition = Column(column);
+                        // SQLite adds no NOT NULL column without a default, which SQL Server does to an empty table
+                        int notNull = definition.FindIndex(x => Is(x, "NOT"));
+                        if (notNull > 0 && At(definition, notNull + 1, "NULL"))
+                            definition.RemoveRange(notNull, 2);
+                        result.AddRange(definition);
                     }
                     t = result;
                 }
