@@ -583,7 +583,7 @@ namespace General
             {
                 string arg = list[0] as string;
                 // The comparisons ignore case. A null or non-string first argument matches none of
-                // these branches, so StartsWith is only reached with a non-null string.
+                // these branches.
                 if (string.Compare(arg, "checkNewVersion", true) == 0)
                 {
                     this.treeGeneral.SelectedNode = this.treeGeneral.Nodes[0];
@@ -598,7 +598,7 @@ namespace General
                 {
                     this.treeGeneral.SelectedNode = this.treeGeneral.Nodes[0];
                 }
-                else if (arg.StartsWith("beta"))
+                else if (arg != null && arg.StartsWith("beta"))
                 {
                     // The position of each id in this array is the index of the Support node to
                     // select. For example, "betaDownloads" is at index 3 and selects the fourth
