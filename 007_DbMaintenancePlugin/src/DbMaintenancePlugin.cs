@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using GarreNo;
-using SelmInterface;
 
 namespace DbMaintenancePlugin
 {
