@@ -9,8 +9,32 @@ namespace selmcrmi
     /// </summary>
     public class RulesSettings
     {
+        /// <summary>
+        /// The rules of the scanning profiles (rules.xml).
+        /// </summary>
         public class RulesManager
         {
+            private const string RulesFile = "rules.xml";
+
+            /// <summary>
+            /// The rules of a profile, in stored order.
+            /// </summary>
+            public List<Rule> GetRules(int profileId)
+            {
+                return Store.ReadList<Rule>(RulesFile).FindAll(delegate(Rule r) { return r.ProfileId == profileId; });
+            }
+
+            /// <summary>
+            /// Stores a new rule under the next free id, which is also set on the given object.
+            /// </summary>
+            public void AddRule(Rule rule)
+            {
+                Store.Update<Rule>(RulesFile, delegate(List<Rule> rules)
+                {
+                    rule.Id = Store.NextId(rules, delegate(Rule r) { return r.Id; });
+                    rules.Add(rule);
+                });
+            }
         }
 
         /// <summary>
@@ -18,6 +42,11 @@ namespace selmcrmi
         /// </summary>
         public class Rule
         {
+            public int Id { get; set; }
+            public int ProfileId { get; set; }
+            public string Name { get; set; }
+            /// <summary>The action profile of the events it matches (their classification).</summary>
+            public int ActionProfileId { get; set; }
             public List<int> EventsLogs { get; set; }
             public string Tag { get; set; }
             public RuleType Type { get; set; }
