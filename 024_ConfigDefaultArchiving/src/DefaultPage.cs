@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using CalvaTro;
 using CalvaTro.UI;
-using CalvaTro.Persistence;
 using CommonUtils;
 
 namespace ConfigDefaultArchiving
