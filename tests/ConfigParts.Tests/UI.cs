@@ -1,5 +1,11 @@
 using System;
+using System.Reflection;
+using System.Resources;
 using System.Windows.Forms;
+using CalvaTro;
+using Initializer;
+using LogMonitor;
+using selmcrmi;
 
 namespace ConfigParts.Tests
 {
@@ -35,6 +41,23 @@ namespace ConfigParts.Tests
             };
             Application.Idle += idle;
             return idle;
+        }
+    
+
+        /// <summary>
+        /// The console's framework on the test's store, joined as FormApplication joins it (its
+        /// Controller and main form are internal), then initialized with the licence stand-in.
+        /// </summary>
+        public static IFramework StartConsole(out Form mainForm)
+        {
+            Assembly calvaTro = typeof(IFramework).Assembly;
+            mainForm = (Form)Activator.CreateInstance(calvaTro.GetType("CalvaTro.FrmMain"), true);
+            IFramework controller = (IFramework)Activator.CreateInstance(calvaTro.GetType("CalvaTro.Controller"), new ProductInformation());
+            ResourceManager resources = new ResourceManager("LogMonitor.Properties.Resources", typeof(ProductInformation).Assembly);
+            controller.GetType().GetMethod("Initialize").Invoke(controller, new object[] { mainForm, resources, null });
+            new ConfigNVPs().SetValue("initializer", "showAtStartup", "0");
+            new AppInitializer().RunInitialization(controller);
+            return controller;
         }
     }
 }
