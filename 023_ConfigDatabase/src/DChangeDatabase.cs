@@ -552,10 +552,10 @@ namespace ConfigDatabase
         {
             LANDETROLog.LogEntry(LANDETROLogType.Trace, "Stopping service (if started)...");
 
-            // ServiceController caches its status, so Refresh is needed before each Status read.
-            serviceEngine.Refresh();
             try
             {
+                // ServiceController caches its status, so Refresh is needed before each Status read.
+                serviceEngine.Refresh();
                 if (serviceEngine.Status == ServiceControllerStatus.Running || 
                     serviceEngine.Status == ServiceControllerStatus.StartPending)
                 {
