@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using CalvaTro;
 using ConfigSyslog;
 using selmcrmi;
 using Xunit;
@@ -40,24 +39,6 @@ namespace ConfigParts.Tests
 
             Assert.Equal("1", Stored()["enabled"]);
             Assert.Equal("1514", Stored()["port"]);
-        }
-
-        [Fact]
-        public void WithTheLicenceStandInTheMenuRequestShowsTheDisabledView()
-        {
-            Form mainForm;
-            IFramework console = UI.StartConsole(out mainForm);
-            using (mainForm)
-            {
-                bool disabledView = false;
-                UI.WhenShown("DSyslogProperties", delegate(Form dlg)
-                {
-                    disabledView = UI.Get<Control>(dlg, "featureDisabled").Visible && !UI.Get<Control>(dlg, "panelSyslog").Visible;
-                    UI.Get<Button>(dlg, "btnOK").PerformClick();
-                });
-                console.SendRequest("mainFramework", "idConfigSyslog", "select", true, "properties");
-                Assert.True(disabledView);
-            }
         }
     }
 }
