@@ -22,7 +22,6 @@ using CommonUtils.PropertyPage;
 
 using selmcrmi;
 using selmcrmi.ComputersSettings;
-using plconfigqsw.ConfigServiceSettings;
 
 #endregion
 
@@ -651,9 +650,13 @@ namespace Computers
                     fs.Close();
                 }
                 // The collector service is signalled only after the file is closed, so the service
-                // never reads a half-written request.
-                synchronizationEvt.Set();
-                LANDETROLog.LogInfo("Synchronization event set.");
+                // never reads a half-written request. Without the event the lines stay in the file
+                // for the service's next read, and the write is not repeated.
+                if (synchronizationEvt != null)
+                {
+                    synchronizationEvt.Set();
+                    LANDETROLog.LogInfo("Synchronization event set.");
+                }
                 return true;
             }
             catch (Exception ex)
@@ -680,7 +683,8 @@ namespace Computers
             }
 
             navComputersGroups.SelectedNode = node;
-            synchronizationEvt.Set();
+            if (synchronizationEvt != null)
+                synchronizationEvt.Set();
         }
 
         private void ShowInitializationDialog()
@@ -989,7 +993,7 @@ namespace Computers
         /// <summary>
         /// Comparer for computersList. Column 0 compares names with a culture-sensitive,
         /// case-sensitive string.Compare. Column 1 sorts disabled computers before enabled ones
-        /// when ascending. Column 3 sorts computers with InheritCredentials false first. Every
+        /// when ascending. Column 2 sorts computers with InheritCredentials false first. Every
         /// other column returns 0 and leaves the order as List.Sort makes it, which is not stable.
         /// </summary>
         private int CompareComputers(ComputerInfo x, ComputerInfo y)
@@ -1017,7 +1021,7 @@ namespace Computers
                         else
                             result = -1;
                         break;
-                    case 3: // Specified Credentials
+                    case 2: // Specified Credentials
                         if (x.InheritCredentials && y.InheritCredentials)
                             result = 0;
                         else if (x.InheritCredentials)
@@ -1328,7 +1332,8 @@ namespace Computers
                 // Refresh the list of machines,
                 BuildComputersList(groupInfo);
                 // The event is set again even though WriteResetFile has already signalled it.
-                synchronizationEvt.Set();
+                if (synchronizationEvt != null)
+                    synchronizationEvt.Set();
             }
         }
 

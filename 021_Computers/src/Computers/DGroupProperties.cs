@@ -803,6 +803,17 @@ namespace Computers
             CustomLogAdded = dlg.CustomLogAdded;
         }
 
+        private void btnAuditPolicy_Click(object sender, EventArgs e)
+        {
+            DlgAuditPolicy dlg = new DlgAuditPolicy();
+            dlg.LoadAudit(GroupInfo.AuditPolicy);
+            if (dlg.ShowDialog() == DialogResult.OK)
+            {
+                dlg.SaveAudit(GroupInfo.AuditPolicy);
+                IsDirty = true;
+            }
+        }
+
         private void lvEventLogs_SelectedIndexChanged(object sender, EventArgs e)
         {
             UpdateDialog();
@@ -920,6 +931,7 @@ namespace Computers
             this.label6 = new System.Windows.Forms.Label();
             this.btnRemoveEvtLog = new System.Windows.Forms.Button();
             this.btnAddEvtLog = new System.Windows.Forms.Button();
+            this.btnAuditPolicy = new System.Windows.Forms.Button();
             this.rbProcessWin = new System.Windows.Forms.RadioButton();
             this.rbArchiveAllWin = new System.Windows.Forms.RadioButton();
             this.chkDeleteWin = new System.Windows.Forms.CheckBox();
@@ -1239,6 +1251,7 @@ namespace Computers
             this.tabPageWin.Controls.Add(this.label6);
             this.tabPageWin.Controls.Add(this.btnRemoveEvtLog);
             this.tabPageWin.Controls.Add(this.btnAddEvtLog);
+            this.tabPageWin.Controls.Add(this.btnAuditPolicy);
             this.tabPageWin.Controls.Add(this.rbProcessWin);
             this.tabPageWin.Controls.Add(this.rbArchiveAllWin);
             this.tabPageWin.Controls.Add(this.chkDeleteWin);
@@ -1274,6 +1287,13 @@ namespace Computers
             this.btnAddEvtLog.Name = "btnAddEvtLog";
             this.btnAddEvtLog.UseVisualStyleBackColor = true;
             this.btnAddEvtLog.Click += new System.EventHandler(this.btnAddEvtLog_Click);
+            // 
+            // btnAuditPolicy
+            // 
+            resources.ApplyResources(this.btnAuditPolicy, "btnAuditPolicy");
+            this.btnAuditPolicy.Name = "btnAuditPolicy";
+            this.btnAuditPolicy.UseVisualStyleBackColor = true;
+            this.btnAuditPolicy.Click += new System.EventHandler(this.btnAuditPolicy_Click);
             // 
             // rbProcessWin
             // 
@@ -1702,6 +1722,7 @@ namespace Computers
         private Label label11;
         private Button btnRemoveEvtLog;
         private Button btnAddEvtLog;
+        private Button btnAuditPolicy;
         private NoteControl noteControl1;
         private ContextMenuStrip contextMenuStripW3C;
         private ToolStripMenuItem addToolStripMenuItem;
