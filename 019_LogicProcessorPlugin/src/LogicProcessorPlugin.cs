@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 
-using SelmInterface;
 using LogicProcessorDP;
 using selmcrmi;
 using GarreNo;
