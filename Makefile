@@ -12,7 +12,7 @@ XUNIT := $(NUGET_PACKAGES)/xunit.runner.console/2.9.3/tools/net48/xunit.console.
 # stubs/native/NAME.c -> bin/libNAME.so, the file Mono loads for [DllImport("NAME.dll")]
 NATIVE := $(patsubst stubs/native/%.c,bin/lib%.so,$(wildcard stubs/native/*.c))
 
-.PHONY: all build deps test console
+.PHONY: all build deps test console service
 
 all: build
 
@@ -30,6 +30,10 @@ bin/lib%.so: stubs/native/%.c
 # The console, from bin/ (its HomeFolder), in a virtual display when there is none
 console: build
 	cd bin && if [ -n "$$DISPLAY" ]; then mono esmui.exe; else xvfb-run -a -s "-screen 0 1280x1024x24" mono esmui.exe; fi
+
+# The processor service, from bin/, under mono-service in the foreground (Ctrl-C ends it), in a virtual display when there is none
+service: build
+	cd bin && rm -f SelmProcessor.lock && if [ -n "$$DISPLAY" ]; then mono-service --no-daemon -l:SelmProcessor.lock SelmProcessor.exe; else xvfb-run -a -s "-screen 0 1280x1024x24" mono-service --no-daemon -l:SelmProcessor.lock SelmProcessor.exe; fi
 
 test: build
 	rm -f TestResults/*.xml; mkdir -p TestResults

@@ -12,6 +12,10 @@ using SyslogDataProtocols;
 using monitorop;
 using W3celffDP;
 using General;
+using ComputersSettings = selmcrmi.ComputersSettings;
+using DbStructure = selmcrmi.DbStructure;
+using ProfilesSettings = selmcrmi.ProfilesSettings;
+using MonitorData = monitorop.MonitorData;
 
 namespace SelmProcessor
 {

@@ -7,20 +7,12 @@ using System.Security.Principal;
 using System.Windows.Forms;
 
 using System.Runtime.InteropServices;
-using SelmConstants;
-using SelmConstantsDB;
-using SelmConstantsOptions;
-using SelmConstantsMonitor;
-using SelmConstantsAlerts;
 using System.Collections;
 using GarreNo;
-using SelmCollections;
 using System.Data.OleDb;
 
 using selmcrmi;
 using monitorop;
-using selmetautility;
-using selm.metrics;
 
 namespace SelmProcessor
 {

@@ -70,10 +70,10 @@ namespace monitorop
 					return;
 
 				LANDETROLog.LogEntry(LANDETROLogType.DevelopmentDebugging, "Begin loading inital data ...");
+				m_logStats = new Hashtable();
+
 				ODBCRowSetWr rowSet = m_logStatsRS.CreateRowSet();
 				m_logStatsRS.Fetch(rowSet, 0, m_logStatsRS.GetRecordCount());
-
-				m_logStats = new Hashtable();
 
 				LANDETROLog.LogEntry(LANDETROLogType.DevelopmentDebugging, "For each row ...");
 				for(int index = 0; index < rowSet.RowCount(); ++index)
@@ -278,7 +278,8 @@ namespace monitorop
 			try
 			{
 				DateTime dateTime = DateTime.Now;
-				double dblDate = dateTime.ToOADate();
+				// Days since 1900-01-01, as SQL Server casts a datetime to a number.
+				double dblDate = (dateTime - new DateTime(1900, 1, 1)).TotalDays;
 				
 				dblDate -= 2; // stats for the last 2 days are enough !
 				

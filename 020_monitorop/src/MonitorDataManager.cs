@@ -71,7 +71,11 @@ namespace monitorop
             lock (typeof(MonitorDataManager))
             {
                 LANDETROLog.LogInfo("Stop listening");
-                m_channel.StopListening(null);
+                if (m_channel != null)
+                {
+                    m_channel.StopListening(null);
+                    System.Runtime.Remoting.Channels.ChannelServices.UnregisterChannel(m_channel);
+                }
                 LANDETROLog.LogInfo("Stop listening ok");
                 m_channel = null;
                 m_serverRunning = false;

@@ -66,6 +66,16 @@ namespace monitorop
 			}
 		}
 
+		// The urls of the observers at this moment: RegisterObserver may add one while a
+		// notification goes out.
+		private static ArrayList Observers()
+		{
+			lock(typeof(MonitorDataProvider))
+			{
+				return new ArrayList(m_observers.Keys);
+			}
+		}
+
 		private static void UnregisterObserver(string observerUrl)
 		{
 			try
@@ -87,7 +97,7 @@ namespace monitorop
 
         public static void NotifyMachineStatsReceived(MachineStats stats)
 		{
-			foreach ( string key in m_observers.Keys )
+			foreach ( string key in Observers() )
 			{
 				try
 				{
@@ -112,7 +122,7 @@ namespace monitorop
 				"Sending one message : {0}, {1}",
 				message.TimeStamp.ToString(),
 				message.MessageText);
-			foreach ( string key in m_observers.Keys )
+			foreach ( string key in Observers() )
 			{
 				try
 				{
@@ -137,7 +147,7 @@ namespace monitorop
 
 		public static void NotifySyslogMessagesInfoRecevied(SyslogMessagesInfo syslogMessagesInfo)
 		{
-			foreach ( string key in m_observers.Keys )
+			foreach ( string key in Observers() )
 			{
 				try
 				{
@@ -158,7 +168,7 @@ namespace monitorop
 		
 		public static void NotifyJobInfoRecevied(JobInfo jobInfo)
 		{
-			foreach ( string key in m_observers.Keys )
+			foreach ( string key in Observers() )
 			{
 				try
 				{
@@ -179,7 +189,7 @@ namespace monitorop
 
         public static void NotifyResetMonitorDataRecevied(string machine)
         {
-            foreach (string key in m_observers.Keys)
+            foreach (string key in Observers())
             {
                 try
                 {
@@ -202,7 +212,7 @@ namespace monitorop
         {
             try
             {
-                foreach (string key in m_observers.Keys)
+                foreach (string key in Observers())
                 {
                     try
                     {

@@ -154,13 +154,27 @@ namespace monitorop.MonitorData
         DatabaseModule,
         EvtCollector,
         W3CCollector,
-        SyslogCollector
+        SyslogCollector,
+        // Names the other parts use for the same sources
+        msProcessor = ProcessorService,
+        msDBInterface = DatabaseModule,
+        DbMaintenance = DatabaseModule,
+        msEventCollector = EvtCollector,
+        msW3CCollector = W3CCollector,
+        JobStatus = W3CCollector,
+        msSyslogCollector = SyslogCollector,
+        msSyslog = SyslogCollector
     }
 
     public enum MessageType
     {
         Error,
         Warning,
-        Information
+        Information,
+        // Names the other parts use for the same types
+        mtError = Error,
+        mtWarning = Warning,
+        mtInformation = Information,
+        Info = Information
     }
 }
