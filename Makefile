@@ -18,7 +18,7 @@ all: build
 
 deps:
 	apt-get update
-	DEBIAN_FRONTEND=noninteractive apt-get install -y mono-complete xvfb xauth libgdiplus gcc
+	DEBIAN_FRONTEND=noninteractive apt-get install -y mono-complete xvfb xauth libgdiplus gcc python3-aiosmtpd
 
 build: $(NATIVE)
 	dotnet build $(SOLUTION) -nologo -v q -clp:NoSummary

@@ -1,12 +1,12 @@
 using System;
 using selmcrmi;
-using SelmInterface;
 using GarreNo;
 using LogicProcessorPlugin;
 using LogicProcessorDP;
 using System.Collections;
 using System.Runtime.InteropServices;
 using monitorop;
+using MonitorData = monitorop.MonitorData;
 
 namespace SyslogCollectorPlugin
 {
@@ -195,7 +195,28 @@ namespace SyslogCollectorPlugin
 
 		#endregion
 
-		private unsafe void SyslogServerThread()
+		// An exception on this thread would end the whole service; it ends only the server.
+		private void SyslogServerThread()
+		{
+			try
+			{
+				this.SyslogServer();
+			}
+			catch(Exception exception)
+			{
+				LANDETROLog.LogEntry(LANDETROLogType.ltError, "Unhandled exception on the syslog server: {0}", exception.Message);
+				if(null != this.m_syslogCollectorWr)
+				{
+					this.m_syslogCollectorWr.StopListening();
+				}
+				lock(this)
+				{
+					this.m_isThreadRunning = false;
+				}
+			}
+		}
+
+		private unsafe void SyslogServer()
 		{
 			// marks the thread as running ...
 			lock(this)
@@ -254,7 +275,7 @@ namespace SyslogCollectorPlugin
 				if(0 == (settingsCheckCounter % 1000))
 				{
 					settingsCheckCounter = 0;
-                    DateTime settingsChangeDate = ConfigurationChanges.GetLastChangeDateForModule("emsui.exe");
+                    DateTime settingsChangeDate = ConfigurationChanges.GetLastChangeDateForModule("esmui.exe");
 					// The old processor is released before the new one is created, and
 					// m_processorId is replaced only after creation returns, so later batches go
 					// to the new processor.
@@ -363,9 +384,7 @@ namespace SyslogCollectorPlugin
 			// detroys the created logic processor ...
 			LogicProcessorDP.ReleaseLogicProcessor releaseProc = new LogicProcessorDP.ReleaseLogicProcessor();
 			releaseProc.ProcessorId = this.m_processorId;
-			// Release at shutdown goes through the service provider, while the release after a
-			// settings change goes straight to m_lp.
-			this.m_sp.ProcessData(typeof(LogicProcessorDP.ReleaseLogicProcessor).Name, releaseProc, false, this.ImplementorName, false);
+			this.m_lp.ProcessData(typeof(LogicProcessorDP.ReleaseLogicProcessor).Name, releaseProc, false, this.ImplementorName, false);
 
 			// marks the thread as not running ...
 			lock(this)

@@ -1,0 +1,154 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using DbMaintenanceDataProtocols;
+using selmcrmi;
+using selmcrmi.ProfilesSettings;
+using Xunit;
+
+namespace Syslog.Tests
+{
+    /// <summary>
+    /// The service's plug-ins in its host, past the licence check: the syslog server, the logic
+    /// processor and the alerter, with a database of their own on the SQL Server stand-in and the
+    /// mail server of the alerting options on loopback.
+    /// </summary>
+    public class SyslogTests : Selmcrmi.Tests.TempStore
+    {
+        private static readonly string Server = "127.0.0.1," + Environment.GetEnvironmentVariable("SQLSERVER_STUB_PORT");
+        private readonly string database = "S" + Guid.NewGuid().ToString("N");
+
+        [Fact]
+        public void ReceivedMessagesAreStoredClassifiedAndAlertedByMail()
+        {
+            DatabaseSettings settings = new DatabaseSettings();
+            settings.SetProperty("ServerName", Encrypt(Server));
+            settings.SetProperty("DatabaseName", Encrypt(database));
+            settings.SetProperty("Username", Encrypt("sa"));
+            settings.SetProperty("Password", Encrypt("x"));
+            settings.SaveUpdates();
+            CreateDatabase create = new CreateDatabase { ServerName = Server, AuthenticationType = AuthenticationType.SQLServer, UserName = "sa", Password = "x", DatabaseName = database };
+            Assert.False(((CreateDatabaseReturn)new DbMaintenancePlugin.DbMaintenancePlugin().ProcessData("CreateDatabase", create, true, "test", false)).ErrorEncountered);
+
+            // A syslog rule that mails the administrator, and a Windows rule that matches everything.
+            FiltersSettings.Filter filter = new FiltersSettings.Filter { IsRule = true };
+            filter.Lines.Add(new FiltersSettings.FilterLine { SqlFieldName = "MESSAGE", FieldOperator = FiltersSettings.FieldOperator.Contains, Value = "disk failure" });
+            new FiltersSettings().AddFilter(filter);
+            ProfilesManager profiles = new ProfilesManager();
+            ActionProfile critical = profiles.GetActionProfileByName("<!Critical!>");
+            critical.SendEmailNotification = true;
+            critical.EmailNotificationUsers.Add(1);
+            profiles.UpdateActionProfile(critical);
+            FiltersSettings.Filter all = new FiltersSettings.Filter { IsRule = true };
+            new FiltersSettings().AddFilter(all);
+            new RulesSettings.RulesManager().AddRule(new RulesSettings.Rule { ProfileId = 1, Name = "Any", ActionProfileId = profiles.GetActionProfileByName("<!High!>").Id, FilterId = all.Id });
+            new RulesSettings.RulesManager().AddRule(new RulesSettings.Rule { ProfileId = 3, Name = "Disk", ActionProfileId = critical.Id, FilterId = filter.Id });
+
+            int port = FreePort(), smtpPort = FreePort();
+            ConfigNVPs nvps = new ConfigNVPs();
+            nvps.SetValue("syslogConfiguration", "enabled", "1");
+            nvps.SetValue("syslogConfiguration", "port", port.ToString());
+            nvps.SetValue("syslogConfiguration", "timeToSleep", "50");
+            string options = Path.Combine(Home, "Data", "alertingoptions.xml");
+            File.WriteAllText(options, File.ReadAllText(options).Replace(">localhost<", ">127.0.0.1<").Replace(">25<", ">" + smtpPort + "<"));
+            string mailDir = Path.Combine(Home, "mail");
+            Process smtp = Process.Start(new ProcessStartInfo("/usr/bin/python3", "-m aiosmtpd -n -l 127.0.0.1:" + smtpPort + " -c aiosmtpd.handlers.Mailbox " + mailDir) { UseShellExecute = false });
+
+            ServiceProvider sp = new ServiceProvider();
+            sp.Initialize(Path.Combine(Home, "Data", "opspdependencies.dep"));
+            try
+            {
+                sp.ProcessData("SyslogStartServer", "x", false, "Main", false);
+                Assert.True(WaitFor(delegate { return Listening(port); }));
+                using (UdpClient client = new UdpClient())
+                {
+                    foreach (string message in new[] { "<11>Oct  5 10:20:30 host1 app[123]: disk failure on sda", "<165>Oct  5 10:20:31 host2 cron: job done", "no header" })
+                    {
+                        byte[] datagram = Encoding.ASCII.GetBytes(message);
+                        client.Send(datagram, datagram.Length, new IPEndPoint(IPAddress.Loopback, port));
+                    }
+                }
+
+                List<string> rows = new List<string>();
+                Assert.True(WaitFor(delegate { rows = Rows(); return rows.Count == 3; }));
+                Assert.Equal(new List<string> {
+                    "1 3 1 Disk host1 app 123 disk failure on sda",
+                    "20 5 0  host2 cron  job done",
+                    "1 5 0  127.0.0.1   no header" }, rows);
+
+                string[] mails = new string[0];
+                Assert.True(WaitFor(delegate { return (mails = Directory.Exists(Path.Combine(mailDir, "new")) ? Directory.GetFiles(Path.Combine(mailDir, "new")) : mails).Length > 0; }));
+                string mail = File.ReadAllText(Assert.Single(mails));
+                Assert.Contains("X-RcptTo: administrator@localhost", mail);
+                Assert.Contains("Subject: Events Manager syslog alert", mail);
+                Assert.Contains("disk failure on sda", mail);
+
+                sp.ProcessData("SyslogStopServer", "x", false, "Main", false);
+                Assert.True(WaitFor(delegate { return !Listening(port); }));
+            }
+            finally
+            {
+                sp.ProcessData("SyslogStopServer", "x", false, "Main", true);
+                sp.UnInitialize(null);
+                smtp.Kill();
+            }
+        }
+
+        private static string Encrypt(string value)
+        {
+            return StockEx.SetData(value, "<PASS_PHRASE>", "<SALT_VALUE>", "SHA1", 5, "0123456789012345", 256);
+        }
+
+        private static int FreePort()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        /// <summary>Whether a UDP socket of this machine is bound to the port (Linux).</summary>
+        private static bool Listening(int port)
+        {
+            return File.ReadAllText("/proc/net/udp").Contains(":" + port.ToString("X4") + " 00000000:0000");
+        }
+
+        private static bool WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 100; i++)
+            {
+                if (condition())
+                    return true;
+                Thread.Sleep(100);
+            }
+            return false;
+        }
+
+        private List<string> Rows()
+        {
+            List<string> rows = new List<string>();
+            using (SqlConnection connection = new SqlConnection("Data Source=" + Server + ";Initial Catalog=" + database + ";User ID=sa;Password=x"))
+            {
+                connection.Open();
+                SqlCommand command = new SqlCommand("SELECT FACILITY, SEVERITY, PC_ALERT_LEVEL, RULE_NAME, SOURCE_COMPUTER, SOURCE_PROCESS, SOURCE_PID, MESSAGE FROM SYSLOG_MESSAGES ORDER BY ID", connection);
+                using (SqlDataReader reader = command.ExecuteReader())
+                {
+                    while (reader.Read())
+                    {
+                        object[] values = new object[reader.FieldCount];
+                        reader.GetValues(values);
+                        rows.Add(string.Join(" ", Array.ConvertAll(values, Convert.ToString)));
+                    }
+                }
+            }
+            return rows;
+        }
+    }
+}
