@@ -163,6 +163,8 @@ namespace DbEngine
 
 		private void BackupFinish()
 		{
+			// The copied rows are committed before they are deleted from the main database
+			m_dbAccessBk.EndTransactions(true);
 			BackupCopyExtTags();
 			BackupDeleteRecords();
 			BackupCleanup(false);

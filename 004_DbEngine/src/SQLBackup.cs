@@ -6,7 +6,7 @@ using ODBCModuleWrapper;
 using selmcrmi;
 using monitorop;
 
-using DbEngineDataProtocols;
+using MonitorData = monitorop.MonitorData;
 using DbMaintenanceDataProtocols;
 
 
@@ -529,6 +529,7 @@ namespace DbEngine
             {
                 dp.AuthenticationType = AuthenticationType.SqlAuthentication;
             }
+            dp.ServerName = DbEngineBase.Settings.Server;
             dp.UserName = DbEngineBase.Settings.User;
             dp.Password = DbEngineBase.Settings.Pass;
 
