@@ -5,15 +5,15 @@ using System.Collections.Generic;
 namespace selmcrmi.SyslogInfo
 {
     /// <summary>
-    /// Syslog facilities and severities with their display texts (the SYSLOG.FACILITY and
-    /// SYSLOG.SEVERITY lists of fieldvalues.xml, where the position is the code).
+    /// Syslog facilities and severities with their display texts (the SYSLOGINFO.FACILITY and
+    /// SYSLOGINFO.SEVERITY lists of fieldvalues.xml, where the position is the code).
     /// </summary>
     public class SyslogInfoManager
     {
         public List<FacilityData> LoadFacilityData()
         {
             List<FacilityData> facilities = new List<FacilityData>();
-            ArrayList texts = new FieldValuesInfo().GetTexts("SYSLOG.FACILITY");
+            ArrayList texts = new FieldValuesInfo().GetTexts("SYSLOGINFO.FACILITY");
             for (int i = 0; i < texts.Count; i++)
             {
                 FacilityData data = new FacilityData();
@@ -27,7 +27,7 @@ namespace selmcrmi.SyslogInfo
         public List<SeverityData> LoadSeverityData()
         {
             List<SeverityData> severities = new List<SeverityData>();
-            ArrayList texts = new FieldValuesInfo().GetTexts("SYSLOG.SEVERITY");
+            ArrayList texts = new FieldValuesInfo().GetTexts("SYSLOGINFO.SEVERITY");
             for (int i = 0; i < texts.Count; i++)
             {
                 SeverityData data = new SeverityData();

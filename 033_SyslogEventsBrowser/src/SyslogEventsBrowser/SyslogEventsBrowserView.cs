@@ -749,7 +749,7 @@ namespace SyslogEventsBrowser
             // GetColorFilterId reports through existingFilter whether an equal filter already
             // exists. In that case only its colour and name are updated and the others keep their
             // indexes.
-            filter.Id = crmiGateway.GetColorFilterId(columnType, filter, ref existingFilter);
+            filter.Id = crmiGateway.GetColorFilterId(columnType, filter, out existingFilter);
 			filter.Name = filterLine.FieldName + " " + crmiGateway.GetFieldOperatorDisplayValue(filterLine.FieldOperator) + " " + filterLine.DisplayValue + " " + filter.Id;
 			crmiGateway.UpdateFilter(filter);
 
@@ -1258,7 +1258,7 @@ namespace SyslogEventsBrowser
         {
             try
             {
-                Settings participant = new Settings();
+                selmcrmi.Settings participant = new selmcrmi.Settings();
                 participant.SetModule("eventsbrowser");
                 String value = participant.GetString("multiselect");
                 // Multi-select is on only when the setting is "1"; a missing value or read error
