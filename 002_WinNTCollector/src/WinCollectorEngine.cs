@@ -10,13 +10,13 @@ using System.Threading;
 
 using SELMInterfaces;
 using GarreNo;
-using selmcrmiinterfaces;
 
 using selmcrmi;
 using selmcrmi.DbStructure;
 using selmcrmi.ProfilesSettings;
 using selmcrmi.ComputersSettings;
 using monitorop;
+using MonitorData = monitorop.MonitorData;
 
 
 public class WinCollectorEngine
@@ -800,6 +800,18 @@ public class WinCollectorEngine
 				{
 					LANDETROLog.LogEntry(LANDETROLogType.gfiltERROR, "Error scanning machine " + scanOrder.MachineName + " error: " + exc.ToString());
 					exc.ToString();
+				}
+				finally
+				{
+					//the log is done: say that we have completed the job
+					monEvt = new MonitorData.JobInfo();
+					monEvt.JobId = jobId;
+					monEvt.Progress = 100;  // 100% done
+					monEvt.Started = true;
+					monEvt.StartTime = timeStart;
+					monEvt.TargetComputer = scanOrder.MachineName;// machine name
+					monEvt.TargetLog = logName; // log
+					MonitorDataManager.AddNotificationObject((object)monEvt);
 				}
 			}
 

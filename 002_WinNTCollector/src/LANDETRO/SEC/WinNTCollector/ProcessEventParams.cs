@@ -1,7 +1,3 @@
-using SelmInterface;
-using LANDETRO.SEC.Selm.Configuration;
-using LANDETRO.SEC.CollectorFramework.Protocols;
-
 
 namespace LANDETRO.SEC.WinNTCollector
 {

@@ -1,8 +1,4 @@
 using System;
-using SelmInterface;
-using LANDETRO.SEC.Selm.Configuration;
-using LANDETRO.SEC.CollectorFramework.Protocols;
-using LANDETRO.SEC.ProcessMonitoring;
 using GarreNo;
 
 namespace LANDETRO.SEC.WinNTCollector
