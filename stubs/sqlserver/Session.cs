@@ -346,7 +346,8 @@ namespace SqlServerStub
                         break;
                     case "sp_columns":
                         Query(new Translated { Sql = "SELECT $db AS TABLE_QUALIFIER, 'dbo' AS TABLE_OWNER, m.name AS TABLE_NAME, " +
-                                                     "p.name AS COLUMN_NAME, lower(p.type) AS TYPE_NAME, 1 - p.\"notnull\" AS NULLABLE, " +
+                                                     "p.name AS COLUMN_NAME, CASE WHEN p.pk > 0 AND upper(p.type) = 'INTEGER' THEN 'int identity' " +
+                                                     "ELSE lower(p.type) END AS TYPE_NAME, 1 - p.\"notnull\" AS NULLABLE, " +
                                                      "p.cid + 1 AS ORDINAL_POSITION FROM sqlite_master m JOIN pragma_table_info(m.name) p " +
                                                      "WHERE m.type = 'table' AND m.name LIKE $table AND p.name LIKE coalesce($column, '%') " +
                                                      "ORDER BY m.name, p.cid" },
