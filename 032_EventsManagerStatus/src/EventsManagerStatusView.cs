@@ -36,10 +36,10 @@ namespace EventsManagerStatus
             InitializeComponent();
             // The renderer is set after InitializeComponent, so it applies to the tool strip the
             // designer created.
-            toolStripViews.Renderer = new SysRenderer(true);
+            toolStripViews.Renderer = new SysRenderer();
             try
             {
-                Settings oSettings = new Settings();
+                selmcrmi.Settings oSettings = new selmcrmi.Settings();
                 oSettings.SetModule("monitor");
                 // If the setting is missing or not a number, tcpPort keeps its default of 7788.
                 tcpPort = int.Parse(oSettings.GetString("MonitorClientPort"));

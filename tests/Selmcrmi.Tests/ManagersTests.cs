@@ -192,7 +192,7 @@ namespace Selmcrmi.Tests
         {
             PannelManager pannels = new PannelManager();
             ViewInfo general = pannels.GetViewInfo("General");
-            Assert.Equal(4, pannels.GetPannelInfosForView(general.Id).Count);
+            Assert.Equal(5, pannels.GetPannelInfosForView(general.Id).Count);
             PannelInfo jobs = pannels.GetPannelInfo("ActiveJobsMonitorPanel");
             jobs.Status = "0";
             pannels.UpdatePannelInfo(jobs);

@@ -49,8 +49,8 @@ namespace EventsManagerStatus.DatabaseModel
         OleDbCommand oleDbCommand;
 
         // Get database password
-        private static string passPhrase = "PASS_PHRASE_PLACEHOLDER";
-        private static string saltValue = "SALT_VALUE_PLACEHOLDER";
+        private static string passPhrase = "<PASS_PHRASE>";
+        private static string saltValue = "<SALT_VALUE>";
         private static string hashAlgorithm = "SHA1";
         private static int passwordIterations = 5;
         private static string initVector = "0123456789012345";
@@ -445,6 +445,12 @@ namespace EventsManagerStatus.DatabaseModel
                 // path is resolved only once per instance.
                 if (oleDbConnection == null)
                 {
+                    // Without the file there are no computers, and OLE DB is not asked: Mono's
+                    // OleDbConnection throws even from its finalizer, which ends the process.
+                    if (!System.IO.File.Exists(new GlobalConfig().DataFolder + @"\selmcfg6.mdb"))
+                    {
+                        return list;
+                    }
                     oleDbConnection = new OleDbConnection(this.GetCfgDatabaseConnectionString());
                     oleDbCommand = new OleDbCommand("SELECT NAME FROM COMPUTERSSETTINGS ORDER BY NAME", oleDbConnection);
                 }

@@ -10,7 +10,7 @@ using EventsManagerStatus.Properties;
 using GarreNo;
 namespace EventsManagerStatus.MonitorPanels
 {
-	public partial class TodayEventsCountMonitorPanel : monitorop.MonitorPanels.MonitorPanel
+	public partial class TodayEventsCountMonitorPanel : MonitorPanel
 	{
 		#region Private Fields
 

@@ -8,6 +8,7 @@ using System.Text;
 using System.Windows.Forms;
 using selmcrmi.DbStructure;
 using monitorop;
+using MonitorData = monitorop.MonitorData;
 using GarreNo;
 using EventsManagerStatus.Charts;
 using EventsManagerStatus.DatabaseModel;

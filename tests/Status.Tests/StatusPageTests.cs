@@ -1,0 +1,212 @@
+using System;
+using System.Collections;
+using System.Data.SqlClient;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.Remoting;
+using System.Runtime.Remoting.Channels;
+using System.Runtime.Remoting.Channels.Tcp;
+using System.Threading;
+using System.Windows.Forms;
+using DbMaintenanceDataProtocols;
+using EventsManagerStatus;
+using EventsManagerStatus.Charts;
+using EventsManagerStatus.MonitorPanels;
+using EventsManagerStatus.Observer;
+using EventsManagerStatus.Views;
+using monitorop;
+using monitorop.MonitorData;
+using selmcrmi;
+using Xunit;
+
+namespace Status.Tests
+{
+    /// <summary>
+    /// The Status page hosted in a form, on a copy of the shipped Data folder whose database
+    /// settings name a new database of the SQL Server stand-in (SQL authentication).
+    /// </summary>
+    public class StatusPageTests : Selmcrmi.Tests.TempStore, IDisposable
+    {
+        private static readonly string Server = "127.0.0.1," + Environment.GetEnvironmentVariable("SQLSERVER_STUB_PORT");
+        private readonly string database = "S" + Guid.NewGuid().ToString("N");
+        private readonly Form host = new Form();
+        private EventsManagerStatusView page;
+
+        public StatusPageTests()
+        {
+            PointDatabaseAt(Server);
+        }
+
+        public new void Dispose()
+        {
+            if (page != null)
+                page.OnClose();
+            host.Dispose();
+            base.Dispose();
+        }
+
+        private void PointDatabaseAt(string server)
+        {
+            DatabaseSettings settings = new DatabaseSettings();
+            settings.SetProperty("ServerName", Encrypt(server));
+            settings.SetProperty("DatabaseName", Encrypt(database));
+            settings.SetProperty("Username", Encrypt("sa"));
+            settings.SetProperty("Password", Encrypt("x"));
+            settings.SaveUpdates();
+        }
+
+        private static string Encrypt(string value)
+        {
+            return StockEx.SetData(value, "<PASS_PHRASE>", "<SALT_VALUE>", "SHA1", 5, "0123456789012345", 256);
+        }
+
+        private void CreateDatabase()
+        {
+            CreateDatabase request = new CreateDatabase();
+            request.ServerName = Server;
+            request.AuthenticationType = AuthenticationType.SQLServer;
+            request.UserName = "sa";
+            request.Password = "x";
+            request.DatabaseName = database;
+            new DbMaintenancePlugin.DbMaintenancePlugin().ProcessData("CreateDatabase", request, true, "dbConfig", false);
+        }
+
+        private static int FreePort()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        private static void Pump(Func<bool> done)
+        {
+            DateTime end = DateTime.Now.AddSeconds(30);
+            while (!done() && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            Assert.True(done());
+        }
+
+        /// <summary>
+        /// The page as the console shows it, reading the database settings of this test.
+        /// </summary>
+        private void ShowPage()
+        {
+            page = new EventsManagerStatusView();
+            // As the database page sends it when the database changes
+            page.OnRequest("idConfigDatabase", "refreshConnection");
+            page.Dock = DockStyle.Fill;
+            host.Controls.Add(page);
+            host.Show();
+        }
+
+        private T PanelOf<T>(string view) where T : MonitorPanel
+        {
+            FieldInfo field = typeof(EventsManagerStatusView).GetField(view, BindingFlags.NonPublic | BindingFlags.Instance);
+            return ((StatusView)field.GetValue(page)).PanelsList.OfType<T>().Single();
+        }
+
+        private static T Find<T>(Control parent) where T : Control
+        {
+            foreach (Control control in parent.Controls)
+            {
+                T found = control as T ?? Find<T>(control);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        private object Ask(string panel, string method)
+        {
+            return page.SendRequest("", panel, method);
+        }
+
+        [Fact]
+        public void ServicePanelReportsTheServiceNotRunning()
+        {
+            ShowPage();
+
+            Label status = PanelOf<ServiceStatusMonitorPanel>("generalStatusView").Controls.OfType<Label>().Single();
+            Pump(() => status.Text.EndsWith("not found."));
+            Assert.False((bool)Ask("ServiceStatusMonitorPanel", "isServiceRunning"));
+        }
+
+        [Fact]
+        public void DatabasePanelReportsConnectedWhileTheServerAnswersAndNotAfter()
+        {
+            CreateDatabase();
+            ShowPage();
+            Pump(() => (bool)Ask("DatabaseBackendMonitorPanel", "isConnected"));
+
+            // The database page's change of server: a port where nothing listens
+            PointDatabaseAt("127.0.0.1," + FreePort());
+            page.OnRequest("idConfigDatabase", "refreshConnection");
+
+            Pump(() => !(bool)Ask("DatabaseBackendMonitorPanel", "isConnected"));
+        }
+
+        /// <summary>
+        /// The service's monitor server (behind the licence check) on a free port of its settings;
+        /// the observer registered on another as the page registers it.
+        /// </summary>
+        [Fact]
+        public void StatsPostedToTheMonitorServerReachTheObserverAndThroughLogStatsTheStatisticsChart()
+        {
+            CreateDatabase();
+            int serverPort = FreePort();
+            int observerPort = FreePort();
+            string settings = Path.Combine(Home, "Data", "settings.xml");
+            File.WriteAllText(settings, File.ReadAllText(settings).Replace(">7787<", ">" + serverPort + "<"));
+            MonitorDataManager.StartRemotingServer();
+            Hashtable properties = new Hashtable();
+            properties["name"] = "observer";
+            properties["port"] = observerPort;
+            properties["rejectRemoteRequests"] = true;
+            TcpChannel channel = new TcpChannel(properties, null, null);
+            ChannelServices.RegisterChannel(channel, false);
+            try
+            {
+                RemotingConfiguration.RegisterWellKnownServiceType(typeof(StatusObserver), "Observer", WellKnownObjectMode.Singleton);
+                MonitorDataProvider provider = (MonitorDataProvider)Activator.GetObject(typeof(MonitorDataProvider),
+                    "tcp://localhost:" + serverPort + "/" + MonitorDataManager.MONITOR_DATA_PROVIDER_URI);
+                provider.RegisterObserver("tcp://localhost:" + observerPort + "/Observer");
+                MachineStats received = null;
+                StatusObserver.OnMachineStatsReceive += delegate(MachineStats stats) { received = stats; };
+
+                MachineStats posted = new MachineStats();
+                posted.Machine = "HOST1";
+                posted.LogName = "Security";
+                posted.ScannedMessages = 12;
+                posted.LastScanDate = posted.TimeStamp = DateTime.Now;
+                MonitorDataManager.AddNotificationObject(posted);
+
+                Pump(() => received != null);
+                Assert.Equal(12, received.ScannedMessages);
+                MonitorDataManager.FlushData();
+                using (SqlConnection connection = new SqlConnection("Data Source=" + Server + ";Initial Catalog=" + database + ";User ID=sa;Password=x"))
+                {
+                    connection.Open();
+                    Pump(() => new SqlCommand("SELECT COUNT(*) FROM LOG_STATS", connection).ExecuteScalar().Equals(1));
+                }
+
+                ShowPage();
+                EventsCountByLogType panel = PanelOf<EventsCountByLogType>("statisticsStatusView");
+                Pump(() => Find<EventsCountByLogTypeChart>(panel) != null && Find<EventsCountByLogTypeChart>(panel).Chart.Series[0].Points[2].YValues[0] == 12);
+                Assert.Equal("Windows", Find<EventsCountByLogTypeChart>(panel).Chart.Series[0].Points[2].AxisLabel);
+            }
+            finally
+            {
+                MonitorDataManager.StopRemotingServer();
+                ChannelServices.UnregisterChannel(channel);
+            }
+        }
+    }
+}
