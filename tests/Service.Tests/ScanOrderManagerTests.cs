@@ -1,11 +1,8 @@
 using System;
 using System.Collections;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
-using monitorop;
 using selmcrmi;
 using selmcrmi.ComputersSettings;
 using SelmProcessor;
@@ -38,15 +35,17 @@ namespace Service.Tests
         }
     }
 
-    public class ScanOrderManagerTests : Selmcrmi.Tests.TempStore
+    public class ScanOrderManagerTests : Database.Tests.TestDatabase
     {
-        /// <summary>The service as OnStart leaves it past the licence check, its timers stopped.</summary>
+        /// <summary>
+        /// The scheduler as OnStart makes it past the licence check, its timers stopped; without the
+        /// service object (and its monitor server), which it needs only to stop.
+        /// </summary>
         internal static ScanOrderManager StartBehindLicence(string depFile)
         {
-            MonitorDataManager.MONITOR_DATA_PROVIDER_PORT = FreePort();
             ServiceProvider sp = new ServiceProvider();
             sp.Initialize(depFile);
-            ScanOrderManager manager = new ScanOrderManager(new SelmProc(), sp);
+            ScanOrderManager manager = new ScanOrderManager(null, sp);
             manager.timer.Enabled = false;
             manager.maintenenceTimer.Enabled = false;
 
@@ -65,15 +64,6 @@ namespace Service.Tests
             return manager;
         }
 
-        internal static int FreePort()
-        {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         [Fact]
         public void SendsTheOrdersOfEnabledComputersAndScanNowRequests()
         {
@@ -83,9 +73,9 @@ namespace Service.Tests
             computers.AddComputer(pc1);
             computers.AddComputer(new ComputerInfo { GroupId = 1, Name = "PC2", Enabled = false, WindowsEventsInheritSettings = true });
             pc1 = computers.GetComputerByName("PC1");
-            string dep = Path.Combine(Home, "test.dep");
+            string dep = Path.Combine(DataFolder, "test.dep");
             File.WriteAllText(dep, "Service.Tests.dll");
-            string resetFile = Path.Combine(Home, "Data", "reset.dat");
+            string resetFile = Path.Combine(DataFolder, "reset.dat");
             RecorderPlugin.Received.Clear();
 
             ScanOrderManager manager = StartBehindLicence(dep);
@@ -101,7 +91,6 @@ namespace Service.Tests
             {
                 manager.timer.Close();
                 manager.maintenenceTimer.Close();
-                MonitorDataManager.StopRemotingServer();
             }
 
             // Scan-now and the due schedule each send one Windows order (group logs) and one W3C order, all for PC1.

@@ -41,12 +41,12 @@ namespace Service.Tests
         }
     }
 
-    public class ServiceProviderTests : Selmcrmi.Tests.TempStore
+    public class ServiceProviderTests : Database.Tests.TestDatabase
     {
         [Fact]
         public void LoadsTheListedPluginsAndRoutesTheirProtocols()
         {
-            string dep = Path.Combine(Home, "test.dep");
+            string dep = Path.Combine(DataFolder, "test.dep");
             File.WriteAllLines(dep, new[] { "# comment", "", "Missing.dll", "Service.Tests.dll" });
             ServiceProvider sp = new ServiceProvider();
             Assert.Equal(0ul, sp.Initialize(dep));
