@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using SelmInterface;
-
 using Sp;
 
 using W3celffCollectorWr;

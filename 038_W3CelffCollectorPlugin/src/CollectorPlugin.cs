@@ -8,6 +8,7 @@ using W3celffDP;
 using GarreNo;
 using selmcrmi.ComputersSettings;
 using monitorop;
+using MonitorData = monitorop.MonitorData;
 
 namespace W3CelffCollectorPlugin
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using monitorop;
+using MonitorData = monitorop.MonitorData;
 using LogicProcessorDP;
 using selmcrmi;
 using selmcrmi.ComputersSettings;
@@ -235,9 +236,8 @@ namespace W3CelffCollectorPlugin
         
             fileInfo.LastScanDate = System.DateTime.Now;
             fileInfo.Machine = data.ComputerName;
-            // The last count is added once more on top of recordsRead. For example, batches of
-            // 1000 and 200 leave recordsRead at 1200, and 1400 is stored.
-            fileInfo.RecordsCollected = recordsRead + count;
+            // The next scan of the file starts after the last entry read.
+            fileInfo.RecordsCollected = recordsRead;
         }
         /// <summary>
         /// Loads the saved per-file stats for the computer into m_filesInfos, keyed by file name. A

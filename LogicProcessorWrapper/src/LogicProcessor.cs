@@ -28,6 +28,8 @@ namespace LogicProcessorWrapper
         private static readonly Regex Rfc3164 = new Regex(@"^<(\d{1,3})>(?:([A-Z][a-z]{2} [ \d]\d \d\d:\d\d:\d\d) (\S+) )?(?:([^\s:\[\]]{1,32})(?:\[(\d+)\])?: ?)?(.*)$", RegexOptions.Singleline);
 
         private readonly bool syslog;
+        private readonly string computerName;
+        private readonly Dictionary<string, int> fileIds = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
         private readonly DBAccessWr db = new DBAccessWr();
         private readonly ODBCRecordSetWr table;
         private readonly List<string> columns = new List<string>();
@@ -43,6 +45,7 @@ namespace LogicProcessorWrapper
         {
             ProfileType profileType;
             string tableName;
+            this.computerName = computerName;
             if (type == 1)
             {
                 syslog = true;
@@ -122,6 +125,8 @@ namespace LogicProcessorWrapper
                     Dictionary<string, string> fields = new Dictionary<string, string>(entry, StringComparer.OrdinalIgnoreCase);
                     if (syslog)
                         ParseSyslog(fields);
+                    else if (!fields.ContainsKey("W3CELF_ID") && fields.ContainsKey("FILE_NAME"))
+                        fields["W3CELF_ID"] = FileId(fields["FILE_NAME"]).ToString(CultureInfo.InvariantCulture);
                     rows.AddRow();
                     ODBCRowWr row = rows.GetRowAt(rows.RowCount() - 1);
                     Fill(row, fields);
@@ -221,6 +226,42 @@ namespace LogicProcessorWrapper
             fields["DATE"] = date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
             fields["TIME"] = date.ToString("HH:mm:ss", CultureInfo.InvariantCulture);
             fields["MESSAGE"] = message;
+        }
+
+        /// <summary>
+        /// The W3CELF_ID of a log file of this processor's computer in W3CELFS; a file not there yet
+        /// is added with the next id.
+        /// </summary>
+        private int FileId(string fileName)
+        {
+            int id;
+            if (fileIds.TryGetValue(fileName, out id))
+                return id;
+            lock (typeof(LogicProcessor))
+            {
+                ODBCRecordSetWr files = db.CreateRecordSet("SELECT * FROM W3CELFS");
+                if (files.IsNull())
+                    throw new InvalidOperationException("Cannot read the table W3CELFS.");
+                ODBCRowSetWr rows = files.CreateRowSet();
+                files.Fetch(rows, 0, files.GetRecordCount());
+                id = 1;
+                for (int i = 0; i < rows.RowCount(); i++)
+                {
+                    ODBCRowWr row = rows.GetRowAt(i);
+                    int fileId = (int)row.GetFieldObject("W3CELF_ID", FieldTypeWr.INTEGERTYPE);
+                    if (string.Equals((string)row.GetFieldObject("FILE_NAME", FieldTypeWr.STRINGTYPE), fileName, StringComparison.OrdinalIgnoreCase)
+                        && string.Equals((string)row.GetFieldObject("COMPUTER", FieldTypeWr.STRINGTYPE), computerName, StringComparison.OrdinalIgnoreCase))
+                        return fileIds[fileName] = fileId;
+                    id = Math.Max(id, fileId + 1);
+                }
+                rows = files.CreateRowSet();
+                rows.AddRow();
+                rows.GetRowAt(0).SetFieldObject("W3CELF_ID", FieldTypeWr.INTEGERTYPE, id);
+                rows.GetRowAt(0).SetFieldObject("FILE_NAME", FieldTypeWr.STRINGTYPE, fileName);
+                rows.GetRowAt(0).SetFieldObject("COMPUTER", FieldTypeWr.STRINGTYPE, computerName);
+                files.Insert(rows);
+                return fileIds[fileName] = id;
+            }
         }
 
         /// <summary>

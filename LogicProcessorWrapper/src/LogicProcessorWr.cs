@@ -18,7 +18,8 @@ namespace LogicProcessorWrapper
     /// separated by spaces. Syslog events give RAW_MESSAGE (the datagram) and SOURCE_COMPUTER (the
     /// sender), and the processor reads the RFC 3164 parts of the message. W3C entries give the
     /// fields of their file by their W3C names (date, time, c-ip, cs-username, s-port, cs-method,
-    /// cs-uri-stem, cs-uri-query, sc-status, cs(User-Agent), …) and FILE_NAME.
+    /// cs-uri-stem, cs-uri-query, sc-status, cs(User-Agent), …) and FILE_NAME; the file is listed
+    /// in W3CELFS with the computer, and its W3CELF_ID tags the entry unless the entry gives one.
     /// </summary>
     public class LogicProcessorWr
     {

@@ -1,0 +1,130 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.Remoting;
+using System.Threading;
+using DbMaintenanceDataProtocols;
+using monitorop;
+using monitorop.MonitorData;
+using selmcrmi.ComputersSettings;
+using W3celffDP;
+using Xunit;
+
+namespace W3C.Tests
+{
+    /// <summary>The monitor's messages, as the console's status page receives them.</summary>
+    public class MessageObserver : MonitorDataObserverBase
+    {
+        public static ArrayList Messages = ArrayList.Synchronized(new ArrayList());
+        public override void OnMessage(Message message) { Messages.Add(message.MessageText); }
+        public override void OnMachineStats(MachineStats stats) { }
+        public override void OnJobInfo(JobInfo jobInfo) { }
+        public override void OnSyslogMessagesInfo(SyslogMessagesInfo syslogMessagesInfo) { }
+        public override void OnResetMonitorData(string machine) { }
+        public override void OnStopMonitor() { }
+        public override object InitializeLifetimeService() { return null; }
+    }
+
+    /// <summary>
+    /// The service's plug-ins in its host, past the licence check, with a database of their own on
+    /// the SQL Server stand-in; WEB1 collects the *.log files of a folder of this machine.
+    /// </summary>
+    public class W3CTests : Database.Tests.TestDatabase, IDisposable
+    {
+        private readonly string logs = Path.Combine(Path.GetTempPath(), "w3c-" + Guid.NewGuid().ToString("N"));
+        private readonly ServiceProvider sp = new ServiceProvider();
+
+        public W3CTests()
+        {
+            Maintain("CreateDatabase", Request(new CreateDatabase(), Name));
+            Directory.CreateDirectory(logs);
+            new ComputersManager().AddComputer(new ComputerInfo { GroupId = 1, Name = "WEB1", Enabled = true, InheritCredentials = true, W3CFolders = { logs + "\\*.log" } });
+            sp.Initialize(Path.Combine(DataFolder, "opspdependencies.dep"));
+        }
+
+        public new void Dispose()
+        {
+            sp.UnInitialize(null);
+            try { Directory.Delete(logs, true); } catch { }
+            base.Dispose();
+        }
+
+        private void Scan()
+        {
+            W3celffScanStart start = new W3celffScanStart { ComputerName = "WEB1", JobId = Guid.NewGuid().ToString() };
+            Assert.Equal(0ul, sp.ProcessData("W3celffScanStart", start, false, "Main", true));
+        }
+
+        [Fact]
+        public void ScansStoreEachEntryOfTheFolderOnce()
+        {
+            File.WriteAllText(Path.Combine(logs, "ex1.log"), "#Software: IIS\n#Version: 1.0\n#Fields: date time c-ip cs-method cs-uri-stem sc-status\n" +
+                "2024-05-01 10:00:00 10.0.0.1 GET /a 200\n2024-05-01 10:00:01 10.0.0.2 GET /b 404\n");
+            File.WriteAllText(Path.Combine(logs, "ex2.log"), "#Fields: time cs-method sc-status cs(User-Agent)\n11:00:00 POST 500 Mozilla/5.0\n");
+            File.WriteAllText(Path.Combine(logs, "notes.txt"), "#Fields: time\n12:00:00\n");
+            List<string> expected = new List<string> {
+                "ex1.log 1 10.0.0.1 GET /a 200 ", "ex1.log 1 10.0.0.2 GET /b 404 ", "ex2.log 2  POST  500 Mozilla/5.0" };
+
+            Scan();
+            Assert.Equal(expected, Rows());
+            Assert.Equal(2, Sql(Name, "SELECT COUNT(*) FROM W3CELFS WHERE COMPUTER = @p0", "WEB1"));
+
+            Scan();
+            Assert.Equal(expected, Rows());
+
+            File.AppendAllText(Path.Combine(logs, "ex2.log"), "#Fields: cs-method sc-status\nGET 304\n");
+            Scan();
+            expected.Add("ex2.log 2  GET  304 ");
+            Assert.Equal(expected, Rows());
+        }
+
+        [Fact]
+        public void MissingFolderIsReportedToTheMonitor()
+        {
+            Directory.Delete(logs);
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            MonitorDataManager.MONITOR_DATA_PROVIDER_PORT = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            MonitorDataManager.StartRemotingServer();
+            MessageObserver observer = new MessageObserver();
+            RemotingServices.Marshal(observer, "W3CObserver");
+            try
+            {
+                new MonitorDataProvider().RegisterObserver("tcp://localhost:" + MonitorDataManager.MONITOR_DATA_PROVIDER_PORT + "/W3CObserver");
+                Scan();
+                string notFound = "Cannot find folder " + logs + "\\*.log on WEB1.";
+                for (int i = 0; i < 100 && !MessageObserver.Messages.Contains(notFound); i++)
+                    Thread.Sleep(100);
+                Assert.Contains(notFound, MessageObserver.Messages.ToArray());
+            }
+            finally
+            {
+                RemotingServices.Disconnect(observer);
+                MonitorDataManager.StopRemotingServer();
+            }
+        }
+
+        // file, W3CELF_ID, c-ip, cs-method, cs-uri-stem, sc-status, cs(User-Agent)
+        private List<string> Rows()
+        {
+            List<string> rows = new List<string>();
+            using (SqlConnection connection = new SqlConnection("Data Source=" + Server + ";Initial Catalog=" + Name + ";User ID=sa;Password=x"))
+            {
+                connection.Open();
+                SqlCommand command = new SqlCommand("SELECT FILE_NAME, W3CELF_ID, [C-IP], [CS-METHOD], [CS-URI-STEM], [SC-STATUS], [CS(USER-AGENT)] FROM W3CELF_ENTRIES ORDER BY ID", connection);
+                using (SqlDataReader reader = command.ExecuteReader())
+                {
+                    while (reader.Read())
+                        rows.Add(Path.GetFileName(reader.GetString(0)) + " " + string.Join(" ", new[] { 1, 2, 3, 4, 5, 6 }.Select(i => Convert.ToString(reader[i]))));
+                }
+            }
+            return rows;
+        }
+    }
+}
