@@ -26,7 +26,8 @@ namespace Status.Tests
 {
     /// <summary>
     /// The Status page hosted in a form, on a copy of the shipped Data folder whose database
-    /// settings name a new database of the SQL Server stand-in (SQL authentication).
+    /// settings name a new database of the SQL Server stand-in (SQL authentication), and whose
+    /// monitor settings name free ports (the monitor server's is read once a process).
     /// </summary>
     public class StatusPageTests : Selmcrmi.Tests.TempStore, IDisposable
     {
@@ -38,6 +39,8 @@ namespace Status.Tests
         public StatusPageTests()
         {
             PointDatabaseAt(Server);
+            string settings = Path.Combine(Home, "Data", "settings.xml");
+            File.WriteAllText(settings, File.ReadAllText(settings).Replace(">7787<", ">" + FreePort() + "<").Replace(">7788<", ">" + FreePort() + "<"));
         }
 
         public new void Dispose()
@@ -154,17 +157,14 @@ namespace Status.Tests
         }
 
         /// <summary>
-        /// The service's monitor server (behind the licence check) on a free port of its settings;
-        /// the observer registered on another as the page registers it.
+        /// The service's monitor server (behind the licence check); the observer registered as the
+        /// page registers it, on another port.
         /// </summary>
         [Fact]
         public void StatsPostedToTheMonitorServerReachTheObserverAndThroughLogStatsTheStatisticsChart()
         {
             CreateDatabase();
-            int serverPort = FreePort();
             int observerPort = FreePort();
-            string settings = Path.Combine(Home, "Data", "settings.xml");
-            File.WriteAllText(settings, File.ReadAllText(settings).Replace(">7787<", ">" + serverPort + "<"));
             MonitorDataManager.StartRemotingServer();
             Hashtable properties = new Hashtable();
             properties["name"] = "observer";
@@ -176,7 +176,7 @@ namespace Status.Tests
             {
                 RemotingConfiguration.RegisterWellKnownServiceType(typeof(StatusObserver), "Observer", WellKnownObjectMode.Singleton);
                 MonitorDataProvider provider = (MonitorDataProvider)Activator.GetObject(typeof(MonitorDataProvider),
-                    "tcp://localhost:" + serverPort + "/" + MonitorDataManager.MONITOR_DATA_PROVIDER_URI);
+                    "tcp://localhost:" + MonitorDataManager.MONITOR_DATA_PROVIDER_PORT + "/" + MonitorDataManager.MONITOR_DATA_PROVIDER_URI);
                 provider.RegisterObserver("tcp://localhost:" + observerPort + "/Observer");
                 MachineStats received = null;
                 StatusObserver.OnMachineStatsReceive += delegate(MachineStats stats) { received = stats; };

@@ -4,7 +4,7 @@ namespace EventsManagerStatus.MonitorPanels
 {
     /// <summary>
     /// Base of the monitor panels that show their data as a list: one row an item, one column a
-    /// field, the last column filling the width.
+    /// field.
     /// </summary>
     public class ListMonitorPanel : MonitorPanel
     {
@@ -18,9 +18,9 @@ namespace EventsManagerStatus.MonitorPanels
             listView.FullRowSelect = true;
             listView.BorderStyle = BorderStyle.None;
             listView.HeaderStyle = ColumnHeaderStyle.Nonclickable;
-            for (int i = 0; i < columns.Length; i++)
+            foreach (string column in columns)
             {
-                listView.Columns.Add(columns[i], (i < columns.Length - 1) ? 110 : -2);
+                listView.Columns.Add(column, 120);
             }
             Controls.Add(listView);
             listView.BringToFront();

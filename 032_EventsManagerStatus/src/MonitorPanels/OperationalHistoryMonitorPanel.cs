@@ -26,6 +26,7 @@ namespace EventsManagerStatus.MonitorPanels
         public OperationalHistoryMonitorPanel()
             : base("Time", "Type", "Source", "Computer", "Message")
         {
+            listView.Columns[4].Width = 400;
             ContextMenuStrip contextMenuStrip = new ContextMenuStrip();
             contextMenuStrip.Items.Add("Clear Messages", null, delegate { PanelsCreator.SendRequest(Name, "", "clearMessages"); });
             listView.ContextMenuStrip = contextMenuStrip;
@@ -53,7 +54,8 @@ namespace EventsManagerStatus.MonitorPanels
 
         private void AddMessage(Message message, int index)
         {
-            listView.Items.Insert(index, new ListViewItem(new string[] { message.TimeStamp.ToString(), message.Type.ToString(),
+            string type = (message.Type == MessageType.Error) ? "Error" : (message.Type == MessageType.Warning) ? "Warning" : "Information";
+            listView.Items.Insert(index, new ListViewItem(new string[] { message.TimeStamp.ToString(), type,
                 GetSource(message.Source), message.Machine, message.MessageText }));
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.Net.Sockets;
 using System.ServiceProcess;
 using System.Windows.Forms;
 using EventsManagerStatus.Properties;
@@ -10,7 +11,9 @@ namespace EventsManagerStatus.MonitorPanels
 {
     /// <summary>
     /// Service Status monitor panel: the state of the processing service (the branding's
-    /// ServiceName). It tells the page when the service starts or stops running, and asks it to
+    /// ServiceName). Where the service controller can't tell (the service is not installed, or the
+    /// platform has no service control, as Mono), the service counts as running while its monitor
+    /// server answers. It tells the page when the service starts or stops running, and asks it to
     /// register the observer again after a failed registration, once the service runs.
     /// </summary>
     public class ServiceStatusMonitorPanel : MonitorPanel
@@ -19,7 +22,7 @@ namespace EventsManagerStatus.MonitorPanels
         private BackgroundWorker backgroundWorkerRefreshData;
         private string serviceName;
         /// <summary>
-        /// Null when the service can't be found (or the service controller can't tell).
+        /// Null when the service can't be found.
         /// </summary>
         private ServiceControllerStatus? status;
         private bool isServiceRunning;
@@ -56,6 +59,16 @@ namespace EventsManagerStatus.MonitorPanels
             {
                 status = null;
                 LANDETROLog.LogInfo("Service '{0}' not found: {1}", serviceName, ex.Message);
+                try
+                {
+                    using (new TcpClient("localhost", monitorop.MonitorDataManager.MONITOR_DATA_PROVIDER_PORT))
+                    {
+                        status = ServiceControllerStatus.Running;
+                    }
+                }
+                catch (SocketException)
+                {
+                }
             }
         }
 
