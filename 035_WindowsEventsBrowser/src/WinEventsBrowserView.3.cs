@@ -428,7 +428,7 @@ namespace WindowsEventsBrowser
                             text = "";
                             if (this.columnType == this.evtColumnType)
                             {
-                                text = this.RetriveVirtualItemText(i, j);
+                                text = this.RetriveVirtualItemText(i, j, dbGateway);
                             }
                             else
                             {
@@ -720,19 +720,21 @@ namespace WindowsEventsBrowser
         /// <summary>
         /// Text for one grid cell in the event layout. Returns "" on any error.
         /// </summary>
-        private string RetriveVirtualItemText(int rowIndex, int columnIndex)
+        private string RetriveVirtualItemText(int rowIndex, int columnIndex, DatabaseGateway dbGateway = null)
         {
             try
             {
+                // Export reads the rows of its own gateway; the grid those of the page.
+                dbGateway = dbGateway ?? this.databaseGateway;
                 string id = ((ColumnHeaderItem) this.dataGridView.Columns[columnIndex].Tag).Id;
                 if (!id.Contains("field"))
                 {
                     string fieldName = this.crmiGateway.GetFieldName(this.dataGridView.Columns[columnIndex].HeaderText);
-                    object fieldValue = this.databaseGateway.GetFieldValue(rowIndex, fieldName);
+                    object fieldValue = dbGateway.GetFieldValue(rowIndex, fieldName);
                     string str3 = this.crmiGateway.GetFieldDisplayValue(fieldName, fieldValue);
                     return str3.Trim();
                 }
-                string str4 = (string) this.databaseGateway.GetFieldValue(rowIndex, this.extTagField);
+                string str4 = (string) dbGateway.GetFieldValue(rowIndex, this.extTagField);
                 string header = this.dataGridView.Columns[columnIndex].HeaderText;
                 header = header.Substring(header.IndexOf(" ") + 1);
                 if (header.Length == 1)

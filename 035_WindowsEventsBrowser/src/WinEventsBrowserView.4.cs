@@ -23,8 +23,6 @@ namespace WindowsEventsBrowser
     public partial class WinEventsBrowserView : PageControl
     {
         // Variables
-        private IContainer components = null;
-
         private string extTagField = "REL_EXT_TAGS";
         private string relExtTags = "REL_EXT_TAGS";
         private string extTags = "EXT_TAGS";

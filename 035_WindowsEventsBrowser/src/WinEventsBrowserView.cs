@@ -8,8 +8,8 @@ using CalvaTro.UI_Controls;
 using ColorButton;
 using FilterModuleWrapper;
 using selmcrmi;
+using DbStructure = selmcrmi.DbStructure;
 using CommonUtils;
-using CalvaTro.Utils;
 
 namespace WindowsEventsBrowser
 {

@@ -1,0 +1,198 @@
+using System;
+using System.ComponentModel;
+using System.Data.SqlClient;
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+using CalvaTro;
+using ConfigParts.Tests;
+using DbMaintenanceDataProtocols;
+using MultipleControls;
+using WindowsEventsBrowser;
+using Xunit;
+
+namespace WinBrowser.Tests
+{
+    /// <summary>
+    /// The Windows events browser opened through the console (page idWinBrowser) on a log database
+    /// holding 250 Application events (event id 1000 + i, computers hostA (even) / hostB (odd), the
+    /// message template "Disk %1 is full" filled from the event's tags) and 3 Security events, two of
+    /// them with logon and process parameter rows; the parameter tables also hold rows no event uses.
+    /// </summary>
+    public class WinBrowserTests : Database.Tests.TestDatabase
+    {
+        public WinBrowserTests()
+        {
+            Maintain("CreateDatabase", Request(new CreateDatabase(), Name));
+            Maintain("CreateDatabase", Request(new CreateDatabase(), Name + "Bkp"));
+            using (SqlConnection connection = new SqlConnection("Data Source=" + Server + ";Initial Catalog=" + Name + ";User ID=sa;Password=x"))
+            {
+                connection.Open();
+                for (int i = 0; i < 253; i++)
+                {
+                    SqlCommand insert = new SqlCommand("INSERT INTO " + (i < 250 ? "APPLICATION_EVENTS" : "EVENTS") + " (EVENTID, TYPE, EVENT_DATE, EVENT_TIME, SOURCE, CATEGORY, USERNAME, COMPUTER, IN_WORK_HOURS, PC_ALERT_LEVEL, EXT_TAGS, SELMID, RULE_NAME, DESCRIPTION_ID" + (i < 250 ? "" : ", LOGON_KEY, PROCESS_KEY") + ") VALUES (@id, 1, @d, @t, 'Disk', '', 'bob', @c, 1, 0, @tags, @id, '', 1" + (i < 250 ? "" : ", @l, @p") + ")", connection);
+                    insert.Parameters.AddWithValue("@id", 1000 + i);
+                    insert.Parameters.AddWithValue("@d", DateTime.Today);
+                    insert.Parameters.AddWithValue("@t", new DateTime(1980, 1, 1).AddSeconds(i));
+                    insert.Parameters.AddWithValue("@c", i % 2 == 0 ? "hostA" : "hostB");
+                    insert.Parameters.AddWithValue("@tags", "%@01@C" + i + "~%~");
+                    insert.Parameters.AddWithValue("@l", i == 252 ? "" : "L1");
+                    insert.Parameters.AddWithValue("@p", i == 252 ? "" : "P1");
+                    insert.ExecuteNonQuery();
+                }
+                new SqlCommand("INSERT INTO DESCRIPTIONS (DESCRIPTION_ID, EVENT_ID, DESCRIPTION, SOURCE_HASH) VALUES (1, 1000, 'Disk %1 is full', '')", connection).ExecuteNonQuery();
+                new SqlCommand("INSERT INTO LPARAMS (RAW_ID, USER_NAME, [DOMAIN], STATE) VALUES ('L1', 'alice', 'CORP', 1), ('L8', 'kept', 'CORP', 0), ('L9', 'gone', 'CORP', 1)", connection).ExecuteNonQuery();
+                new SqlCommand("INSERT INTO PPARAMS (RAW_ID, FILE_NAME, STATE) VALUES ('P1', 'app.exe', 1), ('P9', 'gone.exe', 1)", connection).ExecuteNonQuery();
+            }
+        }
+
+        private static object Call(object page, string method, params object[] args)
+        {
+            return typeof(WinEventsBrowserView).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(page, args);
+        }
+
+        /// <summary>
+        /// Runs the message loop until no worker of the page is busy.
+        /// </summary>
+        private static void Wait(WinEventsBrowserView page)
+        {
+            DateTime end = DateTime.Now.AddSeconds(60);
+            bool busy = true;
+            while (busy && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+                busy = false;
+                foreach (FieldInfo field in typeof(WinEventsBrowserView).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+                    if (field.FieldType == typeof(BackgroundWorker) && ((BackgroundWorker)field.GetValue(page)).IsBusy)
+                        busy = true;
+            }
+            Application.DoEvents();
+        }
+
+        /// <summary>
+        /// The page as the console's menu opens it, showing its first log (Security).
+        /// </summary>
+        private static WinEventsBrowserView Open(out Form mainForm)
+        {
+            IFramework console = UI.StartConsole(out mainForm);
+            mainForm.Size = new Size(1200, 800);
+            mainForm.Show();
+            console.SendRequest("mainFramework", "idWinBrowser", "select", true);
+            WinEventsBrowserView page = (WinEventsBrowserView)mainForm.Controls.Find("WinEventsBrowserView", true)[0];
+            Wait(page);
+            return page;
+        }
+
+        private static DataGridView Grid(WinEventsBrowserView page)
+        {
+            return UI.Get<DataGridView>(page, "dataGridView");
+        }
+
+        private static void Select(WinEventsBrowserView page, string tree, int node)
+        {
+            TreeView view = UI.Get<Control>(page, tree).Controls.Find("navigationTree", true)[0] as TreeView;
+            view.SelectedNode = view.Nodes[node];
+            Wait(page);
+        }
+
+        private int Count(string sql)
+        {
+            return Convert.ToInt32(Sql(Name, "SELECT COUNT(*) FROM " + sql));
+        }
+
+        [Fact]
+        public void LogIsListedInPagesSortedByAClickedColumnWithTheSelectedEventsDescription()
+        {
+            Form mainForm;
+            WinEventsBrowserView page = Open(out mainForm);
+            using (mainForm)
+            {
+                Assert.Equal("idWinBrowser", page.ID);
+                Select(page, "treeNavigationPanel", 2);
+                DataGridView grid = Grid(page);
+                Assert.Equal(250, grid.RowCount);
+                int eventId = grid.Columns["EVENTID"].Index;
+                for (int click = 0; click < 2; click++)
+                {
+                    Call(page, "dataGridView_ColumnHeaderMouseClick", grid, new DataGridViewCellMouseEventArgs(eventId, -1, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)));
+                    Wait(page);
+                }
+
+                Assert.Equal(System.Windows.Forms.SortOrder.Descending, grid.Columns[eventId].HeaderCell.SortGlyphDirection);
+                Assert.Equal(new object[] { "1249", "hostB", "1010", "hostA" },
+                    new[] { grid.Rows[0].Cells[eventId].Value, grid.Rows[0].Cells["COMPUTER"].Value, grid.Rows[239].Cells[eventId].Value, grid.Rows[239].Cells["COMPUTER"].Value });
+                grid.CurrentCell = grid.Rows[239].Cells[eventId];
+                Assert.StartsWith("Disk C10 is full\n", UI.Get<RichTextBox>(page, "richTextBox").Text);
+            }
+        }
+
+        [Fact]
+        public void SavedFilterShowsOnlyTheEventsItMatches()
+        {
+            Form mainForm;
+            WinEventsBrowserView page = Open(out mainForm);
+            using (mainForm)
+            {
+                Select(page, "treeNavigationPanel", 2);
+                UI.WhenShown("DialogFilter", delegate(Form dlg)
+                {
+                    UI.Get<TextBox>(dlg, "edName").Text = "Host A";
+                    UI.WhenShown("DialogFilterCondition", delegate(Form condition)
+                    {
+                        ListView fields = UI.Get<ListView>(condition, "listView");
+                        for (int i = 0; i < fields.VirtualListSize; i++)
+                            if (fields.Items[i].Text == "Computer")
+                                fields.SelectedIndices.Add(i);
+                        UI.Get<MultipleControl>(condition, "multipleControl").Value = "hostA";
+                        UI.Get<Button>(condition, "btnOk").PerformClick();
+                    });
+                    UI.Get<Button>(dlg, "btnAdd").PerformClick();
+                    UI.Get<Button>(dlg, "btnOk").PerformClick();
+                });
+                Call(page, "OnCreateFilter");
+                Wait(page);
+
+                Assert.Equal("Host A", UI.Get<Label>(page, "lblViewerTitle").Text.Substring(0, 6));
+                Assert.Equal(125, Grid(page).RowCount);
+                Assert.Equal("hostA", Grid(page).Rows[124].Cells["COMPUTER"].Value);
+            }
+        }
+
+        [Fact]
+        public void ActivityHistoryListsTheSecurityEventsWithTheirCallerAndProcess()
+        {
+            Form mainForm;
+            WinEventsBrowserView page = Open(out mainForm);
+            using (mainForm)
+            {
+                Select(page, "treeNavigationPanelActivityHistory", 0);
+
+                DataGridView grid = Grid(page);
+                Assert.Equal(2, grid.RowCount);
+                Assert.Equal(new object[] { "alice", "app.exe" }, new[] { grid.Rows[1].Cells["caller"].Value, grid.Rows[1].Cells["process"].Value });
+            }
+        }
+
+        [Fact]
+        public void ClearAllOnTheSecurityLogRemovesItsEventsAndTheParameterRowsNoEventUses()
+        {
+            Form mainForm;
+            WinEventsBrowserView page = Open(out mainForm);
+            using (mainForm)
+            {
+                Assert.Equal(3, Grid(page).RowCount);
+                UI.WhenShown("DialogClearEvents", delegate(Form dlg)
+                {
+                    UI.Get<RadioButton>(dlg, "rbDelete").Checked = true;
+                    UI.Get<Button>(dlg, "btnOk").PerformClick();
+                });
+                Call(page, "OnClearAll");
+                Wait(page);
+
+                Assert.Equal(0, Grid(page).RowCount);
+                Assert.Equal(new[] { 0, 250, 1, 0 }, new[] { Count("EVENTS"), Count("APPLICATION_EVENTS"), Count("LPARAMS"), Count("PPARAMS") });
+            }
+        }
+    }
+}
