@@ -377,6 +377,12 @@ namespace EventsManagerStatus
                         tcpChannel = new TcpChannel(channelProperties, null, null);
 
                         ChannelServices.RegisterChannel(tcpChannel, false);
+
+                        // StatusObserver is a Singleton well-known type, so every callback from the
+                        // service lands on one shared instance. Its events are static, which is why
+                        // the handlers are attached to the type. Its URI can be registered only once.
+                        RemotingConfiguration.RegisterWellKnownServiceType(typeof(StatusObserver),
+                            "Observer", WellKnownObjectMode.Singleton);
                     }
                     else
                     {
@@ -389,12 +395,6 @@ namespace EventsManagerStatus
                         (MonitorDataManager.MONITOR_DATA_PROVIDER_URI), MonitorDataManager.MONITOR_DATA_PROVIDER_PORT);
                     MonitorDataProvider provider = (MonitorDataProvider)Activator.GetObject(
                         typeof(MonitorDataProvider), providerUri);
-
-                    // StatusObserver is a Singleton well-known type, so every callback from the
-                    // service lands on one shared instance. Its events are static, which is why
-                    // the handlers are attached to the type.
-                    RemotingConfiguration.RegisterWellKnownServiceType(typeof(StatusObserver),
-                        "Observer", WellKnownObjectMode.Singleton);
 
                     if (provider != null)
                     {
