@@ -99,7 +99,7 @@ namespace EventsManagerStatus.MonitorPanels
             dataGridViewCellStyle4.WrapMode = DataGridViewTriState.True;
             this.dataGridView.RowHeadersDefaultCellStyle = dataGridViewCellStyle4;
             this.dataGridView.RowHeadersVisible = false;
-            this.dataGridView.RowTemplate.Height = 16;
+            this.dataGridView.RowTemplate.Height = 18;
             this.dataGridView.RowTemplate.Resizable = DataGridViewTriState.False;
             this.dataGridView.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             this.dataGridView.StandardTab = true;
