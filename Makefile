@@ -22,7 +22,6 @@ deps:
 
 build: $(NATIVE)
 	dotnet build $(SOLUTION) -nologo -v q -clp:NoSummary
-	dotnet build stubs/sqlserver/SqlServerStub.csproj -nologo -v q -clp:NoSummary
 
 bin/lib%.so: stubs/native/%.c
 	mkdir -p bin && gcc -shared -fPIC -O2 -o $@ $<
