@@ -15,7 +15,7 @@ namespace ScanningProfiles
         /// The codes of the TYPE column (EVENTS.TYPE in fieldvalues.xml), in EventTypes order:
         /// Error, Warning, Information, Audit Success, Audit Failure.
         /// </summary>
-        private static readonly int[] typeCodes = { 1, 2, 3, 4, 5 };
+        private static readonly int[] typeCodes = { 1, 2, 4, 8, 16 };
 
         private List<List<FiltersSettings.FilterLine>> groups = new List<List<FiltersSettings.FilterLine>>();
         private List<FiltersSettings.FilterLine> extended = new List<FiltersSettings.FilterLine>();

@@ -60,7 +60,7 @@ namespace Database.Tests
             Assert.Equal(new[] { 1, 1, 3 }, new[] { rest.RowSet.RowCount(), rest.RowSet.GetRowAt(0).GetIntField("EVENTID"), rest.TotalRecordCount });
             // A coded column is shown as its text and read as its code
             Assert.Equal(FieldTypeWr.STRINGTYPE, row.GetFieldType("TYPE"));
-            Assert.Equal("Audit Success", row.GetFieldObject("TYPE", FieldTypeWr.STRINGTYPE));
+            Assert.Equal("Information", row.GetFieldObject("TYPE", FieldTypeWr.STRINGTYPE));
             Assert.Equal(4, row.GetIntField("TYPE"));
         }
 

@@ -77,7 +77,7 @@ namespace Profiles.Tests
             Assert.Equal(new List<string> {
                 "(EVENTID = 528 OR", "(EVENTID > 4623 AND", "EVENTID < 4626)) AND",
                 "(SOURCE = Security) AND",
-                "(TYPE = 4 OR", "TYPE = 5) AND" }, lines);
+                "(TYPE = 8 OR", "TYPE = 16) AND" }, lines);
         }
 
         [Fact]
