@@ -172,8 +172,8 @@ namespace Browsers.Tests
                 Wait(page);
                 DataGridView grid = Grid(page);
                 Assert.Equal(62, grid.RowCount);
-                int computer = grid.Columns["SOURCE_COMPUTER"].Index;
-                int severity = grid.Columns["SEVERITY"].Index;
+                int computer = grid.Columns["source_computer"].Index;
+                int severity = grid.Columns["severity"].Index;
                 Assert.Equal(new object[] { "hostA", "Critical" }, new[] { grid.Rows[61].Cells[computer].Value, grid.Rows[61].Cells[severity].Value });
             }
         }
@@ -186,6 +186,8 @@ namespace Browsers.Tests
                 SyslogEventsBrowserView page = Open(form);
                 Call(page, "OnCustomizeView");
                 UI.Get<RadioButton>(page, "btnColors").Checked = true;
+                page.cbColumnColor.SelectedItem = "Severity";
+                Assert.Equal(1, page.cbOperator.Items.Count);
                 page.cbColumnColor.SelectedItem = "Computer";
                 page.cbOperator.SelectedItem = "Equal";
                 page.edValue.Text = "hostB";

@@ -178,11 +178,11 @@ namespace Selmcrmi.Tests
             for (string id = columns.MoveFirstColumn(2); id != ""; id = columns.MoveNextColumn())
                 count++;
             Assert.Equal(10, count);
-            columns.MoveToColumnById(2, "MESSAGE");
+            columns.MoveToColumnById(2, "message");
             columns.SetProperty("Width", "321");
             columns.SaveUpdates();
             EvtViewerColumns reread = new EvtViewerColumns();
-            reread.MoveToColumnById(2, "MESSAGE");
+            reread.MoveToColumnById(2, "message");
             Assert.Equal("321", reread.GetProperty("Width"));
             Assert.Equal("", reread.MoveFirstColumn(9));
         }

@@ -112,7 +112,7 @@ namespace WinBrowser.Tests
                 Select(page, "treeNavigationPanel", 2);
                 DataGridView grid = Grid(page);
                 Assert.Equal(250, grid.RowCount);
-                int eventId = grid.Columns["EVENTID"].Index;
+                int eventId = grid.Columns["eventid"].Index;
                 for (int click = 0; click < 2; click++)
                 {
                     Call(page, "dataGridView_ColumnHeaderMouseClick", grid, new DataGridViewCellMouseEventArgs(eventId, -1, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)));

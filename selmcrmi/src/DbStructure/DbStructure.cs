@@ -119,13 +119,14 @@ namespace selmcrmi.DbStructure
         }
 
         /// <summary>
-        /// The display name of a column of a kind of log; the id itself when it is not a column.
+        /// The display name of a column of a kind of log (ids are lower-case column names); the id
+        /// itself when it is not a column.
         /// </summary>
         public string GetStringForColumn(LogType type, string id)
         {
             TableDefinition table = GetTableDefinition(type);
-            if (table != null && table.ColumnsNameHash.Contains(id))
-                return ((ColumnDefinition)table.ColumnsNameHash[id]).DisplayName;
+            if (table != null && table.ColumnsNameHash.Contains(id.ToUpperInvariant()))
+                return ((ColumnDefinition)table.ColumnsNameHash[id.ToUpperInvariant()]).DisplayName;
             return id;
         }
 
