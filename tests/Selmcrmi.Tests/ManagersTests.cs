@@ -167,7 +167,7 @@ namespace Selmcrmi.Tests
             Assert.Equal(FieldType.Date, ((ColumnDefinition)events.ColumnsNameHash["EVENT_DATE"]).FieldType);
             Assert.Equal("W3CELF_ENTRIES", info.GetTableDefinition(LogType.W3CLog).Name);
             Assert.Equal("Facility", info.GetStringForColumn(LogType.Syslog, "FACILITY"));
-            Assert.Equal("caller", info.GetStringForColumn(LogType.Windows, "caller"));
+            Assert.Equal("Caller", info.GetStringForColumn(LogType.Windows, "caller"));
         }
 
         [Fact]

@@ -171,6 +171,7 @@ namespace WinBrowser.Tests
                 DataGridView grid = Grid(page);
                 Assert.Equal(2, grid.RowCount);
                 Assert.Equal(new object[] { "alice", "app.exe" }, new[] { grid.Rows[1].Cells["caller"].Value, grid.Rows[1].Cells["process"].Value });
+                Assert.Equal(new[] { "Caller", "Date" }, new[] { grid.Columns["caller"].HeaderText, grid.Columns["date"].HeaderText });
             }
         }
 

@@ -35,29 +35,17 @@ namespace selmcrmi.DbStructure
 
         public void AddLogTableInfo(LogTableInfo log)
         {
-            Store.Update<LogTableInfo>(LogTablesFile, delegate(List<LogTableInfo> logs)
-            {
-                log.Id = Store.NextId(logs, delegate(LogTableInfo l) { return l.Id; });
-                logs.Add(log);
-            });
+            Store.Add(LogTablesFile, log);
         }
 
         public void UpdateLogTableInfo(LogTableInfo log)
         {
-            Store.Update<LogTableInfo>(LogTablesFile, delegate(List<LogTableInfo> logs)
-            {
-                int index = logs.FindIndex(delegate(LogTableInfo l) { return l.Id == log.Id; });
-                if (index >= 0)
-                    logs[index] = log;
-            });
+            Store.Replace(LogTablesFile, log);
         }
 
         public void DeleteLogTableInfo(int id)
         {
-            Store.Update<LogTableInfo>(LogTablesFile, delegate(List<LogTableInfo> logs)
-            {
-                logs.RemoveAll(delegate(LogTableInfo l) { return l.Id == id; });
-            });
+            Store.Remove<LogTableInfo>(LogTablesFile, id);
         }
 
         /// <summary>
@@ -119,15 +107,16 @@ namespace selmcrmi.DbStructure
         }
 
         /// <summary>
-        /// The display name of a column of a kind of log (ids are lower-case column names); the id
-        /// itself when it is not a column.
+        /// The display name of a column of a kind of log (ids are lower-case column names), else
+        /// the text of the id in the "columns" module of resstrings.xml, else the id itself.
         /// </summary>
         public string GetStringForColumn(LogType type, string id)
         {
             TableDefinition table = GetTableDefinition(type);
             if (table != null && table.ColumnsNameHash.Contains(id.ToUpperInvariant()))
                 return ((ColumnDefinition)table.ColumnsNameHash[id.ToUpperInvariant()]).DisplayName;
-            return id;
+            string text = Store.ReadValue("resstrings.xml", "columns", id);
+            return text != "" ? text : id;
         }
 
         private LogTableInfo Find(Predicate<LogTableInfo> match)
@@ -139,7 +128,7 @@ namespace selmcrmi.DbStructure
     /// <summary>
     /// A log kept in the database and the table that holds it.
     /// </summary>
-    public class LogTableInfo
+    public class LogTableInfo : IStored
     {
         public int Id { get; set; }
         public string LogName { get; set; }
