@@ -54,7 +54,7 @@ namespace selmcrmi
         {
             Store.Update<Filter>(FiltersFile, delegate(List<Filter> filters)
             {
-                filter.Id = Store.NextId(filters, delegate(Filter f) { return f.Id; });
+                filter.Id = Store.NextId(filters);
                 NumberLines(filter.Lines, filter.Id);
                 filters.Add(filter);
             });
@@ -75,10 +75,7 @@ namespace selmcrmi
 
         public void DeleteFilter(Filter filter)
         {
-            Store.Update<Filter>(FiltersFile, delegate(List<Filter> filters)
-            {
-                filters.RemoveAll(delegate(Filter f) { return f.Id == filter.Id; });
-            });
+            Store.Remove<Filter>(FiltersFile, filter.Id);
         }
 
         /// <summary>
@@ -123,7 +120,7 @@ namespace selmcrmi
         /// A saved filter: a colour rule, a viewer query or a scanning rule's condition.
         /// </summary>
         [Serializable]
-        public class Filter
+        public class Filter : IStored
         {
             public int Id { get; set; }
             /// <summary>The log or parent filter it stands under.</summary>

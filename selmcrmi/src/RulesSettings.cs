@@ -29,18 +29,14 @@ namespace selmcrmi
             /// </summary>
             public void AddRule(Rule rule)
             {
-                Store.Update<Rule>(RulesFile, delegate(List<Rule> rules)
-                {
-                    rule.Id = Store.NextId(rules, delegate(Rule r) { return r.Id; });
-                    rules.Add(rule);
-                });
+                Store.Add(RulesFile, rule);
             }
         }
 
         /// <summary>
         /// A rule: the logs it watches, its condition as entered (Tag) and the filter built from it.
         /// </summary>
-        public class Rule
+        public class Rule : IStored
         {
             public int Id { get; set; }
             public int ProfileId { get; set; }

@@ -160,12 +160,45 @@ namespace selmcrmi
         /// <summary>
         /// The next free id of a list: one more than the highest in use.
         /// </summary>
-        internal static int NextId<T>(List<T> items, Func<T, int> id)
+        internal static int NextId<T>(List<T> items) where T : IStored
         {
             int next = 1;
             foreach (T item in items)
-                next = Math.Max(next, id(item) + 1);
+                next = Math.Max(next, item.Id + 1);
             return next;
+        }
+
+        /// <summary>
+        /// Stores a new item under the next free id, which is also set on the given object.
+        /// </summary>
+        internal static void Add<T>(string file, T item) where T : IStored
+        {
+            Update<T>(file, delegate(List<T> items)
+            {
+                item.Id = NextId(items);
+                items.Add(item);
+            });
+        }
+
+        /// <summary>
+        /// Replaces the stored item of the same id; the list stays as it is when there is none.
+        /// </summary>
+        internal static void Replace<T>(string file, T item) where T : IStored
+        {
+            Update<T>(file, delegate(List<T> items)
+            {
+                int index = items.FindIndex(delegate(T stored) { return stored.Id == item.Id; });
+                if (index >= 0)
+                    items[index] = item;
+            });
+        }
+
+        internal static void Remove<T>(string file, int id) where T : IStored
+        {
+            Update<T>(file, delegate(List<T> items)
+            {
+                items.RemoveAll(delegate(T stored) { return stored.Id == id; });
+            });
         }
 
         private static XmlSerializer SerializerOf(Type type)
@@ -178,5 +211,13 @@ namespace selmcrmi
                 return serializer;
             }
         }
+    }
+
+    /// <summary>
+    /// An item of a list file, known by the id the store gives it.
+    /// </summary>
+    internal interface IStored
+    {
+        int Id { get; set; }
     }
 }

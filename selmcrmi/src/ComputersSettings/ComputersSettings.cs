@@ -38,21 +38,12 @@ namespace selmcrmi.ComputersSettings
         /// </summary>
         public void AddGroup(ComputerGroupInfo group)
         {
-            Store.Update<ComputerGroupInfo>(GroupsFile, delegate(List<ComputerGroupInfo> groups)
-            {
-                group.Id = Store.NextId(groups, delegate(ComputerGroupInfo g) { return g.Id; });
-                groups.Add(group);
-            });
+            Store.Add(GroupsFile, group);
         }
 
         public void UpdateGroup(ComputerGroupInfo group)
         {
-            Store.Update<ComputerGroupInfo>(GroupsFile, delegate(List<ComputerGroupInfo> groups)
-            {
-                int index = groups.FindIndex(delegate(ComputerGroupInfo g) { return g.Id == group.Id; });
-                if (index >= 0)
-                    groups[index] = group;
-            });
+            Store.Replace(GroupsFile, group);
         }
 
         /// <summary>
@@ -64,10 +55,7 @@ namespace selmcrmi.ComputersSettings
             {
                 computers.RemoveAll(delegate(ComputerInfo c) { return c.GroupId == id; });
             });
-            Store.Update<ComputerGroupInfo>(GroupsFile, delegate(List<ComputerGroupInfo> groups)
-            {
-                groups.RemoveAll(delegate(ComputerGroupInfo g) { return g.Id == id; });
-            });
+            Store.Remove<ComputerGroupInfo>(GroupsFile, id);
         }
 
         /// <summary>
@@ -104,36 +92,24 @@ namespace selmcrmi.ComputersSettings
         /// </summary>
         public void AddComputer(ComputerInfo computer)
         {
-            Store.Update<ComputerInfo>(ComputersFile, delegate(List<ComputerInfo> computers)
-            {
-                computer.Id = Store.NextId(computers, delegate(ComputerInfo c) { return c.Id; });
-                computers.Add(computer);
-            });
+            Store.Add(ComputersFile, computer);
         }
 
         public void UpdateComputer(ComputerInfo computer)
         {
-            Store.Update<ComputerInfo>(ComputersFile, delegate(List<ComputerInfo> computers)
-            {
-                int index = computers.FindIndex(delegate(ComputerInfo c) { return c.Id == computer.Id; });
-                if (index >= 0)
-                    computers[index] = computer;
-            });
+            Store.Replace(ComputersFile, computer);
         }
 
         public void DeleteComputer(int id)
         {
-            Store.Update<ComputerInfo>(ComputersFile, delegate(List<ComputerInfo> computers)
-            {
-                computers.RemoveAll(delegate(ComputerInfo c) { return c.Id == id; });
-            });
+            Store.Remove<ComputerInfo>(ComputersFile, id);
         }
     }
 
     /// <summary>
     /// A group of computers and the scan settings its computers inherit.
     /// </summary>
-    public class ComputerGroupInfo
+    public class ComputerGroupInfo : IStored
     {
         public int Id { get; set; }
         public string Name { get; set; }
@@ -169,7 +145,7 @@ namespace selmcrmi.ComputersSettings
     /// <summary>
     /// A computer; the *Inherit* flags take the values of its group instead of its own.
     /// </summary>
-    public class ComputerInfo
+    public class ComputerInfo : IStored
     {
         public int Id { get; set; }
         public int GroupId { get; set; }

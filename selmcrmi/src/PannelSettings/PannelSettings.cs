@@ -34,12 +34,7 @@ namespace selmcrmi.PannelSettings
 
         public void UpdatePannelInfo(PannelInfo pannel)
         {
-            Store.Update<PannelInfo>(PannelsFile, delegate(List<PannelInfo> pannels)
-            {
-                int index = pannels.FindIndex(delegate(PannelInfo p) { return p.Id == pannel.Id; });
-                if (index >= 0)
-                    pannels[index] = pannel;
-            });
+            Store.Replace(PannelsFile, pannel);
         }
     }
 
@@ -58,7 +53,7 @@ namespace selmcrmi.PannelSettings
     /// A panel (Name = its class in EventsManagerStatus.MonitorPanels), its place in its view's grid
     /// and whether it is expanded (Status "1").
     /// </summary>
-    public class PannelInfo
+    public class PannelInfo : IStored
     {
         public int Id { get; set; }
         public int ViewId { get; set; }

@@ -41,21 +41,12 @@ namespace selmcrmi.ProfilesSettings
 
         public void AddActionProfile(ActionProfile profile)
         {
-            Store.Update<ActionProfile>(ActionsFile, delegate(List<ActionProfile> profiles)
-            {
-                profile.Id = Store.NextId(profiles, delegate(ActionProfile p) { return p.Id; });
-                profiles.Add(profile);
-            });
+            Store.Add(ActionsFile, profile);
         }
 
         public void UpdateActionProfile(ActionProfile profile)
         {
-            Store.Update<ActionProfile>(ActionsFile, delegate(List<ActionProfile> profiles)
-            {
-                int index = profiles.FindIndex(delegate(ActionProfile p) { return p.Id == profile.Id; });
-                if (index >= 0)
-                    profiles[index] = profile;
-            });
+            Store.Replace(ActionsFile, profile);
         }
     }
 
@@ -92,7 +83,7 @@ namespace selmcrmi.ProfilesSettings
     /// <summary>
     /// What is done with an event of one alert level: archive it, alert users and groups, run a file.
     /// </summary>
-    public class ActionProfile
+    public class ActionProfile : IStored
     {
         public int Id { get; set; }
         public string Name { get; set; }

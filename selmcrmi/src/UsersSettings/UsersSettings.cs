@@ -31,21 +31,12 @@ namespace selmcrmi.UsersSettings
 
         public void AddGroup(Group group)
         {
-            Store.Update<Group>(GroupsFile, delegate(List<Group> groups)
-            {
-                group.Id = Store.NextId(groups, delegate(Group g) { return g.Id; });
-                groups.Add(group);
-            });
+            Store.Add(GroupsFile, group);
         }
 
         public void UpdateGroup(Group group)
         {
-            Store.Update<Group>(GroupsFile, delegate(List<Group> groups)
-            {
-                int index = groups.FindIndex(delegate(Group g) { return g.Id == group.Id; });
-                if (index >= 0)
-                    groups[index] = group;
-            });
+            Store.Replace(GroupsFile, group);
         }
 
         /// <summary>
@@ -59,10 +50,7 @@ namespace selmcrmi.UsersSettings
                     if (user.Groups != null)
                         user.Groups.Remove(group.Id);
             });
-            Store.Update<Group>(GroupsFile, delegate(List<Group> groups)
-            {
-                groups.RemoveAll(delegate(Group g) { return g.Id == group.Id; });
-            });
+            Store.Remove<Group>(GroupsFile, group.Id);
         }
 
         public List<User> GetUsers()
@@ -85,33 +73,21 @@ namespace selmcrmi.UsersSettings
 
         public void AddUser(User user)
         {
-            Store.Update<User>(UsersFile, delegate(List<User> users)
-            {
-                user.Id = Store.NextId(users, delegate(User u) { return u.Id; });
-                users.Add(user);
-            });
+            Store.Add(UsersFile, user);
         }
 
         public void UpdateUser(User user)
         {
-            Store.Update<User>(UsersFile, delegate(List<User> users)
-            {
-                int index = users.FindIndex(delegate(User u) { return u.Id == user.Id; });
-                if (index >= 0)
-                    users[index] = user;
-            });
+            Store.Replace(UsersFile, user);
         }
 
         public void DeleteUser(User user)
         {
-            Store.Update<User>(UsersFile, delegate(List<User> users)
-            {
-                users.RemoveAll(delegate(User u) { return u.Id == user.Id; });
-            });
+            Store.Remove<User>(UsersFile, user.Id);
         }
     }
 
-    public class Group
+    public class Group : IStored
     {
         public int Id { get; set; }
         public string Name { get; set; }
@@ -121,7 +97,7 @@ namespace selmcrmi.UsersSettings
     /// <summary>
     /// A user, where alerts reach them, and by which channel in and out of working hours.
     /// </summary>
-    public class User
+    public class User : IStored
     {
         public int Id { get; set; }
         public string Name { get; set; }
