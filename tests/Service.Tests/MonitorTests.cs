@@ -1,6 +1,4 @@
 using System;
-using System.Net;
-using System.Net.Sockets;
 using System.Runtime.Remoting;
 using System.Threading;
 using monitorop;
@@ -9,46 +7,17 @@ using Xunit;
 
 namespace Service.Tests
 {
-    /// <summary>The console's side of the monitor: what the service calls back over TCP.</summary>
-    public class Observer : MonitorDataObserverBase
-    {
-        public static string LastMessage;
-        public static ManualResetEvent Received = new ManualResetEvent(false);
-
-        public override void OnMessage(Message message)
-        {
-            LastMessage = message.MessageText;
-            Received.Set();
-        }
-
-        public override void OnMachineStats(MachineStats stats) { }
-        public override void OnJobInfo(JobInfo jobInfo) { }
-        public override void OnSyslogMessagesInfo(SyslogMessagesInfo syslogMessagesInfo) { }
-        public override void OnResetMonitorData(string machine) { }
-        public override void OnStopMonitor() { }
-        public override object InitializeLifetimeService() { return null; }
-    }
-
     public class MonitorTests : Database.Tests.TestDatabase
     {
-        private static int FreePort()
-        {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         [Fact]
         public void PostedMessageReachesTheObserverAndTheMessagesTable()
         {
             Maintain("CreateDatabase", Request(new DbMaintenanceDataProtocols.CreateDatabase(), Name));
-            int port = FreePort();
+            int port = MonitorServer.FreePort();
             MonitorDataManager.MONITOR_DATA_PROVIDER_PORT = port;
             MonitorDataManager.StartRemotingServer();
-            Observer.Received.Reset();
-            Observer observer = new Observer();
+            RecordingObserver.Messages.Clear();
+            RecordingObserver observer = new RecordingObserver();
             RemotingServices.Marshal(observer, "Observer");
             try
             {
@@ -63,8 +32,9 @@ namespace Service.Tests
                 message.Source = MessageSource.EvtCollector;
                 MonitorDataManager.AddNotificationObject(message);
 
-                Assert.True(Observer.Received.WaitOne(20000));
-                Assert.Equal("scan finished", Observer.LastMessage);
+                for (int i = 0; i < 200 && RecordingObserver.Messages.Count == 0; i++)
+                    Thread.Sleep(100);
+                Assert.Equal("scan finished", RecordingObserver.Messages[0]);
                 MonitorDataManager.FlushData();
                 object count = 0;
                 for (int i = 0; i < 50 && (int)count == 0; i++)
@@ -76,8 +46,7 @@ namespace Service.Tests
             }
             finally
             {
-                RemotingServices.Disconnect(observer);
-                MonitorDataManager.StopRemotingServer();
+                MonitorServer.Stop(observer);
             }
         }
     }

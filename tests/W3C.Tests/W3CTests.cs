@@ -1,35 +1,17 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Runtime.Remoting;
 using System.Threading;
 using DbMaintenanceDataProtocols;
-using monitorop;
-using monitorop.MonitorData;
 using selmcrmi.ComputersSettings;
+using Service.Tests;
 using W3celffDP;
 using Xunit;
 
 namespace W3C.Tests
 {
-    /// <summary>The monitor's messages, as the console's status page receives them.</summary>
-    public class MessageObserver : MonitorDataObserverBase
-    {
-        public static ArrayList Messages = ArrayList.Synchronized(new ArrayList());
-        public override void OnMessage(Message message) { Messages.Add(message.MessageText); }
-        public override void OnMachineStats(MachineStats stats) { }
-        public override void OnJobInfo(JobInfo jobInfo) { }
-        public override void OnSyslogMessagesInfo(SyslogMessagesInfo syslogMessagesInfo) { }
-        public override void OnResetMonitorData(string machine) { }
-        public override void OnStopMonitor() { }
-        public override object InitializeLifetimeService() { return null; }
-    }
-
     /// <summary>
     /// The service's plug-ins in its host, past the licence check, with a database of their own on
     /// the SQL Server stand-in; WEB1 collects the *.log files of a folder of this machine.
@@ -87,26 +69,18 @@ namespace W3C.Tests
         public void MissingFolderIsReportedToTheMonitor()
         {
             Directory.Delete(logs);
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            MonitorDataManager.MONITOR_DATA_PROVIDER_PORT = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            MonitorDataManager.StartRemotingServer();
-            MessageObserver observer = new MessageObserver();
-            RemotingServices.Marshal(observer, "W3CObserver");
+            RecordingObserver observer = MonitorServer.Start("W3CObserver");
             try
             {
-                new MonitorDataProvider().RegisterObserver("tcp://localhost:" + MonitorDataManager.MONITOR_DATA_PROVIDER_PORT + "/W3CObserver");
                 Scan();
                 string notFound = "Cannot find folder " + logs + "\\*.log on WEB1.";
-                for (int i = 0; i < 100 && !MessageObserver.Messages.Contains(notFound); i++)
+                for (int i = 0; i < 100 && !RecordingObserver.Messages.Contains(notFound); i++)
                     Thread.Sleep(100);
-                Assert.Contains(notFound, MessageObserver.Messages.ToArray());
+                Assert.Contains(notFound, RecordingObserver.Messages.ToArray());
             }
             finally
             {
-                RemotingServices.Disconnect(observer);
-                MonitorDataManager.StopRemotingServer();
+                MonitorServer.Stop(observer);
             }
         }
 

@@ -1,47 +1,21 @@
 using System;
 using System.Collections;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Runtime.Remoting;
 using System.Runtime.Serialization.Formatters.Soap;
 using System.Threading;
-using monitorop;
-using monitorop.MonitorData;
 using selmcrmi;
 using selmcrmi.ComputersSettings;
+using Service.Tests;
 using Xunit;
 
 namespace WinCollector.Tests
 {
-    /// <summary>The monitor's view of the jobs, as the console's status page observes it.</summary>
-    public class JobObserver : MonitorDataObserverBase
-    {
-        public static ArrayList Finished = ArrayList.Synchronized(new ArrayList());
-        public override void OnJobInfo(JobInfo jobInfo) { if (jobInfo.Progress >= 100) Finished.Add(jobInfo.TargetComputer + "/" + jobInfo.TargetLog + "/" + jobInfo.JobId); }
-        public override void OnMachineStats(MachineStats stats) { }
-        public override void OnMessage(Message message) { }
-        public override void OnSyslogMessagesInfo(SyslogMessagesInfo syslogMessagesInfo) { }
-        public override void OnResetMonitorData(string machine) { }
-        public override void OnStopMonitor() { }
-        public override object InitializeLifetimeService() { return null; }
-    }
-
-    /// <summary>The service's monitor server with that observer registered, for the whole class.</summary>
+    /// <summary>The service's monitor server with an observer registered, for the whole class.</summary>
     public class Monitor : IDisposable
     {
-        public Monitor()
-        {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            MonitorDataManager.MONITOR_DATA_PROVIDER_PORT = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            MonitorDataManager.StartRemotingServer();
-            RemotingServices.Marshal(new JobObserver(), "JobObserver");
-            new MonitorDataProvider().RegisterObserver("tcp://localhost:" + MonitorDataManager.MONITOR_DATA_PROVIDER_PORT + "/JobObserver");
-        }
+        private readonly RecordingObserver observer = MonitorServer.Start("JobObserver");
 
-        public void Dispose() { MonitorDataManager.StopRemotingServer(); }
+        public void Dispose() { MonitorServer.Stop(observer); }
     }
 
     /// <summary>An engine in the state a running scan of a machine leaves it.</summary>
@@ -59,7 +33,7 @@ namespace WinCollector.Tests
             // The debug folder, where the reader stand-in records what it is asked.
             File.WriteAllText(GlobalConfig.IniFile, "<Initialization><DataFolder>" + Path.Combine(Home, "Data") + "</DataFolder><DebugFolder>" + Home + "</DebugFolder></Initialization>");
             records = Path.Combine(Home, "EvtExtractor.log");
-            JobObserver.Finished.Clear();
+            RecordingObserver.FinishedJobs.Clear();
 
             // PC1 has read Application up to event 7.
             ScanState state = new ScanState();
@@ -82,7 +56,7 @@ namespace WinCollector.Tests
 
         private static void WaitForJobs(int count)
         {
-            for (int i = 0; i < 100 && JobObserver.Finished.Count < count; i++)
+            for (int i = 0; i < 100 && RecordingObserver.FinishedJobs.Count < count; i++)
                 Thread.Sleep(100);
         }
 
@@ -106,7 +80,7 @@ namespace WinCollector.Tests
             ScanState state = (ScanState)new SoapFormatter().Deserialize(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(pc.ScanInfo)));
             Assert.Equal((uint)7, state.LastScannedEventOnLog["Application"]);
             Assert.Equal((uint)0, state.LastScannedEventOnLog["System"]);
-            Assert.Equal(new[] { "PC1/Application/job-Application", "PC1/System/job-System" }, JobObserver.Finished.ToArray());
+            Assert.Equal(new[] { "PC1/Application/job-Application", "PC1/System/job-System" }, RecordingObserver.FinishedJobs.ToArray());
         }
 
         // computer, log, job id, archive flag, last event number, credentials
@@ -130,7 +104,7 @@ namespace WinCollector.Tests
             WaitForJobs(1);
 
             Assert.False(File.Exists(records));
-            Assert.Equal(new[] { "PC1/Security/job-Security" }, JobObserver.Finished.ToArray());
+            Assert.Equal(new[] { "PC1/Security/job-Security" }, RecordingObserver.FinishedJobs.ToArray());
         }
     }
 }
