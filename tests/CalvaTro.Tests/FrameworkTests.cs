@@ -13,8 +13,6 @@ using LogMonitor;
 using selmcrmi;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace CalvaTro.Tests
 {
     /// <summary>
@@ -36,34 +34,24 @@ namespace CalvaTro.Tests
     /// <summary>
     /// The console's framework on a copy of the shipped Data folder, joined as esmui.exe joins it.
     /// </summary>
-    public class FrameworkTests : IDisposable
+    public class FrameworkTests : Selmcrmi.Tests.TempStore, IDisposable
     {
-        private readonly string home = Path.Combine(Path.GetTempPath(), "calvatro-" + Guid.NewGuid().ToString("N"));
-        private readonly string iniFile = GlobalConfig.IniFile;
-        private readonly string data;
         private FrmMain mainForm = new FrmMain();
 
         public FrameworkTests()
         {
-            data = Path.Combine(home, "Data");
-            Directory.CreateDirectory(data);
-            foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data")))
-                File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
-            GlobalConfig.IniFile = Path.Combine(home, "crmiini.xml");
-            File.WriteAllText(GlobalConfig.IniFile, "<Initialization><DataFolder>" + data + "</DataFolder></Initialization>");
             RecordingPage.Requests.Clear();
         }
 
-        public void Dispose()
+        public new void Dispose()
         {
             mainForm.Dispose();
-            GlobalConfig.IniFile = iniFile;
-            try { Directory.Delete(home, true); } catch { }
+            base.Dispose();
         }
 
         private Controller Start(bool pluginHere)
         {
-            string config = Path.Combine(data, "toolcfg_frameworkConfig.xml");
+            string config = Path.Combine(Home, "Data", "toolcfg_frameworkConfig.xml");
             if (pluginHere)
                 File.WriteAllText(config, File.ReadAllText(config).Replace("dll=\"General.dll\"", "dll=\"CalvaTro.Tests.dll\""));
             Controller controller = new Controller(new ProductInformation());
@@ -87,7 +75,7 @@ namespace CalvaTro.Tests
         [Fact]
         public void MissingConfigStopsTheStart()
         {
-            File.Delete(Path.Combine(data, "toolcfg_frameworkConfig.xml"));
+            File.Delete(Path.Combine(Home, "Data", "toolcfg_frameworkConfig.xml"));
 
             Assert.Throws<FailedToInitializeException>(() => new FormApplication<ProductInformation>().Run());
         }

@@ -37,7 +37,7 @@ namespace Database.Tests
             settings.SaveUpdates();
         }
 
-        private static string Encrypt(string value)
+        protected static string Encrypt(string value)
         {
             return StockEx.SetData(value, "<PASS_PHRASE>", "<SALT_VALUE>", "SHA1", 5, "0123456789012345", 256);
         }

@@ -8,8 +8,6 @@ using Configurations;
 using General;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace General.Tests
 {
     /// <summary>
@@ -32,35 +30,8 @@ namespace General.Tests
         public object GetSharedObject(string key) { return null; }
     }
 
-    public class PagesTests : IDisposable
+    public class PagesTests : Selmcrmi.Tests.TempStore
     {
-        private readonly string home = Path.Combine(Path.GetTempPath(), "general-" + Guid.NewGuid().ToString("N"));
-        private readonly string iniFile = selmcrmi.GlobalConfig.IniFile;
-        private readonly string data;
-
-        /// <summary>
-        /// Each test works on its own copy of the shipped Data folder (with Templates).
-        /// </summary>
-        public PagesTests()
-        {
-            data = Path.Combine(home, "Data");
-            string shipped = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data");
-            foreach (string file in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
-            {
-                string copy = Path.Combine(data, file.Substring(shipped.Length + 1));
-                Directory.CreateDirectory(Path.GetDirectoryName(copy));
-                File.Copy(file, copy);
-            }
-            selmcrmi.GlobalConfig.IniFile = Path.Combine(home, "crmiini.xml");
-            File.WriteAllText(selmcrmi.GlobalConfig.IniFile, "<Initialization><DataFolder>" + data + "</DataFolder></Initialization>");
-        }
-
-        public void Dispose()
-        {
-            selmcrmi.GlobalConfig.IniFile = iniFile;
-            try { Directory.Delete(home, true); } catch { }
-        }
-
         private static Form Host(Control page)
         {
             Form form = new Form();
@@ -95,11 +66,11 @@ namespace General.Tests
             using (GeneralPage page = new GeneralPage())
             using (Host(page))
             {
-                string html = File.ReadAllText(Path.Combine(data, "Templates", "licensingInfo.html"));
+                string html = File.ReadAllText(Path.Combine(Home, "Data", "Templates", "licensingInfo.html"));
                 Assert.Contains("<h3>License</h3>", html);
                 Assert.Contains("Product status: Invalid", html);
                 Assert.DoesNotContain("String", html);
-                Assert.Contains("Version 6.0", File.ReadAllText(Path.Combine(data, "Templates", "versionInfo.html")));
+                Assert.Contains("Version 6.0", File.ReadAllText(Path.Combine(Home, "Data", "Templates", "versionInfo.html")));
             }
         }
 

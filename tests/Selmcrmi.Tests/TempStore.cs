@@ -7,7 +7,8 @@ using selmcrmi;
 namespace Selmcrmi.Tests
 {
     /// <summary>
-    /// Each test works on its own copy of the shipped Data folder, named by a crmiini.xml of its own.
+    /// Each test works on its own copy of the shipped Data folder (with Templates), named by a
+    /// crmiini.xml of its own.
     /// </summary>
     public abstract class TempStore : IDisposable
     {
@@ -17,9 +18,13 @@ namespace Selmcrmi.Tests
         protected TempStore()
         {
             string data = Path.Combine(Home, "Data");
-            Directory.CreateDirectory(data);
-            foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data")))
-                File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
+            string shipped = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data");
+            foreach (string file in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
+            {
+                string copy = Path.Combine(data, file.Substring(shipped.Length + 1));
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                File.Copy(file, copy);
+            }
             GlobalConfig.IniFile = Path.Combine(Home, "crmiini.xml");
             File.WriteAllText(GlobalConfig.IniFile, "<Initialization><DataFolder>" + data + "</DataFolder></Initialization>");
         }

@@ -1,10 +1,7 @@
 using System;
 using System.Collections;
-using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
@@ -20,6 +17,7 @@ using EventsManagerStatus.Views;
 using monitorop;
 using monitorop.MonitorData;
 using selmcrmi;
+using Service.Tests;
 using Xunit;
 
 namespace Status.Tests
@@ -29,18 +27,15 @@ namespace Status.Tests
     /// settings name a new database of the SQL Server stand-in (SQL authentication), and whose
     /// monitor settings name free ports (the monitor server's is read once a process).
     /// </summary>
-    public class StatusPageTests : Selmcrmi.Tests.TempStore, IDisposable
+    public class StatusPageTests : Database.Tests.TestDatabase, IDisposable
     {
-        private static readonly string Server = "127.0.0.1," + Environment.GetEnvironmentVariable("SQLSERVER_STUB_PORT");
-        private readonly string database = "S" + Guid.NewGuid().ToString("N");
         private readonly Form host = new Form();
         private EventsManagerStatusView page;
 
         public StatusPageTests()
         {
-            PointDatabaseAt(Server);
-            string settings = Path.Combine(Home, "Data", "settings.xml");
-            File.WriteAllText(settings, File.ReadAllText(settings).Replace(">7787<", ">" + FreePort() + "<").Replace(">7788<", ">" + FreePort() + "<"));
+            string settings = Path.Combine(DataFolder, "settings.xml");
+            File.WriteAllText(settings, File.ReadAllText(settings).Replace(">7787<", ">" + MonitorServer.FreePort() + "<").Replace(">7788<", ">" + MonitorServer.FreePort() + "<"));
         }
 
         public new void Dispose()
@@ -49,41 +44,6 @@ namespace Status.Tests
                 page.OnClose();
             host.Dispose();
             base.Dispose();
-        }
-
-        private void PointDatabaseAt(string server)
-        {
-            DatabaseSettings settings = new DatabaseSettings();
-            settings.SetProperty("ServerName", Encrypt(server));
-            settings.SetProperty("DatabaseName", Encrypt(database));
-            settings.SetProperty("Username", Encrypt("sa"));
-            settings.SetProperty("Password", Encrypt("x"));
-            settings.SaveUpdates();
-        }
-
-        private static string Encrypt(string value)
-        {
-            return StockEx.SetData(value, "<PASS_PHRASE>", "<SALT_VALUE>", "SHA1", 5, "0123456789012345", 256);
-        }
-
-        private void CreateDatabase()
-        {
-            CreateDatabase request = new CreateDatabase();
-            request.ServerName = Server;
-            request.AuthenticationType = AuthenticationType.SQLServer;
-            request.UserName = "sa";
-            request.Password = "x";
-            request.DatabaseName = database;
-            new DbMaintenancePlugin.DbMaintenancePlugin().ProcessData("CreateDatabase", request, true, "dbConfig", false);
-        }
-
-        private static int FreePort()
-        {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
         }
 
         private static void Pump(Func<bool> done)
@@ -145,12 +105,14 @@ namespace Status.Tests
         [Fact]
         public void DatabasePanelReportsConnectedWhileTheServerAnswersAndNotAfter()
         {
-            CreateDatabase();
+            Maintain("CreateDatabase", Request(new CreateDatabase(), Name));
             ShowPage();
             Pump(() => (bool)Ask("DatabaseBackendMonitorPanel", "isConnected"));
 
             // The database page's change of server: a port where nothing listens
-            PointDatabaseAt("127.0.0.1," + FreePort());
+            DatabaseSettings settings = new DatabaseSettings();
+            settings.SetProperty("ServerName", Encrypt("127.0.0.1," + MonitorServer.FreePort()));
+            settings.SaveUpdates();
             page.OnRequest("idConfigDatabase", "refreshConnection");
 
             Pump(() => !(bool)Ask("DatabaseBackendMonitorPanel", "isConnected"));
@@ -163,8 +125,8 @@ namespace Status.Tests
         [Fact]
         public void StatsPostedToTheMonitorServerReachTheObserverAndThroughLogStatsTheStatisticsChart()
         {
-            CreateDatabase();
-            int observerPort = FreePort();
+            Maintain("CreateDatabase", Request(new CreateDatabase(), Name));
+            int observerPort = MonitorServer.FreePort();
             MonitorDataManager.StartRemotingServer();
             Hashtable properties = new Hashtable();
             properties["name"] = "observer";
@@ -191,11 +153,7 @@ namespace Status.Tests
                 Pump(() => received != null);
                 Assert.Equal(12, received.ScannedMessages);
                 MonitorDataManager.FlushData();
-                using (SqlConnection connection = new SqlConnection("Data Source=" + Server + ";Initial Catalog=" + database + ";User ID=sa;Password=x"))
-                {
-                    connection.Open();
-                    Pump(() => new SqlCommand("SELECT COUNT(*) FROM LOG_STATS", connection).ExecuteScalar().Equals(1));
-                }
+                Pump(() => Sql(Name, "SELECT COUNT(*) FROM LOG_STATS").Equals(1));
 
                 ShowPage();
                 EventsCountByLogType panel = PanelOf<EventsCountByLogType>("statisticsStatusView");

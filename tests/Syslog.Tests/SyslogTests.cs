@@ -10,6 +10,7 @@ using System.Threading;
 using DbMaintenanceDataProtocols;
 using selmcrmi;
 using selmcrmi.ProfilesSettings;
+using Service.Tests;
 using Xunit;
 
 namespace Syslog.Tests
@@ -19,22 +20,12 @@ namespace Syslog.Tests
     /// processor and the alerter, with a database of their own on the SQL Server stand-in and the
     /// mail server of the alerting options on loopback.
     /// </summary>
-    public class SyslogTests : Selmcrmi.Tests.TempStore
+    public class SyslogTests : Database.Tests.TestDatabase
     {
-        private static readonly string Server = "127.0.0.1," + Environment.GetEnvironmentVariable("SQLSERVER_STUB_PORT");
-        private readonly string database = "S" + Guid.NewGuid().ToString("N");
-
         [Fact]
         public void ReceivedMessagesAreStoredClassifiedAndAlertedByMail()
         {
-            DatabaseSettings settings = new DatabaseSettings();
-            settings.SetProperty("ServerName", Encrypt(Server));
-            settings.SetProperty("DatabaseName", Encrypt(database));
-            settings.SetProperty("Username", Encrypt("sa"));
-            settings.SetProperty("Password", Encrypt("x"));
-            settings.SaveUpdates();
-            CreateDatabase create = new CreateDatabase { ServerName = Server, AuthenticationType = AuthenticationType.SQLServer, UserName = "sa", Password = "x", DatabaseName = database };
-            Assert.False(((CreateDatabaseReturn)new DbMaintenancePlugin.DbMaintenancePlugin().ProcessData("CreateDatabase", create, true, "test", false)).ErrorEncountered);
+            Assert.False(((CreateDatabaseReturn)Maintain("CreateDatabase", Request(new CreateDatabase(), Name))).ErrorEncountered);
 
             // A syslog rule that mails the administrator, and a Windows rule that matches everything.
             FiltersSettings.Filter filter = new FiltersSettings.Filter { IsRule = true };
@@ -50,18 +41,18 @@ namespace Syslog.Tests
             new RulesSettings.RulesManager().AddRule(new RulesSettings.Rule { ProfileId = 1, Name = "Any", ActionProfileId = profiles.GetActionProfileByName("<!High!>").Id, FilterId = all.Id });
             new RulesSettings.RulesManager().AddRule(new RulesSettings.Rule { ProfileId = 3, Name = "Disk", ActionProfileId = critical.Id, FilterId = filter.Id });
 
-            int port = FreePort(), smtpPort = FreePort();
+            int port = MonitorServer.FreePort(), smtpPort = MonitorServer.FreePort();
             ConfigNVPs nvps = new ConfigNVPs();
             nvps.SetValue("syslogConfiguration", "enabled", "1");
             nvps.SetValue("syslogConfiguration", "port", port.ToString());
             nvps.SetValue("syslogConfiguration", "timeToSleep", "50");
-            string options = Path.Combine(Home, "Data", "alertingoptions.xml");
+            string options = Path.Combine(DataFolder, "alertingoptions.xml");
             File.WriteAllText(options, File.ReadAllText(options).Replace(">localhost<", ">127.0.0.1<").Replace(">25<", ">" + smtpPort + "<"));
-            string mailDir = Path.Combine(Home, "mail");
+            string mailDir = Path.Combine(DataFolder, "mail");
             Process smtp = Process.Start(new ProcessStartInfo("/usr/bin/python3", "-m aiosmtpd -n -l 127.0.0.1:" + smtpPort + " -c aiosmtpd.handlers.Mailbox " + mailDir) { UseShellExecute = false });
 
             ServiceProvider sp = new ServiceProvider();
-            sp.Initialize(Path.Combine(Home, "Data", "opspdependencies.dep"));
+            sp.Initialize(Path.Combine(DataFolder, "opspdependencies.dep"));
             try
             {
                 sp.ProcessData("SyslogStartServer", "x", false, "Main", false);
@@ -100,20 +91,6 @@ namespace Syslog.Tests
             }
         }
 
-        private static string Encrypt(string value)
-        {
-            return StockEx.SetData(value, "<PASS_PHRASE>", "<SALT_VALUE>", "SHA1", 5, "0123456789012345", 256);
-        }
-
-        private static int FreePort()
-        {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         /// <summary>Whether a UDP socket of this machine is bound to the port (Linux).</summary>
         private static bool Listening(int port)
         {
@@ -134,7 +111,7 @@ namespace Syslog.Tests
         private List<string> Rows()
         {
             List<string> rows = new List<string>();
-            using (SqlConnection connection = new SqlConnection("Data Source=" + Server + ";Initial Catalog=" + database + ";User ID=sa;Password=x"))
+            using (SqlConnection connection = new SqlConnection("Data Source=" + Server + ";Initial Catalog=" + Name + ";User ID=sa;Password=x"))
             {
                 connection.Open();
                 SqlCommand command = new SqlCommand("SELECT FACILITY, SEVERITY, PC_ALERT_LEVEL, RULE_NAME, SOURCE_COMPUTER, SOURCE_PROCESS, SOURCE_PID, MESSAGE FROM SYSLOG_MESSAGES ORDER BY ID", connection);
