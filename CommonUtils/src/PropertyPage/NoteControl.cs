@@ -10,6 +10,9 @@ namespace CommonUtils.PropertyPage
     public class NoteControl : Control
     {
         private Image image;
+        /// <summary>Space between the Image and the Text, and below the Text.</summary>
+        protected int imageGap = 4;
+        protected int bottomMargin;
 
         public NoteControl()
         {
@@ -40,9 +43,9 @@ namespace CommonUtils.PropertyPage
             if (image != null)
             {
                 e.Graphics.DrawImage(image, 0, 0, image.Width, image.Height);
-                textLeft = image.Width + 4;
+                textLeft = image.Width + imageGap;
             }
-            Rectangle textBounds = new Rectangle(textLeft, 0, this.Width - textLeft, this.Height);
+            Rectangle textBounds = new Rectangle(textLeft, 0, this.Width - textLeft, this.Height - bottomMargin);
             TextRenderer.DrawText(e.Graphics, this.Text, this.Font, textBounds, this.ForeColor, TextFormatFlags.WordBreak);
         }
     }
