@@ -23,7 +23,7 @@ deps:
 build: $(NATIVE)
 	dotnet build $(SOLUTION) -nologo -v q -clp:NoSummary
 
-bin/lib%.so: stubs/native/%.c
+bin/lib%.so: stubs/native/%.c $(wildcard stubs/native/*.h)
 	mkdir -p bin && gcc -shared -fPIC -O2 -o $@ $<
 
 # The console, from bin/ (its HomeFolder), in a virtual display when there is none

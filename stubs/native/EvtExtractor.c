@@ -17,6 +17,7 @@
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
+#include "utf16.h"
 
 /* The codes of the collector's ErrorCode enum (002 ErrorCode.cs). */
 #define ERR_SUCCESS      0u
@@ -43,46 +44,6 @@ static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
 static struct scan *scans;
 static uint32_t lastKey;
 static char *folder;
-
-/* A UTF-16 string as a new UTF-8 string; NULL gives NULL. */
-static char *to_utf8(const uint16_t *s)
-{
-    size_t n = 0, i = 0;
-    char *out;
-    if (s == NULL)
-        return NULL;
-    while (s[n])
-        n++;
-    out = malloc(n * 3 + 1);
-    for (; *s; s++)
-    {
-        uint32_t c = *s;
-        if (c >= 0xD800 && c < 0xDC00 && s[1] >= 0xDC00 && s[1] < 0xE000)
-            c = 0x10000 + ((c - 0xD800) << 10) + (*++s - 0xDC00);
-        if (c < 0x80)
-            out[i++] = (char)c;
-        else if (c < 0x800)
-        {
-            out[i++] = (char)(0xC0 | (c >> 6));
-            out[i++] = (char)(0x80 | (c & 0x3F));
-        }
-        else if (c < 0x10000)
-        {
-            out[i++] = (char)(0xE0 | (c >> 12));
-            out[i++] = (char)(0x80 | ((c >> 6) & 0x3F));
-            out[i++] = (char)(0x80 | (c & 0x3F));
-        }
-        else
-        {
-            out[i++] = (char)(0xF0 | (c >> 18));
-            out[i++] = (char)(0x80 | ((c >> 12) & 0x3F));
-            out[i++] = (char)(0x80 | ((c >> 6) & 0x3F));
-            out[i++] = (char)(0x80 | (c & 0x3F));
-        }
-    }
-    out[i] = 0;
-    return out;
-}
 
 /* Line number `index` of a '\n'-separated text, as a new string ("" when there are fewer lines). */
 static char *line_of(const char *text, int index)

@@ -5,26 +5,16 @@
  * Netapi32.log in the current folder, and reports success (NERR_Success).
  * Built by make into bin/libNetapi32.so, the name Mono tries for "Netapi32".
  */
-#include <stdint.h>
 #include <stdio.h>
+#include "utf16.h"
 
 /* Writes a UTF-16 string (the caller marshals CharSet.Unicode) as UTF-8. */
 static void write_utf16(FILE *log, const uint16_t *s)
 {
-    for (; s && *s; s++)
-    {
-        uint32_t c = *s;
-        if (c >= 0xD800 && c < 0xDC00 && s[1] >= 0xDC00 && s[1] < 0xE000)
-            c = 0x10000 + ((c - 0xD800) << 10) + (*++s - 0xDC00);
-        if (c < 0x80)
-            fputc((int)c, log);
-        else if (c < 0x800)
-            fprintf(log, "%c%c", 0xC0 | (c >> 6), 0x80 | (c & 0x3F));
-        else if (c < 0x10000)
-            fprintf(log, "%c%c%c", 0xE0 | (c >> 12), 0x80 | ((c >> 6) & 0x3F), 0x80 | (c & 0x3F));
-        else
-            fprintf(log, "%c%c%c%c", 0xF0 | (c >> 18), 0x80 | ((c >> 12) & 0x3F), 0x80 | ((c >> 6) & 0x3F), 0x80 | (c & 0x3F));
-    }
+    char *text = to_utf8(s);
+    if (text)
+        fputs(text, log);
+    free(text);
 }
 
 int NetMessageBufferSend(const uint16_t *servername, const uint16_t *msgname, const uint16_t *fromname,
