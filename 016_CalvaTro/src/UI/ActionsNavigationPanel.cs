@@ -27,13 +27,6 @@ namespace CalvaTro.UI
                 this.owner.Controls.Add(item);
                 this.owner.RefreshList();
             }
-
-            protected override void RemoveItem(int index)
-            {
-                this.owner.Controls.Remove(this[index]);
-                base.RemoveItem(index);
-                this.owner.RefreshList();
-            }
         }
 
         private ActionLinkCollection actionsList;
