@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.IO;
 using DbMaintenanceDataProtocols;
@@ -73,6 +74,28 @@ namespace Database.Tests
                     command.Parameters.AddWithValue("@p" + i, values[i]);
                 return command.ExecuteScalar();
             }
+        }
+
+        /// <summary>
+        /// The rows of a query on a database, each as its values.
+        /// </summary>
+        protected static List<object[]> Query(string database, string sql)
+        {
+            List<object[]> rows = new List<object[]>();
+            using (SqlConnection connection = new SqlConnection("Data Source=" + Server + ";Initial Catalog=" + database + ";User ID=sa;Password=x"))
+            {
+                connection.Open();
+                using (SqlDataReader reader = new SqlCommand(sql, connection).ExecuteReader())
+                {
+                    while (reader.Read())
+                    {
+                        object[] values = new object[reader.FieldCount];
+                        reader.GetValues(values);
+                        rows.Add(values);
+                    }
+                }
+            }
+            return rows;
         }
 
         public void Dispose()

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data.SqlClient;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
@@ -110,22 +109,8 @@ namespace Syslog.Tests
 
         private List<string> Rows()
         {
-            List<string> rows = new List<string>();
-            using (SqlConnection connection = new SqlConnection("Data Source=" + Server + ";Initial Catalog=" + Name + ";User ID=sa;Password=x"))
-            {
-                connection.Open();
-                SqlCommand command = new SqlCommand("SELECT FACILITY, SEVERITY, PC_ALERT_LEVEL, RULE_NAME, SOURCE_COMPUTER, SOURCE_PROCESS, SOURCE_PID, MESSAGE FROM SYSLOG_MESSAGES ORDER BY ID", connection);
-                using (SqlDataReader reader = command.ExecuteReader())
-                {
-                    while (reader.Read())
-                    {
-                        object[] values = new object[reader.FieldCount];
-                        reader.GetValues(values);
-                        rows.Add(string.Join(" ", Array.ConvertAll(values, Convert.ToString)));
-                    }
-                }
-            }
-            return rows;
+            return Query(Name, "SELECT FACILITY, SEVERITY, PC_ALERT_LEVEL, RULE_NAME, SOURCE_COMPUTER, SOURCE_PROCESS, SOURCE_PID, MESSAGE FROM SYSLOG_MESSAGES ORDER BY ID")
+                .ConvertAll(values => string.Join(" ", Array.ConvertAll(values, Convert.ToString)));
         }
     }
 }

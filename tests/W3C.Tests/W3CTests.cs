@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -87,18 +86,8 @@ namespace W3C.Tests
         // file, W3CELF_ID, c-ip, cs-method, cs-uri-stem, sc-status, cs(User-Agent)
         private List<string> Rows()
         {
-            List<string> rows = new List<string>();
-            using (SqlConnection connection = new SqlConnection("Data Source=" + Server + ";Initial Catalog=" + Name + ";User ID=sa;Password=x"))
-            {
-                connection.Open();
-                SqlCommand command = new SqlCommand("SELECT FILE_NAME, W3CELF_ID, [C-IP], [CS-METHOD], [CS-URI-STEM], [SC-STATUS], [CS(USER-AGENT)] FROM W3CELF_ENTRIES ORDER BY ID", connection);
-                using (SqlDataReader reader = command.ExecuteReader())
-                {
-                    while (reader.Read())
-                        rows.Add(Path.GetFileName(reader.GetString(0)) + " " + string.Join(" ", new[] { 1, 2, 3, 4, 5, 6 }.Select(i => Convert.ToString(reader[i]))));
-                }
-            }
-            return rows;
+            return Query(Name, "SELECT FILE_NAME, W3CELF_ID, [C-IP], [CS-METHOD], [CS-URI-STEM], [SC-STATUS], [CS(USER-AGENT)] FROM W3CELF_ENTRIES ORDER BY ID")
+                .ConvertAll(values => Path.GetFileName((string)values[0]) + " " + string.Join(" ", values.Skip(1).Select(Convert.ToString)));
         }
     }
 }
