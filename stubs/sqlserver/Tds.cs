@@ -31,7 +31,6 @@ namespace SqlServerStub
         public const ushort More = 0x1, Error = 0x2, Count = 0x10;
         // SQL_Latin1_General_CP1_CI_AS
         static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
-        static readonly DateTime Epoch = new DateTime(1900, 1, 1);
 
         public readonly MemoryStream Buffer = new MemoryStream();
         public readonly BinaryWriter W;
@@ -200,12 +199,6 @@ namespace SqlServerStub
                         break;
                 }
             }
-        }
-
-        /// <summary>Day number since 1900-01-01, the stand-in's storage of datetime values.</summary>
-        public static double DayNumber(DateTime value)
-        {
-            return (value - Epoch).TotalDays;
         }
     }
 
