@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.Data.SqlClient;
 using System.Drawing;
 using System.Reflection;
@@ -53,25 +52,6 @@ namespace Browsers.Tests
             return page.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(page, args);
         }
 
-        /// <summary>
-        /// Runs the message loop until no worker of the page is busy.
-        /// </summary>
-        private static void Wait(SyslogEventsBrowserView page)
-        {
-            DateTime end = DateTime.Now.AddSeconds(60);
-            bool busy = true;
-            while (busy && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(10);
-                busy = false;
-                foreach (FieldInfo field in typeof(SyslogEventsBrowserView).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
-                    if (field.FieldType == typeof(BackgroundWorker) && ((BackgroundWorker)field.GetValue(page)).IsBusy)
-                        busy = true;
-            }
-            Application.DoEvents();
-        }
-
         private static SyslogEventsBrowserView Open(Form form)
         {
             Form mainForm;
@@ -81,7 +61,7 @@ namespace Browsers.Tests
             form.Size = new Size(1000, 700);
             form.Controls.Add(page);
             form.Show();
-            Wait(page);
+            UI.Wait(page);
             return page;
         }
 
@@ -131,7 +111,7 @@ namespace Browsers.Tests
                 UI.Get<Button>(dlg, "btnOk").PerformClick();
             });
             Call(page, "OnCreateFilter");
-            Wait(page);
+            UI.Wait(page);
         }
 
         [Fact]
@@ -169,7 +149,7 @@ namespace Browsers.Tests
                 TreeNode filter = SyslogNode(page).Nodes[0];
                 Assert.Equal("Critical A", filter.Text);
                 UI.Get<TreeView>(page, "navigationTree").SelectedNode = filter;
-                Wait(page);
+                UI.Wait(page);
                 DataGridView grid = Grid(page);
                 Assert.Equal(62, grid.RowCount);
                 int computer = grid.Columns["source_computer"].Index;
@@ -212,7 +192,7 @@ namespace Browsers.Tests
                     UI.Get<Button>(dlg, "btnOk").PerformClick();
                 });
                 Call(page, "OnClearAll");
-                Wait(page);
+                UI.Wait(page);
 
                 Assert.Equal(new[] { 0, 188 }, new[] { Count(Name, Critical), Count(Name, "1 = 1") });
                 Assert.Equal(0, Grid(page).RowCount);
@@ -228,21 +208,28 @@ namespace Browsers.Tests
                 CreateCriticalFilter(page);
                 UI.WhenShown("DialogClearEvents", delegate(Form dlg) { UI.Get<Button>(dlg, "btnOk").PerformClick(); });
                 Call(page, "OnClearAll");
-                Wait(page);
+                UI.Wait(page);
 
                 Assert.Equal(new[] { 0, 188, 62 }, new[] { Count(Name, Critical), Count(Name, "1 = 1"), Count(Name + "Bkp", Critical) });
                 Call(page, "lblSwitchToBackup_LinkClicked", null, null);
-                Wait(page);
+                UI.Wait(page);
                 Assert.Equal(62, Grid(page).RowCount);
             }
         }
     }
 
     /// <summary>
-    /// The page as the console opens it, with the licence stand-in.
+    /// The page as the console opens it, with the licence stand-in. Its first load starts before
+    /// the licence check, so the test waits for it, on a database that exists: a connection failing
+    /// after the test would leave every gateway of the next tests disconnected for 30 seconds.
     /// </summary>
     public class SyslogBrowserLicenceTests : Database.Tests.TestDatabase
     {
+        public SyslogBrowserLicenceTests()
+        {
+            Maintain("CreateDatabase", Request(new CreateDatabase(), Name));
+        }
+
         [Fact]
         public void WithoutTheSyslogLicenceThePageShowsItsLocalTemplate()
         {
@@ -253,6 +240,7 @@ namespace Browsers.Tests
                 mainForm.Show();
                 console.SendRequest("mainFramework", "idSyslogBrowser", "select", true);
                 SyslogEventsBrowserView page = (SyslogEventsBrowserView)mainForm.Controls.Find("SyslogEventsBrowserView", true)[0];
+                UI.Wait(page);
 
                 Assert.Equal("idSyslogBrowser", page.ID);
                 Assert.True(UI.Get<WebBrowser>(page, "webBrowser").Visible);

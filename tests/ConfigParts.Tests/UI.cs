@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Reflection;
 using System.Resources;
 using System.Windows.Forms;
@@ -43,6 +44,25 @@ namespace ConfigParts.Tests
             return idle;
         }
     
+
+        /// <summary>
+        /// Runs the message loop until no background worker of the page is busy.
+        /// </summary>
+        public static void Wait(Control page)
+        {
+            DateTime end = DateTime.Now.AddSeconds(60);
+            bool busy = true;
+            while (busy && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+                busy = false;
+                foreach (FieldInfo field in page.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+                    if (field.FieldType == typeof(BackgroundWorker) && ((BackgroundWorker)field.GetValue(page)).IsBusy)
+                        busy = true;
+            }
+            Application.DoEvents();
+        }
 
         /// <summary>
         /// The console's framework on the test's store, joined as FormApplication joins it (its

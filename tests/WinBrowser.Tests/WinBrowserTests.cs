@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.Data.SqlClient;
 using System.Drawing;
 using System.Reflection;
@@ -52,25 +51,6 @@ namespace WinBrowser.Tests
         }
 
         /// <summary>
-        /// Runs the message loop until no worker of the page is busy.
-        /// </summary>
-        private static void Wait(WinEventsBrowserView page)
-        {
-            DateTime end = DateTime.Now.AddSeconds(60);
-            bool busy = true;
-            while (busy && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(10);
-                busy = false;
-                foreach (FieldInfo field in typeof(WinEventsBrowserView).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
-                    if (field.FieldType == typeof(BackgroundWorker) && ((BackgroundWorker)field.GetValue(page)).IsBusy)
-                        busy = true;
-            }
-            Application.DoEvents();
-        }
-
-        /// <summary>
         /// The page as the console's menu opens it, showing its first log (Security).
         /// </summary>
         private static WinEventsBrowserView Open(out Form mainForm)
@@ -80,7 +60,7 @@ namespace WinBrowser.Tests
             mainForm.Show();
             console.SendRequest("mainFramework", "idWinBrowser", "select", true);
             WinEventsBrowserView page = (WinEventsBrowserView)mainForm.Controls.Find("WinEventsBrowserView", true)[0];
-            Wait(page);
+            UI.Wait(page);
             return page;
         }
 
@@ -93,7 +73,7 @@ namespace WinBrowser.Tests
         {
             TreeView view = UI.Get<Control>(page, tree).Controls.Find("navigationTree", true)[0] as TreeView;
             view.SelectedNode = view.Nodes[node];
-            Wait(page);
+            UI.Wait(page);
         }
 
         private int Count(string sql)
@@ -116,7 +96,7 @@ namespace WinBrowser.Tests
                 for (int click = 0; click < 2; click++)
                 {
                     Call(page, "dataGridView_ColumnHeaderMouseClick", grid, new DataGridViewCellMouseEventArgs(eventId, -1, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)));
-                    Wait(page);
+                    UI.Wait(page);
                 }
 
                 Assert.Equal(System.Windows.Forms.SortOrder.Descending, grid.Columns[eventId].HeaderCell.SortGlyphDirection);
@@ -151,7 +131,7 @@ namespace WinBrowser.Tests
                     UI.Get<Button>(dlg, "btnOk").PerformClick();
                 });
                 Call(page, "OnCreateFilter");
-                Wait(page);
+                UI.Wait(page);
 
                 Assert.Equal("Host A", UI.Get<Label>(page, "lblViewerTitle").Text.Substring(0, 6));
                 Assert.Equal(125, Grid(page).RowCount);
@@ -189,7 +169,7 @@ namespace WinBrowser.Tests
                     UI.Get<Button>(dlg, "btnOk").PerformClick();
                 });
                 Call(page, "OnClearAll");
-                Wait(page);
+                UI.Wait(page);
 
                 Assert.Equal(0, Grid(page).RowCount);
                 Assert.Equal(new[] { 0, 250, 1, 0 }, new[] { Count("EVENTS"), Count("APPLICATION_EVENTS"), Count("LPARAMS"), Count("PPARAMS") });
