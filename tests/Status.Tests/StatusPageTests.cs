@@ -145,7 +145,7 @@ namespace Status.Tests
 
                 MachineStats posted = new MachineStats();
                 posted.Machine = "HOST1";
-                posted.LogName = "Security";
+                posted.LogName = "Application";
                 posted.ScannedMessages = 12;
                 posted.LastScanDate = posted.TimeStamp = DateTime.Now;
                 MonitorDataManager.AddNotificationObject(posted);
@@ -159,6 +159,9 @@ namespace Status.Tests
                 EventsCountByLogType panel = PanelOf<EventsCountByLogType>("statisticsStatusView");
                 Pump(() => Find<EventsCountByLogTypeChart>(panel) != null && Find<EventsCountByLogTypeChart>(panel).Chart.Series[0].Points[2].YValues[0] == 12);
                 Assert.Equal("Windows", Find<EventsCountByLogTypeChart>(panel).Chart.Series[0].Points[2].AxisLabel);
+                WinEvtCountByEvtLog logs = PanelOf<WinEvtCountByEvtLog>("statisticsStatusView");
+                Pump(() => Find<WinEvtCountByEvtLogChart>(logs) != null && Find<WinEvtCountByEvtLogChart>(logs).Chart.Series[0].Points[1].YValues[0] == 12);
+                Assert.Equal("Application", Find<WinEvtCountByEvtLogChart>(logs).Chart.Series[0].Points[1].AxisLabel);
             }
             finally
             {

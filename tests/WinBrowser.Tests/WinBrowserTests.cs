@@ -89,7 +89,7 @@ namespace WinBrowser.Tests
             using (mainForm)
             {
                 Assert.Equal("idWinBrowser", page.ID);
-                Select(page, "treeNavigationPanel", 2);
+                Select(page, "treeNavigationPanel", 1);
                 DataGridView grid = Grid(page);
                 Assert.Equal(250, grid.RowCount);
                 int eventId = grid.Columns["eventid"].Index;
@@ -114,7 +114,7 @@ namespace WinBrowser.Tests
             WinEventsBrowserView page = Open(out mainForm);
             using (mainForm)
             {
-                Select(page, "treeNavigationPanel", 2);
+                Select(page, "treeNavigationPanel", 1);
                 UI.WhenShown("DialogFilter", delegate(Form dlg)
                 {
                     UI.Get<TextBox>(dlg, "edName").Text = "Host A";
