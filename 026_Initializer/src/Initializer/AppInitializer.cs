@@ -34,7 +34,7 @@ namespace Initializer
         }
 
         // checks if QSW should appear at startup
-        private bool ShowQSW()
+        internal static bool ShowQSW()
         {
             ConfigNVPs cfg = new ConfigNVPs();
 

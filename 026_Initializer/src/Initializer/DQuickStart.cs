@@ -123,9 +123,7 @@ namespace Initializer
 
         private void DQuickStart_Load(object sender, EventArgs e)
         {
-            // Same rule as AppInitializer.ShowQSW: a missing value counts as shown.
-            Dictionary<string, string> nvps = new ConfigNVPs().GetConfigNVPsForModule("initializer");
-            chkShowAtStartup.Checked = !nvps.ContainsKey("showAtStartup") || nvps["showAtStartup"] == "1";
+            chkShowAtStartup.Checked = AppInitializer.ShowQSW();
             chkShowAtStartup.CheckedChanged += new EventHandler(this.chkShowAtStartup_CheckedChanged);
             UpdateSteps();
         }
