@@ -40,11 +40,8 @@ namespace ScanningProfiles
             set
             {
                 lstEvents.Items.Clear();
-                foreach (string item in (value ?? "").Split(',', ';'))
-                {
-                    if (item.Trim().Length > 0)
-                        lstEvents.Items.Add(item.Trim());
-                }
+                foreach (string item in WindowsEventsParser.Split(value))
+                    lstEvents.Items.Add(item);
             }
         }
 

@@ -146,7 +146,10 @@ namespace ScanningProfiles
                 groups.Add(group);
         }
 
-        private static List<string> Split(string text)
+        /// <summary>
+        /// The items of a list separated by commas or semicolons, trimmed, empty ones left out.
+        /// </summary>
+        internal static List<string> Split(string text)
         {
             List<string> items = new List<string>();
             foreach (string item in (text ?? "").Split(',', ';'))
