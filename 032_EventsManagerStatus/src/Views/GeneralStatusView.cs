@@ -61,11 +61,19 @@ namespace EventsManagerStatus.Views
 		PannelManager panelsManager =  new PannelManager();
 		
 		public GeneralStatusView(IMonitorPanelsCreator panelsCreator)
+			: this(panelsCreator, "General")
+		{
+		}
+
+		/// <summary>
+		/// A view laid out as this one with the panels of another view of the panel settings.
+		/// </summary>
+		protected GeneralStatusView(IMonitorPanelsCreator panelsCreator, string viewName)
 		{
 			InitializeComponent();
 			// Must precede AddPanels, which hands this creator to every panel it builds.
 			this.panelsCreator = panelsCreator;
-			AddPanels();
+			AddPanels(viewName);
 		}
 
 		/// <summary>
@@ -107,11 +115,11 @@ namespace EventsManagerStatus.Views
 			}
 		}
 		
-		private void AddPanels()
+		private void AddPanels(string viewName)
 		{
 			try {
-				// If the "General" view cannot be read, nothing is added and the grid stays empty.
-				ViewInfo view = panelsManager.GetViewInfo("General");
+				// If the view cannot be read, nothing is added and the grid stays empty.
+				ViewInfo view = panelsManager.GetViewInfo(viewName);
 				SetRowAndColumns(view.Cols, view.Rows);
 				List<PannelInfo> pannelInfos = panelsManager.GetPannelInfosForView(view.Id);
 				foreach(PannelInfo pannelInfo in pannelInfos) {
