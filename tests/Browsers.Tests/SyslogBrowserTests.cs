@@ -47,11 +47,6 @@ namespace Browsers.Tests
             return Convert.ToInt32(Sql(database, "SELECT COUNT(*) FROM SYSLOG_MESSAGES WHERE " + where));
         }
 
-        private static object Call(object page, string method, params object[] args)
-        {
-            return page.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(page, args);
-        }
-
         private static SyslogEventsBrowserView Open(Form form)
         {
             Form mainForm;
@@ -110,7 +105,7 @@ namespace Browsers.Tests
                 AddCondition(dlg, "Severity", "Critical");
                 UI.Get<Button>(dlg, "btnOk").PerformClick();
             });
-            Call(page, "OnCreateFilter");
+            UI.Call(page, "OnCreateFilter");
             UI.Wait(page);
         }
 
@@ -164,7 +159,7 @@ namespace Browsers.Tests
             using (Form form = new Form())
             {
                 SyslogEventsBrowserView page = Open(form);
-                Call(page, "OnCustomizeView");
+                UI.Call(page, "OnCustomizeView");
                 UI.Get<RadioButton>(page, "btnColors").Checked = true;
                 page.cbColumnColor.SelectedItem = "Severity";
                 Assert.Equal(1, page.cbOperator.Items.Count);
@@ -174,8 +169,8 @@ namespace Browsers.Tests
                 page.colorBtn.Color = Color.Red;
                 UI.Get<Button>(page, "btnApply").PerformClick();
 
-                Assert.Equal(Color.Red.ToArgb(), ((Color)Call(page, "GetItemColor", 1)).ToArgb());
-                Assert.Equal(Color.Black.ToArgb(), ((Color)Call(page, "GetItemColor", 2)).ToArgb());
+                Assert.Equal(Color.Red.ToArgb(), ((Color)UI.Call(page, "GetItemColor", 1)).ToArgb());
+                Assert.Equal(Color.Black.ToArgb(), ((Color)UI.Call(page, "GetItemColor", 2)).ToArgb());
             }
         }
 
@@ -191,7 +186,7 @@ namespace Browsers.Tests
                     UI.Get<RadioButton>(dlg, "rbDelete").Checked = true;
                     UI.Get<Button>(dlg, "btnOk").PerformClick();
                 });
-                Call(page, "OnClearAll");
+                UI.Call(page, "OnClearAll");
                 UI.Wait(page);
 
                 Assert.Equal(new[] { 0, 188 }, new[] { Count(Name, Critical), Count(Name, "1 = 1") });
@@ -207,11 +202,11 @@ namespace Browsers.Tests
                 SyslogEventsBrowserView page = Open(form);
                 CreateCriticalFilter(page);
                 UI.WhenShown("DialogClearEvents", delegate(Form dlg) { UI.Get<Button>(dlg, "btnOk").PerformClick(); });
-                Call(page, "OnClearAll");
+                UI.Call(page, "OnClearAll");
                 UI.Wait(page);
 
                 Assert.Equal(new[] { 0, 188, 62 }, new[] { Count(Name, Critical), Count(Name, "1 = 1"), Count(Name + "Bkp", Critical) });
-                Call(page, "lblSwitchToBackup_LinkClicked", null, null);
+                UI.Call(page, "lblSwitchToBackup_LinkClicked", null, null);
                 UI.Wait(page);
                 Assert.Equal(62, Grid(page).RowCount);
             }

@@ -22,6 +22,14 @@ namespace ConfigParts.Tests
         }
 
         /// <summary>
+        /// Calls a method of a page as its designer-wired handlers are called, private ones too.
+        /// </summary>
+        public static object Call(object page, string method, params object[] args)
+        {
+            return page.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(page, args);
+        }
+
+        /// <summary>
         /// Once a form of that type name shows, runs answer on it; the handler returned cancels
         /// that (Application.Idle -= it).
         /// </summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Data.SqlClient;
 using System.Drawing;
-using System.Reflection;
 using System.Windows.Forms;
 using CalvaTro;
 using ConfigParts.Tests;
@@ -43,11 +42,6 @@ namespace WinBrowser.Tests
                 new SqlCommand("INSERT INTO LPARAMS (RAW_ID, USER_NAME, [DOMAIN], STATE) VALUES ('L1', 'alice', 'CORP', 1), ('L8', 'kept', 'CORP', 0), ('L9', 'gone', 'CORP', 1)", connection).ExecuteNonQuery();
                 new SqlCommand("INSERT INTO PPARAMS (RAW_ID, FILE_NAME, STATE) VALUES ('P1', 'app.exe', 1), ('P9', 'gone.exe', 1)", connection).ExecuteNonQuery();
             }
-        }
-
-        private static object Call(object page, string method, params object[] args)
-        {
-            return typeof(WinEventsBrowserView).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(page, args);
         }
 
         /// <summary>
@@ -95,7 +89,7 @@ namespace WinBrowser.Tests
                 int eventId = grid.Columns["eventid"].Index;
                 for (int click = 0; click < 2; click++)
                 {
-                    Call(page, "dataGridView_ColumnHeaderMouseClick", grid, new DataGridViewCellMouseEventArgs(eventId, -1, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)));
+                    UI.Call(page, "dataGridView_ColumnHeaderMouseClick", grid, new DataGridViewCellMouseEventArgs(eventId, -1, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)));
                     UI.Wait(page);
                 }
 
@@ -130,7 +124,7 @@ namespace WinBrowser.Tests
                     UI.Get<Button>(dlg, "btnAdd").PerformClick();
                     UI.Get<Button>(dlg, "btnOk").PerformClick();
                 });
-                Call(page, "OnCreateFilter");
+                UI.Call(page, "OnCreateFilter");
                 UI.Wait(page);
 
                 Assert.Equal("Host A", UI.Get<Label>(page, "lblViewerTitle").Text.Substring(0, 6));
@@ -168,7 +162,7 @@ namespace WinBrowser.Tests
                     UI.Get<RadioButton>(dlg, "rbDelete").Checked = true;
                     UI.Get<Button>(dlg, "btnOk").PerformClick();
                 });
-                Call(page, "OnClearAll");
+                UI.Call(page, "OnClearAll");
                 UI.Wait(page);
 
                 Assert.Equal(0, Grid(page).RowCount);
