@@ -39,24 +39,11 @@ namespace EventsManagerStatus.MonitorPanels
             TitleIcon = Resources.war;
         }
 
-        private string GetSource(MessageSource source)
-        {
-            switch (source)
-            {
-                case MessageSource.DatabaseModule: return Resources.databaseModule;
-                case MessageSource.EvtCollector: return Resources.evtCollector;
-                case MessageSource.ProcessorService: return Resources.processorService;
-                case MessageSource.SyslogCollector: return Resources.syslogCollector;
-                case MessageSource.W3CCollector: return Resources.w3CCollector;
-                default: return "";
-            }
-        }
-
         private void AddMessage(Message message, int index)
         {
             string type = (message.Type == MessageType.Error) ? "Error" : (message.Type == MessageType.Warning) ? "Warning" : "Information";
             listView.Items.Insert(index, new ListViewItem(new string[] { message.TimeStamp.ToString(), type,
-                GetSource(message.Source), message.Machine, message.MessageText }));
+                ScanningDetailedStatusMonitorPanel.GetSource(message.Source), message.Machine, message.MessageText }));
         }
 
         private void backgroundWorkerRefreshData_DoWork(object sender, DoWorkEventArgs e)

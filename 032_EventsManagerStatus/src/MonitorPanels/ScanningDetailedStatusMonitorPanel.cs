@@ -426,7 +426,7 @@ namespace EventsManagerStatus.MonitorPanels
         /// <summary>
         /// Maps a message source to its display name; an unknown source gives an empty string.
         /// </summary>
-        private string GetSource(monitorop.MonitorData.MessageSource source)
+        internal static string GetSource(monitorop.MonitorData.MessageSource source)
         {
             switch (source)
             {
