@@ -625,6 +625,9 @@ namespace EventsManagerStatus
             jobActivityStatusView = new JobActivityStatusView(this);
             statisticsStatusView = new StatisticsStatusView(this);
             statisticsStatusView.OnComputerChanged += new StatisticsStatusView.ComputerChanged(statisticsStatusView_OnComputerChanged);
+            // The views not shown yet get their windows now, so their panels can invoke on them.
+            jobActivityStatusView.CreateControl();
+            statisticsStatusView.CreateControl();
 
             btnGeneral_Click(btnGeneral, e);
 

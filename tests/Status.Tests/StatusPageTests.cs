@@ -119,6 +119,69 @@ namespace Status.Tests
         }
 
         /// <summary>
+        /// The service's monitor server in a domain of its own, as in its own process, so that
+        /// the page registers its observer channel as it does beside the service.
+        /// </summary>
+        private static void StartServiceMonitor()
+        {
+            GlobalConfig.IniFile = (string)AppDomain.CurrentDomain.GetData("ini");
+            MonitorDataManager.MONITOR_DATA_PROVIDER_PORT = (int)AppDomain.CurrentDomain.GetData("port");
+            MonitorDataManager.StartRemotingServer();
+        }
+
+        private static void PostJob()
+        {
+            JobInfo job = new JobInfo();
+            job.JobId = "J1";
+            job.TargetComputer = "HOST1";
+            job.Started = true;
+            job.Progress = 50;
+            MonitorDataManager.AddNotificationObject(job);
+        }
+
+        private static void StopServiceMonitor()
+        {
+            MonitorDataManager.StopRemotingServer();
+        }
+
+        /// <summary>
+        /// The service stops while the page shows its General view: the job panels of the Job
+        /// Activity view, not shown yet, are told to refresh from the observer's thread.
+        /// </summary>
+        [Fact]
+        public void ServiceStopWhileTheGeneralViewShowsLeavesThePageAliveWithNoJobListed()
+        {
+            AppDomain service = AppDomain.CreateDomain("service", null, AppDomain.CurrentDomain.SetupInformation);
+            service.SetData("ini", GlobalConfig.IniFile);
+            service.SetData("port", MonitorDataManager.MONITOR_DATA_PROVIDER_PORT);
+            service.DoCallBack(StartServiceMonitor);
+            FieldInfo registered = typeof(EventsManagerStatusView).GetField("observerRegistered", BindingFlags.NonPublic | BindingFlags.Instance);
+            FieldInfo registering = typeof(EventsManagerStatusView).GetField("backgroundWorkerRegisterObserver", BindingFlags.NonPublic | BindingFlags.Instance);
+            DataGridView jobs;
+            try
+            {
+                ShowPage();
+                // Registration asked again, as the page asks it after a failed one: the first
+                // may have been dropped while the page's first check was still ending.
+                Pump(() => (bool)Ask("ServiceStatusMonitorPanel", "isServiceRunning"));
+                Ask("ServiceStatusMonitorPanel", "registerObserver");
+                Pump(() => (bool)registered.GetValue(page) && !((System.ComponentModel.BackgroundWorker)registering.GetValue(page)).IsBusy);
+                service.DoCallBack(PostJob);
+                jobs = Find<DataGridView>(PanelOf<ActiveJobsMonitorPanel>("jobActivityStatusView"));
+                Pump(() => jobs.RowCount == 1);
+            }
+            finally
+            {
+                service.DoCallBack(StopServiceMonitor);
+            }
+            Pump(() => !(bool)registered.GetValue(page));
+            ((ToolStripButton)typeof(EventsManagerStatusView).GetField("btnJobActivity", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page)).PerformClick();
+            Pump(() => jobs.RowCount == 0);
+            // The page's observer channel, kept as long as the console runs
+            ChannelServices.UnregisterChannel(ChannelServices.GetChannel("tcp"));
+        }
+
+        /// <summary>
         /// The service's monitor server (behind the licence check); the observer registered as the
         /// page registers it, on another port.
         /// </summary>
@@ -136,7 +199,9 @@ namespace Status.Tests
             ChannelServices.RegisterChannel(channel, false);
             try
             {
-                RemotingConfiguration.RegisterWellKnownServiceType(typeof(StatusObserver), "Observer", WellKnownObjectMode.Singleton);
+                // Once a process, as the page registers it
+                if (!RemotingConfiguration.GetRegisteredWellKnownServiceTypes().Any(type => type.ObjectUri == "Observer"))
+                    RemotingConfiguration.RegisterWellKnownServiceType(typeof(StatusObserver), "Observer", WellKnownObjectMode.Singleton);
                 MonitorDataProvider provider = (MonitorDataProvider)Activator.GetObject(typeof(MonitorDataProvider),
                     "tcp://localhost:" + MonitorDataManager.MONITOR_DATA_PROVIDER_PORT + "/" + MonitorDataManager.MONITOR_DATA_PROVIDER_URI);
                 provider.RegisterObserver("tcp://localhost:" + observerPort + "/Observer");
