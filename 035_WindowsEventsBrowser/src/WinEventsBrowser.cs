@@ -32,6 +32,13 @@ namespace WindowsEventsBrowser
         // disposed objects, so all UI updates are skipped.
         if (!closing)
         {
+          if (reloadData)
+          {
+            reloadData = false;
+            backgroundWorkerGetData.RunWorkerAsync(e.Result);
+            return;
+          }
+
           if (LogBrowsersUtils.DatabaseGateway.IsConnected == false)
           {
             // With no connection the navigation stays usable so the user can reconfigure, while

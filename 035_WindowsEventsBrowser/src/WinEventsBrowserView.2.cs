@@ -155,8 +155,9 @@ namespace WindowsEventsBrowser
                     navigationControl.Enabled = false;
                     dataGridView.Enabled = false;
 
-                    // When the worker is still busy no new load starts, yet the settings above
-                    // have changed already and the grid stays disabled until the running job ends.
+                    // When the worker is still busy (a tree that takes the focus with no node
+                    // selected selects its first one), this load starts once the running one ends.
+                    reloadData = backgroundWorkerGetData.IsBusy;
                     if (!backgroundWorkerGetData.IsBusy)
                     {
                         backgroundWorkerGetData.RunWorkerAsync(treeNavigationPanel);
@@ -275,6 +276,7 @@ namespace WindowsEventsBrowser
                     navigationControl.Enabled = false;
                     dataGridView.Enabled = false;
 
+                    reloadData = backgroundWorkerGetData.IsBusy;
                     if (!backgroundWorkerGetData.IsBusy)
                     {
                         backgroundWorkerGetData.RunWorkerAsync(treeNavigationPanel);
@@ -397,6 +399,7 @@ namespace WindowsEventsBrowser
                     dataGridView.Enabled = false;
                     databaseGateway.Filter = null;
 
+                    reloadData = backgroundWorkerGetData.IsBusy;
                     if (!backgroundWorkerGetData.IsBusy)
                     {
                         backgroundWorkerGetData.RunWorkerAsync(treeNavigationPanelActivityHistory);
@@ -476,6 +479,7 @@ namespace WindowsEventsBrowser
                     navigationControl.Enabled = false;
                     dataGridView.Enabled = false;
 
+                    reloadData = backgroundWorkerGetData.IsBusy;
                     if (!backgroundWorkerGetData.IsBusy)
                     {
                         backgroundWorkerGetData.RunWorkerAsync(treeNavigationPanelActivityHistory);

@@ -45,6 +45,9 @@ namespace WindowsEventsBrowser
         //Controls if the plugin is closing
         private bool closing = false;
 
+        // A tree's node chosen while a load runs: its load follows that one
+        private bool reloadData = false;
+
         //Help file and help topic id
         private string helpFile = "";
         private string topicId = "";

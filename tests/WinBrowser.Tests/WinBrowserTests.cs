@@ -1,6 +1,7 @@
 using System;
 using System.Data.SqlClient;
 using System.Drawing;
+using System.Threading;
 using System.Windows.Forms;
 using CalvaTro;
 using ConfigParts.Tests;
@@ -146,6 +147,17 @@ namespace WinBrowser.Tests
                 Assert.Equal(2, grid.RowCount);
                 Assert.Equal(new object[] { "alice", "app.exe" }, new[] { grid.Rows[1].Cells["caller"].Value, grid.Rows[1].Cells["process"].Value });
                 Assert.Equal(new[] { "Caller", "Date" }, new[] { grid.Columns["caller"].HeaderText, grid.Columns["date"].HeaderText });
+
+                // Back to a log as a click chooses it, on the console's thread: the tree, with no
+                // node selected since the activity history was chosen, takes the focus and loads
+                // its first log; the chosen log follows while that load is still ending
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                TreeView logs = UI.Get<Control>(page, "treeNavigationPanel").Controls.Find("navigationTree", true)[0] as TreeView;
+                logs.Focus();
+                Thread.Sleep(1000);
+                logs.SelectedNode = logs.Nodes[1];
+                UI.Wait(page);
+                Assert.Equal(250, grid.RowCount);
             }
         }
 
