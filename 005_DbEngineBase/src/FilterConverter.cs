@@ -68,6 +68,9 @@ namespace DbEngineBase
 				case FiltersSettings.FieldOperator.GreaterThan:
 					return ">";
 
+				case FiltersSettings.FieldOperator.GreaterThanOrEqual:
+					return ">=";
+
 				case FiltersSettings.FieldOperator.LessThan:
 					return "<";
 				default:

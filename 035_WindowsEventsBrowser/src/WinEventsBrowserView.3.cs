@@ -512,15 +512,17 @@ namespace WindowsEventsBrowser
                         lines = new FilterLineCollection();
                     }
                     line = new FilterLine();
+                    // The three lines form (EVENT_DATE > day) OR ((EVENT_DATE = day) AND
+                    // (EVENT_TIME >= time)), as the Syslog browser's lines do.
                     // Opening brackets across the three appended lines total 2 + 2 + 1 = 5, and
                     // closing brackets total 1 + 1 + 3 = 5. Any change to one count must keep that
                     // sum balanced.
                     line.OpenBracketsCount = 2;
                     line.ClosedBracketsCount = 1;
-                    line.FieldOperator = FieldOperator.GreaterThanOrEqual;
+                    line.FieldOperator = FieldOperator.GreaterThan;
                     line.FieldType = FieldType.DateTime;
                     line.SqlFieldName = "EVENT_DATE";
-                    line.LineLinkOperator = LineLinkOperator.And;
+                    line.LineLinkOperator = LineLinkOperator.Or;
                     line.Value = time.ToShortDateString();
                     lines.Add(line);
                     line = new FilterLine();
@@ -529,7 +531,7 @@ namespace WindowsEventsBrowser
                     line.FieldOperator = FieldOperator.Equal;
                     line.FieldType = FieldType.DateTime;
                     line.SqlFieldName = "EVENT_DATE";
-                    line.LineLinkOperator = LineLinkOperator.Or;
+                    line.LineLinkOperator = LineLinkOperator.And;
                     line.Value = time.ToShortDateString();
                     lines.Add(line);
                     line = new FilterLine();

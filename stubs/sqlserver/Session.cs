@@ -301,7 +301,7 @@ namespace SqlServerStub
             return sample is byte[] ? ColType.Binary : ColType.String;
         }
 
-        string DeclaredType(string column)
+        public string DeclaredType(string column)
         {
             using (var command = m_db.CreateCommand())
             {

@@ -2,10 +2,12 @@
 // Handled: N'…' literals, [names], db.dbo.table (and 4-part column) names, dbo.table, TOP n (also in
 // sub-queries), CAST(x AS DECIMAL(p,s)), INFORMATION_SCHEMA.TABLES, IDENTITY(seed,step) columns,
 // case-insensitive string columns (the databases' collation), ALTER TABLE … ADD with several columns,
-// INSERT without a column list into a table with an identity column. CHARINDEX is a SQLite function
-// that Session registers; SUBSTRING, REPLACE, CAST AS char/int, LIKE and the joins are SQLite's own.
+// INSERT without a column list into a table with an identity column, a string compared with a
+// datetime column (read as a datetime under us_english). CHARINDEX is a SQLite function that Session
+// registers; SUBSTRING, REPLACE, CAST AS char/int, LIKE and the joins are SQLite's own.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 
@@ -21,6 +23,8 @@ namespace SqlServerStub
     static class Translator
     {
         static readonly string[] StringTypes = { "char", "varchar", "nchar", "nvarchar", "text", "ntext" };
+        static readonly string[] Comparisons = { "=", "<>", "!=", "<", "<=", ">", ">=" };
+        static readonly string[] IsoDates = { "yyyyMMdd", "yyyyMMdd HH:mm", "yyyyMMdd HH:mm:ss", "yyyyMMdd HH:mm:ss.FFF" };
 
         public static bool Is(string token, string keyword)
         {
@@ -216,6 +220,16 @@ namespace SqlServerStub
                 }
             }
 
+            // SQL Server reads a string compared with a datetime column as a datetime (the higher precedence);
+            // from the end, so that the strings before one of an IN list or a BETWEEN are still strings
+            for (int i = t.Count - 1; i >= 0; i--)
+            {
+                string compared = t[i].StartsWith("'") ? ComparedWith(t, i) : null;
+                string type = compared == null ? null : session.DeclaredType(Unquote(compared));
+                if (type != null && (type.Contains("DATE") || type.Contains("TIME")))
+                    t[i] = DayNumber(t[i]);
+            }
+
             for (int i = 0; i < t.Count; i++)
             {
                 if (Is(t[i], "FROM"))
@@ -377,6 +391,50 @@ namespace SqlServerStub
                 }
                 return right;
             }
+        }
+
+        /// <summary>What the string literal at i is compared with by =, <>, <, <=, >, >=, [NOT] BETWEEN or [NOT] IN, or null.</summary>
+        static string ComparedWith(List<string> t, int i)
+        {
+            if (i + 2 < t.Count && Comparisons.Contains(t[i + 1]))
+            {
+                int k = i + 2;
+                // table.column
+                while (k + 2 < t.Count && t[k + 1] == ".")
+                    k += 2;
+                return t[k];
+            }
+            int j = i - 1;
+            // IN ('a', 'b', …): back to its '('
+            while (j > 1 && t[j] == "," && t[j - 1].StartsWith("'"))
+                j -= 2;
+            if (At(t, j, "(") && At(t, j - 1, "IN"))
+                j--;
+            else if (At(t, j, "AND") && j > 1 && t[j - 1].StartsWith("'") && At(t, j - 2, "BETWEEN"))
+                j -= 2;
+            else if (!At(t, j, "BETWEEN") && !(j >= 0 && Comparisons.Contains(t[j])))
+                return null;
+            if (At(t, j - 1, "NOT"))
+                j--;
+            return j > 0 ? t[j - 1] : null;
+        }
+
+        /// <summary>
+        /// A string literal read as a datetime as SQL Server reads it under us_english (month/day/year
+        /// with or without a time, 12- or 24-hour, the ISO forms; a time alone is of 1900-01-01): its
+        /// day number since 1900-01-01, as datetimes are stored.
+        /// </summary>
+        static string DayNumber(string literal)
+        {
+            string text = literal.Substring(1, literal.Length - 2).Replace("''", "'").Trim();
+            DateTime when;
+            if (!DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault, out when) &&
+                !DateTime.TryParseExact(text, IsoDates, CultureInfo.InvariantCulture, DateTimeStyles.None, out when))
+                throw new StubError(241, "Conversion failed when converting date and/or time from character string.");
+            DateTime epoch = new DateTime(1900, 1, 1);
+            if (when.Year == 1)
+                when = epoch.Add(when.TimeOfDay);
+            return (when - epoch).TotalDays.ToString("R", CultureInfo.InvariantCulture);
         }
 
         /// <summary>A column definition of CREATE TABLE or ALTER TABLE … ADD.</summary>

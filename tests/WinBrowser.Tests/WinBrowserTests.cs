@@ -161,6 +161,28 @@ namespace WinBrowser.Tests
             }
         }
 
+        /// <summary>
+        /// The log's first two events a week old; the filter the page writes compares the dates
+        /// with text, as SQL Server reads it.
+        /// </summary>
+        [Fact]
+        public void BackUpEventsOfTheLast24HoursMovesTodaysEventsAndLeavesTheOlderOnes()
+        {
+            Sql(Name, "UPDATE APPLICATION_EVENTS SET EVENT_DATE = @p0 WHERE EVENTID < 1002", DateTime.Today.AddDays(-7));
+            Form mainForm;
+            WinEventsBrowserView page = Open(out mainForm);
+            using (mainForm)
+            {
+                Select(page, "treeNavigationPanel", 1);
+                UI.WhenShown("DialogBackupEvents", delegate(Form dlg) { UI.Get<Button>(dlg, "btnOk").PerformClick(); });
+                UI.Call(page, "OnBackupEvents");
+                UI.Wait(page);
+
+                Assert.Equal(new[] { 2, 248 }, new[] { Count("APPLICATION_EVENTS"), Convert.ToInt32(Sql(Name + "Bkp", "SELECT COUNT(*) FROM APPLICATION_EVENTS")) });
+                Assert.Equal(2, Grid(page).RowCount);
+            }
+        }
+
         [Fact]
         public void ClearAllOnTheSecurityLogRemovesItsEventsAndTheParameterRowsNoEventUses()
         {
