@@ -609,7 +609,8 @@ namespace SelmProcessor
 					}
 					else if (syslogPort != cfgs["port"] ) 
 					{
-						serviceProvider.ProcessData(typeof(SyslogStopServer).Name, "x", false, "Main", false);
+						// The stop waits for the server to end, so the start that follows makes the only one.
+						serviceProvider.ProcessData(typeof(SyslogStopServer).Name, "x", false, "Main", true);
 						serviceProvider.ProcessData(typeof(SyslogStartServer).Name, "x", false, "Main", false);
 						syslogPort = cfgs["port"];
 						LANDETROLog.LogEntry(LANDETROLogType.Debug, "Restarted syslog server on port {0}", syslogPort);

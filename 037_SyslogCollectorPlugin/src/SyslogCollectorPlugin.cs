@@ -140,8 +140,8 @@ namespace SyslogCollectorPlugin
 							}
 						}
 
-						// m_thread is cleared even when sync is false, so a new start may create a
-						// second worker while the old one is still shutting down.
+						// m_thread is cleared even when sync is false: a start that must follow the
+						// old worker's end (a restart on another port) comes after a synchronous stop.
 						this.m_thread = null;
 						
 						outputObject = 0ul;

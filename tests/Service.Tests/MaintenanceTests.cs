@@ -25,7 +25,9 @@ namespace Service.Tests
             string dep = Path.Combine(DataFolder, "opspdependencies.dep");
             File.WriteAllLines(dep, new[] { "DbEngine.dll", "DbMaintenance.dll" });
 
-            ScanOrderManager manager = ScanOrderManagerTests.StartBehindLicence(dep);
+            ServiceProvider sp = new ServiceProvider();
+            sp.Initialize(dep);
+            ScanOrderManager manager = ServiceHost.StartBehindLicence(sp);
             try
             {
                 // What the maintenance timer does in an allowed hour (toolcfg_maintenancetimes.xml allows all).

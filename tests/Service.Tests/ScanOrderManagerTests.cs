@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.IO;
-using System.Reflection;
 using System.Threading;
 using selmcrmi;
 using selmcrmi.ComputersSettings;
@@ -37,33 +36,6 @@ namespace Service.Tests
 
     public class ScanOrderManagerTests : Database.Tests.TestDatabase
     {
-        /// <summary>
-        /// The scheduler as OnStart makes it past the licence check, its timers stopped; without the
-        /// service object (and its monitor server), which it needs only to stop.
-        /// </summary>
-        internal static ScanOrderManager StartBehindLicence(string depFile)
-        {
-            ServiceProvider sp = new ServiceProvider();
-            sp.Initialize(depFile);
-            ScanOrderManager manager = new ScanOrderManager(null, sp);
-            manager.timer.Enabled = false;
-            manager.maintenenceTimer.Enabled = false;
-
-            // What CheckLicense keeps for a valid key that allows ten computers and W3C logs.
-            Type type = typeof(SelmProc).Assembly.GetType("General.LicenseValidator");
-            object validator = Activator.CreateInstance(type, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { "" }, null);
-            FieldInfo exField = type.GetField("exData", BindingFlags.Instance | BindingFlags.NonPublic);
-            object exData = exField.GetValue(validator);
-            exData.GetType().GetField("IsValid").SetValue(exData, true);
-            exData.GetType().GetField("IsExpired").SetValue(exData, false);
-            exData.GetType().GetField("ComputersAllowed").SetValue(exData, 10);
-            exData.GetType().GetField("HasW3CLogs").SetValue(exData, true);
-            exField.SetValue(validator, exData);
-            typeof(ScanOrderManager).GetField("licenseValidator", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(manager, validator);
-            typeof(ScanOrderManager).GetField("currentLicKey", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(manager, new Licensing().LicenseKey);
-            return manager;
-        }
-
         [Fact]
         public void SendsTheOrdersOfEnabledComputersAndScanNowRequests()
         {
@@ -78,7 +50,9 @@ namespace Service.Tests
             string resetFile = Path.Combine(DataFolder, "reset.dat");
             RecorderPlugin.Received.Clear();
 
-            ScanOrderManager manager = StartBehindLicence(dep);
+            ServiceProvider sp = new ServiceProvider();
+            sp.Initialize(dep);
+            ScanOrderManager manager = ServiceHost.StartBehindLicence(sp);
             try
             {
                 // A reset-and-scan request from the console, then the call DoWork makes on its event.

@@ -9,6 +9,7 @@ using System.Threading;
 using DbMaintenanceDataProtocols;
 using selmcrmi;
 using selmcrmi.ProfilesSettings;
+using SelmProcessor;
 using Service.Tests;
 using Xunit;
 
@@ -87,6 +88,49 @@ namespace Syslog.Tests
                 sp.ProcessData("SyslogStopServer", "x", false, "Main", true);
                 sp.UnInitialize(null);
                 smtp.Kill();
+            }
+        }
+
+        /// <summary>
+        /// The port changed in the syslog options while the server runs, and saved as the console
+        /// saves it: the service's settings check moves the server to the new port.
+        /// </summary>
+        [Fact]
+        public void APortChangeMovesTheRunningServerToTheNewPort()
+        {
+            Maintain("CreateDatabase", Request(new CreateDatabase(), Name));
+            int oldPort = MonitorServer.FreePort(), newPort = MonitorServer.FreePort();
+            ConfigNVPs nvps = new ConfigNVPs();
+            nvps.SetValue("syslogConfiguration", "enabled", "1");
+            nvps.SetValue("syslogConfiguration", "timeToSleep", "50");
+            ServiceProvider sp = new ServiceProvider();
+            sp.Initialize(Path.Combine(DataFolder, "opspdependencies.dep"));
+            ScanOrderManager manager = ServiceHost.StartBehindLicence(sp);
+            try
+            {
+                foreach (int port in new[] { oldPort, newPort })
+                {
+                    nvps.SetValue("syslogConfiguration", "port", port.ToString());
+                    File.WriteAllText(Path.Combine(DataFolder, "changes.xml"), "<Store><Module name=\"Changes\"><Value name=\"esmui.exe\">" +
+                        DateTime.Now.ToString("o") + "</Value></Module></Store>");
+                    manager.TimerElapsed(null, null);
+                    Assert.True(WaitFor(delegate { return Listening(port); }));
+                }
+                using (UdpClient client = new UdpClient())
+                {
+                    byte[] datagram = Encoding.ASCII.GetBytes("<11>Oct  5 10:20:30 host1 app[123]: moved");
+                    client.Send(datagram, datagram.Length, new IPEndPoint(IPAddress.Loopback, newPort));
+                }
+
+                Assert.True(WaitFor(delegate { return Rows().Count == 1; }));
+                Assert.False(Listening(oldPort));
+            }
+            finally
+            {
+                sp.ProcessData("SyslogStopServer", "x", false, "Main", true);
+                manager.timer.Close();
+                manager.maintenenceTimer.Close();
+                sp.UnInitialize(null);
             }
         }
 
