@@ -49,10 +49,11 @@ namespace Selmcrmi.Tests
             Assembly entry = Assembly.GetEntryAssembly();
             string program = entry != null ? Path.GetFileName(entry.Location) : Process.GetCurrentProcess().MainModule.ModuleName;
             Assert.Equal(DateTime.MinValue, ConfigurationChanges.GetLastChangeDateForModule(program));
+            DateTime console = ConfigurationChanges.GetLastChangeDateForModule("esmui.exe");
             DateTime before = DateTime.Now;
             new ConfigNVPs().SetValue("computers", "sortGroup", "1");
             Assert.InRange(ConfigurationChanges.GetLastChangeDateForModule(program), before, DateTime.Now);
-            Assert.Equal(DateTime.MinValue, ConfigurationChanges.GetLastChangeDateForModule("esmui.exe"));
+            Assert.Equal(console, ConfigurationChanges.GetLastChangeDateForModule("esmui.exe"));
         }
 
         [Fact]

@@ -36,6 +36,35 @@ namespace Service.Tests
 
     public class ScanOrderManagerTests : Database.Tests.TestDatabase
     {
+        /// <summary>
+        /// The shipped configuration with one enabled computer, never saved by the console.
+        /// </summary>
+        [Fact]
+        public void TheFirstSettingsCheckOrdersTheScansOfEnabledComputers()
+        {
+            new ComputersManager().AddComputer(new ComputerInfo { GroupId = 1, Name = "PC1", Enabled = true, WindowsEventsInheritSettings = true });
+            string dep = Path.Combine(DataFolder, "test.dep");
+            File.WriteAllText(dep, "Service.Tests.dll");
+            RecorderPlugin.Received.Clear();
+
+            ServiceProvider sp = new ServiceProvider();
+            sp.Initialize(dep);
+            ScanOrderManager manager = ServiceHost.StartBehindLicence(sp);
+            try
+            {
+                manager.TimerElapsed(null, null);
+                for (int i = 0; i < 50 && RecorderPlugin.Received.Count < 1; i++)
+                    Thread.Sleep(100);
+            }
+            finally
+            {
+                manager.timer.Close();
+                manager.maintenenceTimer.Close();
+            }
+
+            Assert.Equal("PC1", ((ScanOrder)Assert.Single(RecorderPlugin.Received)).MachineName);
+        }
+
         [Fact]
         public void SendsTheOrdersOfEnabledComputersAndScanNowRequests()
         {
