@@ -177,8 +177,11 @@ namespace Status.Tests
             Pump(() => !(bool)registered.GetValue(page));
             ((ToolStripButton)typeof(EventsManagerStatusView).GetField("btnJobActivity", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page)).PerformClick();
             Pump(() => jobs.RowCount == 0);
-            // The page's observer channel, kept as long as the console runs
+            // The page's observer channel and its handlers of the observer's events, kept as long
+            // as the console runs
             ChannelServices.UnregisterChannel(ChannelServices.GetChannel("tcp"));
+            foreach (FieldInfo handlers in typeof(StatusObserver).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+                handlers.SetValue(null, null);
         }
 
         /// <summary>
