@@ -311,9 +311,9 @@ namespace Alerter
                                 Recipient recipient = new Recipient();
                                 recipient.Address = netAddress;
                                 message.RecipientList.Add(recipient);
-                                messages.Add(message);
                             }
                         }
+                        messages.Add(message);
                     }
                 }
             }

@@ -9,6 +9,7 @@ using System.Threading;
 using DbMaintenanceDataProtocols;
 using selmcrmi;
 using selmcrmi.ProfilesSettings;
+using selmcrmi.UsersSettings;
 using SelmProcessor;
 using Service.Tests;
 using Xunit;
@@ -35,7 +36,14 @@ namespace Syslog.Tests
             ActionProfile critical = profiles.GetActionProfileByName("<!Critical!>");
             critical.SendEmailNotification = true;
             critical.EmailNotificationUsers.Add(1);
+            critical.SendNetMessage = true;
+            critical.NetMessageUsers.Add(1);
             profiles.UpdateActionProfile(critical);
+            UsersManager users = new UsersManager();
+            User administrator = users.GetUsers()[0];
+            administrator.NetworkMessage = "OPSDESK;NOCPC";
+            administrator.NetSendWorkingHours = administrator.NetSendNotWorkingHours = true;
+            users.UpdateUser(administrator);
             FiltersSettings.Filter all = new FiltersSettings.Filter { IsRule = true };
             new FiltersSettings().AddFilter(all);
             new RulesSettings.RulesManager().AddRule(new RulesSettings.Rule { ProfileId = 1, Name = "Any", ActionProfileId = profiles.GetActionProfileByName("<!High!>").Id, FilterId = all.Id });
@@ -53,6 +61,9 @@ namespace Syslog.Tests
 
             ServiceProvider sp = new ServiceProvider();
             sp.Initialize(Path.Combine(DataFolder, "opspdependencies.dep"));
+            // The pop-up stand-in writes Netapi32.log in the current folder
+            string folder = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = DataFolder;
             try
             {
                 sp.ProcessData("SyslogStartServer", "x", false, "Main", false);
@@ -79,6 +90,11 @@ namespace Syslog.Tests
                 Assert.Contains("X-RcptTo: administrator@localhost", mail);
                 Assert.Contains("Subject: Events Manager syslog alert", mail);
                 Assert.Contains("disk failure on sda", mail);
+                Assert.True(WaitFor(delegate { return File.Exists("Netapi32.log"); }));
+                Thread.Sleep(500);
+                // One message a target: its first line starts with the target (the text runs on over lines)
+                Assert.Equal(new[] { "OPSDESK\t", "NOCPC\t" }, Array.FindAll(Array.ConvertAll(File.ReadAllLines("Netapi32.log"),
+                    line => line.Substring(0, line.IndexOf('\t') + 1)), start => start == "OPSDESK\t" || start == "NOCPC\t"));
 
                 sp.ProcessData("SyslogStopServer", "x", false, "Main", false);
                 Assert.True(WaitFor(delegate { return !Listening(port); }));
@@ -88,6 +104,7 @@ namespace Syslog.Tests
                 sp.ProcessData("SyslogStopServer", "x", false, "Main", true);
                 sp.UnInitialize(null);
                 smtp.Kill();
+                Environment.CurrentDirectory = folder;
             }
         }
 
