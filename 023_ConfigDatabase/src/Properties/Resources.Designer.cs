@@ -154,7 +154,7 @@ namespace ConfigDatabase.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Database exists but correct.
+        ///   Looks up a localized string similar to Database exists and is correct.
         /// </summary>
         internal static string DatabaseExistCorrect {
             get {
