@@ -67,5 +67,16 @@ namespace selmcrmi
                 mailServer++;
             return mailServer < mailServers.Count ? 1 : 0;
         }
+
+        /// <summary>
+        /// Saves the given alerting options and properties of the first mail server (the others
+        /// stay) and records the change.
+        /// </summary>
+        public void Save(IDictionary<string, string> options, IDictionary<string, string> mailServer)
+        {
+            Store.WriteValues("alertingoptions.xml", "Options", options);
+            Store.WriteValues("alertingoptions.xml", "MailServer", mailServer);
+            ConfigurationChanges.UpdateLastChangeDateForModule();
+        }
     }
 }
