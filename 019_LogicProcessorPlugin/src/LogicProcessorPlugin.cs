@@ -195,7 +195,7 @@ namespace LogicProcessorPlugin
                     int processorId = (int)m_logicProcessors[processMsg.ProcessorId];
 
                     LANDETROLog.LogEntry(LANDETROLogType.Notify, "Invoking native processor ...");
-                    m_processorWr.ProcessEvents(processorId, processMsg.Data);
+                    Dictionary<string, int> stored = m_processorWr.ProcessEvents(processorId, processMsg.Data);
                     LANDETROLog.LogEntry(LANDETROLogType.Notify, "Getting alerts ...");
                     string alertsString = m_processorWr.GetAlerts(processorId);
                     LANDETROLog.LogEntry(LANDETROLogType.Notify, "Sending alerts ...");
@@ -206,6 +206,13 @@ namespace LogicProcessorPlugin
                         false, ImplementorName, false);
 
                     ProcessEventsResults processResults = new ProcessEventsResults();                    
+                    foreach (KeyValuePair<string, int> computer in stored)
+                    {
+                        ComputerEventsCount computerEvents = new ComputerEventsCount();
+                        computerEvents.ComputerName = computer.Key;
+                        computerEvents.EntriesNo = computer.Value;
+                        processResults.ComputersInfo.Add(computerEvents);
+                    }
                     result = processResults;
                 }
                 else if (dataProtocol == typeof(ReleaseLogicProcessor).Name)

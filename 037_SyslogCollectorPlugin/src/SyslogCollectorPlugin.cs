@@ -332,14 +332,29 @@ namespace SyslogCollectorPlugin
 					}
 
 					secondsSinceLastEvent = TimeOut;
+					int received = eventsToProcess;
 					eventsToProcess = EventsToProcess;
 
 					// process data from syslog
 					LogicProcessorDP.ProcessEvents procEvents = new LogicProcessorDP.ProcessEvents();
 					procEvents.ProcessorId = this.m_processorId;
 					procEvents.Data = events;
-					this.m_lp.ProcessData(typeof(LogicProcessorDP.ProcessEvents).Name, procEvents, true, 
-										  this.ImplementorName, true);
+					LogicProcessorDP.ProcessEventsResults procResults = this.m_lp.ProcessData(typeof(LogicProcessorDP.ProcessEvents).Name, procEvents, true, 
+										  this.ImplementorName, true) as LogicProcessorDP.ProcessEventsResults;
+
+					// reports the batch: the messages received, those stored (an answer that is no
+					// result stored none) and the rest as rejected
+					MonitorData.SyslogMessagesInfo info = new MonitorData.SyslogMessagesInfo();
+					info.TimeStamp = DateTime.Now;
+					info.Machine = Environment.MachineName;
+					info.MessagesCount = received;
+					if (procResults != null)
+					{
+						foreach (LogicProcessorDP.ComputerEventsCount computer in procResults.ComputersInfo)
+							info.ArchivedMessagesCount += computer.EntriesNo;
+					}
+					info.MessagesRejected = received - info.ArchivedMessagesCount;
+					MonitorDataManager.AddNotificationObject(info);
 				}
 
 				Int64 error = this.m_syslogCollectorWr.GetLastError();

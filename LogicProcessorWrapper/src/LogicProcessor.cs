@@ -115,8 +115,12 @@ namespace LogicProcessorWrapper
             }
         }
 
-        public void Process(IEnumerable<IDictionary<string, string>> events)
+        /// <summary>
+        /// Classifies and stores the events; answers the entries stored per computer.
+        /// </summary>
+        public Dictionary<string, int> Process(IEnumerable<IDictionary<string, string>> events)
         {
+            Dictionary<string, int> stored = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
             lock (this)
             {
                 ODBCRowSetWr rows = table.CreateRowSet();
@@ -148,6 +152,15 @@ namespace LogicProcessorWrapper
                     bool alert = profile.SendEmailNotification || profile.SendSMSNotification || profile.SendNetMessage;
                     if (!profile.Archive && !alert)
                         rows.DeleteRow(rows.RowCount() - 1);
+                    else
+                    {
+                        string computer;
+                        if (!fields.TryGetValue("SOURCE_COMPUTER", out computer))
+                            computer = computerName;
+                        int count;
+                        stored.TryGetValue(computer, out count);
+                        stored[computer] = count + 1;
+                    }
                     if (alert)
                         AddAlerts(profile, fields);
                 }
@@ -162,6 +175,7 @@ namespace LogicProcessorWrapper
                     db.SetTransactionMode(false);
                 }
             }
+            return stored;
         }
 
         public string TakeAlerts()

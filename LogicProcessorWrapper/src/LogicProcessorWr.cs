@@ -66,14 +66,17 @@ namespace LogicProcessorWrapper
             Processor(id).AddDisplayValue(field, value, displayText);
         }
 
-        public void ProcessEvents(int id, IntPtr data)
+        /// <summary>
+        /// Processes a batch; answers the entries stored per computer.
+        /// </summary>
+        public Dictionary<string, int> ProcessEvents(int id, IntPtr data)
         {
             if (data == IntPtr.Zero)
-                return;
+                return new Dictionary<string, int>();
             GCHandle handle = GCHandle.FromIntPtr(data);
             try
             {
-                Processor(id).Process((IEnumerable<IDictionary<string, string>>)handle.Target);
+                return Processor(id).Process((IEnumerable<IDictionary<string, string>>)handle.Target);
             }
             finally
             {

@@ -43,17 +43,19 @@ namespace Service.Tests
 
     /// <summary>
     /// What the monitor calls back over TCP, as the console's status page receives it: the texts of
-    /// the messages and the finished jobs ("computer/log/job id").
+    /// the messages, the finished jobs ("computer/log/job id") and the syslog server's reports
+    /// ("received/archived/rejected").
     /// </summary>
     public class RecordingObserver : MonitorDataObserverBase
     {
         public static ArrayList Messages = ArrayList.Synchronized(new ArrayList());
         public static ArrayList FinishedJobs = ArrayList.Synchronized(new ArrayList());
+        public static ArrayList SyslogReports = ArrayList.Synchronized(new ArrayList());
 
         public override void OnMessage(Message message) { Messages.Add(message.MessageText); }
         public override void OnJobInfo(JobInfo jobInfo) { if (jobInfo.Progress >= 100) FinishedJobs.Add(jobInfo.TargetComputer + "/" + jobInfo.TargetLog + "/" + jobInfo.JobId); }
         public override void OnMachineStats(MachineStats stats) { }
-        public override void OnSyslogMessagesInfo(SyslogMessagesInfo syslogMessagesInfo) { }
+        public override void OnSyslogMessagesInfo(SyslogMessagesInfo info) { SyslogReports.Add(info.MessagesCount + "/" + info.ArchivedMessagesCount + "/" + info.MessagesRejected); }
         public override void OnResetMonitorData(string machine) { }
         public override void OnStopMonitor() { }
         public override object InitializeLifetimeService() { return null; }

@@ -109,6 +109,51 @@ namespace Syslog.Tests
         }
 
         /// <summary>
+        /// A batch that the syslog server hands to the logic processor is reported to the status
+        /// page's observer: the messages received, those stored and those a rule dropped.
+        /// </summary>
+        [Fact]
+        public void ABatchIsReportedToTheObserverAsReceivedArchivedAndRejected()
+        {
+            Maintain("CreateDatabase", Request(new CreateDatabase(), Name));
+            FiltersSettings.Filter noise = new FiltersSettings.Filter { IsRule = true };
+            noise.Lines.Add(new FiltersSettings.FilterLine { SqlFieldName = "MESSAGE", FieldOperator = FiltersSettings.FieldOperator.Contains, Value = "heartbeat" });
+            new FiltersSettings().AddFilter(noise);
+            new RulesSettings.RulesManager().AddRule(new RulesSettings.Rule { ProfileId = 3, Name = "Noise", ActionProfileId = new ProfilesManager().GetActionProfileByName("<!Noise!>").Id, FilterId = noise.Id });
+            int port = MonitorServer.FreePort();
+            ConfigNVPs nvps = new ConfigNVPs();
+            nvps.SetValue("syslogConfiguration", "enabled", "1");
+            nvps.SetValue("syslogConfiguration", "port", port.ToString());
+            ServiceProvider sp = new ServiceProvider();
+            sp.Initialize(Path.Combine(DataFolder, "opspdependencies.dep"));
+            RecordingObserver.SyslogReports.Clear();
+            RecordingObserver observer = MonitorServer.Start("SyslogObserver");
+            try
+            {
+                sp.ProcessData("SyslogStartServer", "x", false, "Main", false);
+                Assert.True(WaitFor(delegate { return Listening(port); }));
+                using (UdpClient client = new UdpClient())
+                {
+                    foreach (string message in new[] { "<14>app: started", "<14>app: heartbeat", "<11>app: stopped" })
+                    {
+                        byte[] datagram = Encoding.ASCII.GetBytes(message);
+                        client.Send(datagram, datagram.Length, new IPEndPoint(IPAddress.Loopback, port));
+                    }
+                }
+
+                Assert.True(WaitFor(delegate { return RecordingObserver.SyslogReports.Count > 0; }));
+                Assert.Equal(new object[] { "3/2/1" }, RecordingObserver.SyslogReports.ToArray());
+                Assert.Equal(2, Rows().Count);
+            }
+            finally
+            {
+                sp.ProcessData("SyslogStopServer", "x", false, "Main", true);
+                sp.UnInitialize(null);
+                MonitorServer.Stop(observer);
+            }
+        }
+
+        /// <summary>
         /// The port changed in the syslog options while the server runs, and saved as the console
         /// saves it: the service's settings check moves the server to the new port.
         /// </summary>
