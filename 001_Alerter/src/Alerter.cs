@@ -362,7 +362,11 @@ namespace Alerter
 
                     foreach (Message message in messages)
                     {
-                        kerror = this.SendMessage(message);
+                        ulong sendError = this.SendMessage(message);
+                        if (0 == kerror)
+                        {
+                            kerror = sendError;
+                        }
                     }
                 }
             }
@@ -436,7 +440,11 @@ namespace Alerter
 
                     foreach (Message message in messages)
                     {
-                        kerror = this.SendMessage(message);
+                        ulong sendError = this.SendMessage(message);
+                        if (0 == kerror)
+                        {
+                            kerror = sendError;
+                        }
                     }
                 }
             }
@@ -470,7 +478,11 @@ namespace Alerter
 
                     foreach (Message message in messages)
                     {
-                        kerror = this.SendMessage(message);
+                        ulong sendError = this.SendMessage(message);
+                        if (0 == kerror)
+                        {
+                            kerror = sendError;
+                        }
                     }
                 }
             }
@@ -504,7 +516,11 @@ namespace Alerter
 
                     foreach (Message message in messages)
                     {
-                        kerror = this.SendMessage(message);
+                        ulong sendError = this.SendMessage(message);
+                        if (0 == kerror)
+                        {
+                            kerror = sendError;
+                        }
                     }
                 }
             }
