@@ -34,9 +34,8 @@ namespace Alerter
 
 		public ArrayList RecipientList
 		{
-			// The setter discards the given list and installs a new empty one, so assigning
-			// RecipientList clears it.
-			set{ m_recipientList = new ArrayList(); }
+			// The setter installs the given list as the message's recipients.
+			set{ m_recipientList = value; }
 			get{ return m_recipientList;            }
 		}
 
