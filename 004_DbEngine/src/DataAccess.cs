@@ -92,6 +92,10 @@ namespace DbEngine
 
                     odbcRecordSet.Insert(data.RowSet);
                 }
+                else
+                {
+                    retValue = INF_CriticalError;
+                }
             }
             catch (Exception e)
             {
