@@ -50,26 +50,28 @@ namespace DbEngine
             "AND (STATE <> 0)";
 
         private const String DELETE_FROM_LPARAMS_BCK =
-            "DELETE FROM lparams " +
+            "DELETE FROM {0}.lparams " +
             "WHERE ( RAW_ID NOT IN ( " +
-            "SELECT events.LOGON_KEY FROM events))";
+            "SELECT {0}.events.LOGON_KEY FROM {0}.events WHERE {0}.events.LOGON_KEY IS NOT NULL))";
 
         private const String DELETE_FROM_PPARAMS_BCK =
-            "DELETE FROM pparams " +
+            "DELETE FROM {0}.pparams " +
             "WHERE ( RAW_ID NOT IN ( " +
-            "SELECT events.PROCESS_KEY FROM events))";
+            "SELECT {0}.events.PROCESS_KEY FROM {0}.events WHERE {0}.events.PROCESS_KEY IS NOT NULL))";
 
         private const String SELECT_FROM_LPARAMS =
             "SELECT RAW_ID, LOGON_ID, USER_NAME, USER_SID, " + 
             "[DOMAIN], PARENT_LOGON_ID, MACHINE, STATE " +
             "FROM lparams WHERE " + 
-            "( RAW_ID IN ( SELECT {0}.events.LOGON_KEY FROM {0}.events))";
+            "( RAW_ID IN ( SELECT {0}.events.LOGON_KEY FROM {0}.events)) " +
+            "AND ( RAW_ID NOT IN ( SELECT RAW_ID FROM {0}.lparams ))";
 
         private const String SELECT_FROM_PPARAMS =
             "SELECT RAW_ID, CREATOR_ID, PID, FILE_NAME, " +
             "MACHINE, PARENT_ID, STATE " +
             "FROM pparams WHERE " + 
-            "( RAW_ID IN ( SELECT {0}.events.PROCESS_KEY FROM {0}.events))";
+            "( RAW_ID IN ( SELECT {0}.events.PROCESS_KEY FROM {0}.events)) " +
+            "AND ( RAW_ID NOT IN ( SELECT RAW_ID FROM {0}.pparams ))";
         private const String SELECT_FROM_TAGS =
             "SELECT TAG_ID, NAME " +
             "FROM tags " +
@@ -119,9 +121,9 @@ namespace DbEngine
             "SELECT W3CELF_ID FROM w3celfs )";
 
         private const String DELETE_FROM_W3CELFS_BCK =
-            "DELETE FROM w3celfs " +
+            "DELETE FROM {0}.w3celfs " +
             "where W3CELF_ID NOT IN ( " +
-            "SELECT W3CELF_ID FROM {0}.w3celfs )";
+            "SELECT W3CELF_ID FROM {0}.w3celf_entries )";
 
         // Queries Template
         private const String SELECT_FROM_TABLE =
@@ -379,12 +381,16 @@ namespace DbEngine
                 // Store orphan LPARAMS
                 String orphanLParams = String.Format(SELECT_FROM_LPARAMS, m_bckDbName);
                 String storeLParamsQry = String.Format(INSERT_QUERY_TEMPLATE, m_bckDbName + ".LPARAMS", orphanLParams);            
-                dbAccess.ExecuteQuery(storeLParamsQry);
+                numSteps = GetNumSteps(dbAccess, String.Format(COUNT_QUERY_TEMPLATE, orphanLParams));
+                for (int i = 0; i < numSteps; ++i)
+                    dbAccess.ExecuteQuery(storeLParamsQry);
 
                 // Store orphan PPARAMS
                 String orphanPParams = String.Format(SELECT_FROM_PPARAMS, m_bckDbName);
                 String storePParamsQry = String.Format(INSERT_QUERY_TEMPLATE, m_bckDbName + ".PPARAMS", orphanPParams);            
-                dbAccess.ExecuteQuery(storePParamsQry);
+                numSteps = GetNumSteps(dbAccess, String.Format(COUNT_QUERY_TEMPLATE, orphanPParams));
+                for (int i = 0; i < numSteps; ++i)
+                    dbAccess.ExecuteQuery(storePParamsQry);
 
                 // Store DESCRIPTIONS
                 String descriptionParams = String.Format(SELECT_FROM_DESCRIPTIONS, m_bckDbName);
@@ -401,7 +407,7 @@ namespace DbEngine
                 dbAccess.ExecuteQuery(deleteTagsPerEventQry);
 
                 // Store TAGS per Event
-                storeTagsPerEventQry = String.Format(INSERT_QUERY_TEMPLATE, m_bckDbName + ".TAGS_PER_EVENT", SELECT_FROM_TAGS_PER_EVENT);
+                storeTagsPerEventQry = String.Format("INSERT INTO {0} {1}", m_bckDbName + ".TAGS_PER_EVENT", SELECT_FROM_TAGS_PER_EVENT);
                 dbAccess.ExecuteQuery(storeTagsPerEventQry);
             }
 
@@ -423,8 +429,8 @@ namespace DbEngine
 
                     // Runs after each table is purged, dropping backup lparams and pparams rows
                     // that no event in the backup events table still refers to.
-                    dbAccess.ExecuteQuery(DELETE_FROM_LPARAMS_BCK);
-                    dbAccess.ExecuteQuery(DELETE_FROM_PPARAMS_BCK);
+                    dbAccess.ExecuteQuery(String.Format(DELETE_FROM_LPARAMS_BCK, m_bckDbName));
+                    dbAccess.ExecuteQuery(String.Format(DELETE_FROM_PPARAMS_BCK, m_bckDbName));
                 }
             }
         }
