@@ -157,11 +157,11 @@ namespace DbEngineBase
 								firstDayOfLastMonth = firstDayOfCurrentMonth;
 								firstDayOfLastMonth = firstDayOfLastMonth - new TimeSpan(firstDayOfCurrentMonth.Day, 0, 0, 0);
 								firstDayOfLastMonth = firstDayOfLastMonth + new TimeSpan(1, 0, 0, 0);
-								double firstDayOfCurrentMonthSqlDate = firstDayOfCurrentMonth.ToOADate() - 2;
+								double firstDayOfCurrentMonthSqlDate = (firstDayOfCurrentMonth + new TimeSpan(1, 0, 0, 0)).ToOADate() - 2;
 								strSqlDate = firstDayOfCurrentMonthSqlDate.ToString("N", decimalNumberProvider);
 								double firstDayOfLastMonthSqlDate = firstDayOfLastMonth.ToOADate() - 2;
 								string strFirstDayOfLastMonthSqlDate = firstDayOfLastMonthSqlDate.ToString("N", decimalNumberProvider);
-								sqlCondition = string.Format(" (CAST( [{0}] as DECIMAL( 20, 7 ) ) <= {1}) AND (CAST( [{0}] as DECIMAL( 20, 7 ) ) >= {2}) ", fieldName, strSqlDate, strFirstDayOfLastMonthSqlDate);
+								sqlCondition = string.Format(" (CAST( [{0}] as DECIMAL( 20, 7 ) ) < {1}) AND (CAST( [{0}] as DECIMAL( 20, 7 ) ) >= {2}) ", fieldName, strSqlDate, strFirstDayOfLastMonthSqlDate);
 
 								break;
 
@@ -294,11 +294,11 @@ namespace DbEngineBase
 							firstDayOfLastMonth = firstDayOfCurrentMonth;
 							firstDayOfLastMonth = firstDayOfLastMonth - new TimeSpan(firstDayOfCurrentMonth.Day, 0, 0, 0);
 							firstDayOfLastMonth = firstDayOfLastMonth + new TimeSpan(1, 0, 0, 0);
-							double firstDayOfCurrentMonthSqlDate = firstDayOfCurrentMonth.ToOADate() - 2;
+							double firstDayOfCurrentMonthSqlDate = (firstDayOfCurrentMonth + new TimeSpan(1, 0, 0, 0)).ToOADate() - 2;
 							strSqlDate = firstDayOfCurrentMonthSqlDate.ToString("N", decimalNumberProvider);
 							double firstDayOfLastMonthSqlDate = firstDayOfLastMonth.ToOADate() - 2;
 							string strFirstDayOfLastMonthSqlDate = firstDayOfLastMonthSqlDate.ToString("N", decimalNumberProvider);
-							sqlCondition = string.Format(" (CAST( [{0}] as DECIMAL( 20, 7 ) ) <= {1}) AND (CAST( [{0}] as DECIMAL( 20, 7 ) ) >= {2}) ", fieldName, strSqlDate, strFirstDayOfLastMonthSqlDate);
+							sqlCondition = string.Format(" (CAST( [{0}] as DECIMAL( 20, 7 ) ) < {1}) AND (CAST( [{0}] as DECIMAL( 20, 7 ) ) >= {2}) ", fieldName, strSqlDate, strFirstDayOfLastMonthSqlDate);
 
 							break;
 
