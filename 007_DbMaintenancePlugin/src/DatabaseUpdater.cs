@@ -492,9 +492,9 @@ namespace DbMaintenancePlugin
                     updateTableQuery.Append("]");
                     updateTableQuery.Append(" ");
 
-                    // Unlike the create statement, any type except LongString gets a length when
-                    // HasLength is set, for example int(4) for an int column with a length.
-                    if (column.HasLength && column.SchemaTypeName != "LongString")
+                    // As in the create statement, only ShortString columns get a length, for
+                    // example nvarchar(255).
+                    if (column.HasLength && column.SchemaTypeName == "ShortString")
                     {
                         updateTableQuery.Append(string.Format("{0}({1}) ", column.StringTypeCode, column.Length));
                     }
