@@ -36,13 +36,16 @@ namespace DbMaintenancePlugin
 
         /// <summary>
         /// Executes on loading the DbMaintenance.dll.
-        /// Registers the data protocol handled by the plug-in.
+        /// Registers the data protocols handled by the plug-in.
         /// </summary>
         public ulong Initialize(object initializeObject)
         {
             var obj = (ConfigurationObject)initializeObject;
-            // Only the CompactDatabase protocol name is registered here, although ProcessData also
-            // dispatches the check, create, update and delete protocols.
+            // Every protocol name that ProcessData dispatches is registered here.
+            obj.DataProtocols.Add(typeof (DbMaintenanceDataProtocols.CheckDatabase).Name);
+            obj.DataProtocols.Add(typeof (DbMaintenanceDataProtocols.CreateDatabase).Name);
+            obj.DataProtocols.Add(typeof (DbMaintenanceDataProtocols.UpdateDatabase).Name);
+            obj.DataProtocols.Add(typeof (DbMaintenanceDataProtocols.DeleteDatabase).Name);
             obj.DataProtocols.Add(typeof (DbMaintenanceDataProtocols.CompactDatabase).Name);
             return 0;
         }
