@@ -182,6 +182,8 @@ namespace SelmProcessor
 		//load the maintenance times
 		private void LoadMaintenanceTimes()
 		{
+			for (int i=0; i<24; i++)
+				lstMaintenanceHours[i] = true;
 			try
 			{
 				GlobalConfig cfg = new GlobalConfig();
@@ -191,11 +193,10 @@ namespace SelmProcessor
 				doc.Load(fileName);
 				// Every hour 0..23 defaults to true and is only turned off by an element named
 				// like t13_14 whose text is exactly "No". If loading fails partway, the hours not
-				// yet added are missing and the lookup in MaintenanceTimerElapsed then throws on a
-				// null unbox.
+				// yet read keep the default set before loading.
 				for (int i=0; i<24; i++)
 				{
-					lstMaintenanceHours.Add(i, true);
+					lstMaintenanceHours[i] = true;
 					XmlNodeList foundHours = doc.GetElementsByTagName("t"+(i).ToString()+"_"+(i+1).ToString());
 					if (foundHours != null && foundHours.Count > 0)
 					{
