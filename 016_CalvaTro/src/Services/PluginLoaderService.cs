@@ -21,12 +21,23 @@ namespace CalvaTro.Services
             // Missing files are logged and return null instead of throwing.
             if (File.Exists(dllPath))
             {
-                // LoadFrom can throw on a bad image, and nothing here catches it; only
-                // CreateObject has a try block.
-                Assembly pluginDLL = System.Reflection.Assembly.LoadFrom(dllPath);
+                // LoadFrom and GetTypes can throw on a bad image or missing dependencies;
+                // the failure is logged and null is returned.
+                Assembly pluginDLL;
+                Type[] pluginTypes;
+                try
+                {
+                    pluginDLL = System.Reflection.Assembly.LoadFrom(dllPath);
+                    pluginTypes = pluginDLL.GetTypes();
+                }
+                catch (Exception ex)
+                {
+                    LANDETROLog.LogEntry(LANDETROLogType.Error, "Failed to load the plugin module " + dllPath + ". " + ex.Message);
+                    return null;
+                }
 
                 // Search for the dynamic interface plugin inside all the types of the dll
-                foreach (Type type in pluginDLL.GetTypes())
+                foreach (Type type in pluginTypes)
                 {
                     // Verify if the dll is a public class, not abstract and 
                     // contains the attributes Page or PagePart
