@@ -112,6 +112,8 @@ namespace GarreNo
 			{
 				BackupLogFile();
 
+				Directory.CreateDirectory(Path.GetDirectoryName(LogFile));
+
 				if (!File.Exists(LogFile))
 				{
 					CreateFile();
@@ -326,7 +328,21 @@ namespace GarreNo
 				}
 			}
 			catch
-			{}
+			{
+				lock (lockObj)
+				{
+					try
+					{
+						// Reopen the writer if the rollover closed it before failing.
+						if (listener == null)
+						{
+							listener = new StreamWriter(LogFile, true);
+						}
+					}
+					catch
+					{}
+				}
+			}
 		}
 
 		private string GetNextBackupFile()
