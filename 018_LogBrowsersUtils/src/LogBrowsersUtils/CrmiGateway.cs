@@ -1317,13 +1317,13 @@ namespace LogBrowsersUtils
 		public string GetDeletePParamsQuery()
 		{
 			// Removes process rows no event refers to, keeping rows whose STATE is 0.
-			return "DELETE FROM pparams WHERE (RAW_ID NOT IN (SELECT     events.PROCESS_KEY FROM          events)) AND (STATE <> 0)";
+			return "DELETE FROM pparams WHERE (RAW_ID NOT IN (SELECT     events.PROCESS_KEY FROM          events WHERE events.PROCESS_KEY IS NOT NULL)) AND (STATE <> 0)";
 		}
 
 		public string GetDeleteLParamsQuery()
 		{
 			// Same rule for logon rows, checked against EVENTS.LOGON_KEY.
-			return "DELETE FROM lparams WHERE (RAW_ID NOT IN (SELECT     events.LOGON_KEY FROM          events)) AND (STATE <> 0)";
+			return "DELETE FROM lparams WHERE (RAW_ID NOT IN (SELECT     events.LOGON_KEY FROM          events WHERE events.LOGON_KEY IS NOT NULL)) AND (STATE <> 0)";
 		}
 
 		public string GetDeleteMessageQuery()
