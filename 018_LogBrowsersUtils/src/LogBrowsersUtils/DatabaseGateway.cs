@@ -24,7 +24,7 @@ namespace LogBrowsersUtils
 		private static int instanceCount;
 		/// <summary>
 		/// One provider shared by all instances; it is created lazily by the first Initialize or
-		/// RefreshConnection and is never recreated after UnInitialize.
+		/// RefreshConnection and is created again after the last Dispose uninitializes it.
 		/// </summary>
 		private static ServiceProvider serviceProvider;
         private Guid sessionID;
@@ -243,6 +243,7 @@ namespace LogBrowsersUtils
 			if ( instanceCount == 0 )
 			{
 				serviceProvider.UnInitialize(null);
+				serviceProvider = null;
 			}
 		}
 
@@ -555,15 +556,22 @@ namespace LogBrowsersUtils
                         initConfig.Lines.Lines[initConfig.Lines.Count - 1].ClosedBracketsCount += 1;
                     }
 				}
-                object result = serviceProvider.ProcessData("InitDataAccess", initConfig, true,
-                    usedInPlugin, true);
-                var initRes = (DBEngineDataProtocols.InitDataAccessReturn)((ArrayList)result)[0];
-                // If the filter is null, initConfig.Lines keeps its default value here, so the
-                // check must also hold for that default.
-                if (initConfig.Lines.Count > 0 && parentLinesCount > 0)
+                DBEngineDataProtocols.InitDataAccessReturn initRes;
+                try
                 {
-                    initConfig.Lines.Lines[parentLinesCount].OpenBracketsCount -= 1;
-                    initConfig.Lines.Lines[initConfig.Lines.Count - 1].ClosedBracketsCount -= 1;
+                    object result = serviceProvider.ProcessData("InitDataAccess", initConfig, true,
+                        usedInPlugin, true);
+                    initRes = (DBEngineDataProtocols.InitDataAccessReturn)((ArrayList)result)[0];
+                }
+                finally
+                {
+                    // If the filter is null, initConfig.Lines keeps its default value here, so the
+                    // check must also hold for that default.
+                    if (initConfig.Lines.Count > 0 && parentLinesCount > 0)
+                    {
+                        initConfig.Lines.Lines[parentLinesCount].OpenBracketsCount -= 1;
+                        initConfig.Lines.Lines[initConfig.Lines.Count - 1].ClosedBracketsCount -= 1;
+                    }
                 }
 
                 itemCount = initRes.RowCount;
@@ -604,10 +612,16 @@ namespace LogBrowsersUtils
 				        initConfig.Lines.Lines[initConfig.Lines.Count - 1].ClosedBracketsCount += 1;
 				    }
 				}
+				DBEngineDataProtocols.InitDataAccessReturn initRes;
+				try
+				{
 
                 object result = serviceProvider.ProcessData("InitDataAccess", initConfig, true,
 				    usedInPlugin, true);
-                var initRes = (DBEngineDataProtocols.InitDataAccessReturn)((ArrayList) result)[0];
+                initRes = (DBEngineDataProtocols.InitDataAccessReturn)((ArrayList) result)[0];
+				}
+				finally
+				{
 				// The exact counts added above are reversed so that the shared filter lines return
 				// to their original state.
 				if (initConfig.Lines.Count > 0 && parentLinesCount > 0)
@@ -616,6 +630,7 @@ namespace LogBrowsersUtils
 					initConfig.Lines.Lines[parentLinesCount - 1].ClosedBracketsCount -= 1;
 					initConfig.Lines.Lines[parentLinesCount].OpenBracketsCount -= 1;
 					initConfig.Lines.Lines[initConfig.Lines.Count - 1].ClosedBracketsCount -= 1;
+				}
 				}
 
 				itemCount = initRes.RowCount;
