@@ -371,17 +371,18 @@ namespace LogBrowsersUtils.Dialogs
 			else
 			{
 				this.colorFiltersToRemove.Add(filter);
+				this.colorFiltersToUpdate.Remove(filter);
 			}
 			// The list size shrinks before the removal, so the list never asks for an index past
 			// the end of colorFilters.
 			this.listView.VirtualListSize--;
 			this.colorFilters.RemoveAt(num);
 			// Renumbers every remaining rule, e.g. deleting the 2nd of 4 turns Index 3,4 into 2,3.
-			// Each renumbered rule is queued for update unless it is already queued.
+			// Each renumbered saved rule is queued for update unless it is already queued.
 			for (int i = 0; i < this.colorFilters.Count; i++)
 			{
 				this.colorFilters[i].Index = i + 1;
-				if (this.FindFilterInList(this.colorFiltersToUpdate, this.colorFilters[i].Id) == -1)
+				if (this.FindFilterInList(this.colorFiltersToUpdate, this.colorFilters[i].Id) == -1 && this.FindFilterInList(this.colorFiltersToAdd, this.colorFilters[i].Id) == -1)
 				{
 					this.colorFiltersToUpdate.Add(this.colorFilters[i]);
 				}
@@ -442,18 +443,18 @@ namespace LogBrowsersUtils.Dialogs
 				Filter filter = this.colorFilters[num];
 				Filter filter2 = this.colorFilters[num - 1];
 				// Swaps the Index values as well as the list positions, so the numbering still
-				// matches the order. Both rules are queued for update once each.
+				// matches the order. Each saved rule is queued for update once.
 				int index = filter.Index;
 				int index2 = filter2.Index;
 				filter.Index = index2;
 				filter2.Index = index;
 				this.colorFilters[num] = filter2;
 				this.colorFilters[num - 1] = filter;
-				if (this.FindFilterInList(this.colorFiltersToUpdate, filter.Id) == -1)
+				if (this.FindFilterInList(this.colorFiltersToUpdate, filter.Id) == -1 && this.FindFilterInList(this.colorFiltersToAdd, filter.Id) == -1)
 				{
 					this.colorFiltersToUpdate.Add(filter);
 				}
-				if (this.FindFilterInList(this.colorFiltersToUpdate, filter2.Id) == -1)
+				if (this.FindFilterInList(this.colorFiltersToUpdate, filter2.Id) == -1 && this.FindFilterInList(this.colorFiltersToAdd, filter2.Id) == -1)
 				{
 					this.colorFiltersToUpdate.Add(filter2);
 				}
@@ -488,11 +489,11 @@ namespace LogBrowsersUtils.Dialogs
 				filter2.Index = index;
 				this.colorFilters[num] = filter2;
 				this.colorFilters[num + 1] = filter;
-				if (this.FindFilterInList(this.colorFiltersToUpdate, filter.Id) == -1)
+				if (this.FindFilterInList(this.colorFiltersToUpdate, filter.Id) == -1 && this.FindFilterInList(this.colorFiltersToAdd, filter.Id) == -1)
 				{
 					this.colorFiltersToUpdate.Add(filter);
 				}
-				if (this.FindFilterInList(this.colorFiltersToUpdate, filter2.Id) == -1)
+				if (this.FindFilterInList(this.colorFiltersToUpdate, filter2.Id) == -1 && this.FindFilterInList(this.colorFiltersToAdd, filter2.Id) == -1)
 				{
 					this.colorFiltersToUpdate.Add(filter2);
 				}
