@@ -967,7 +967,10 @@ namespace LogBrowsersUtils.Dialogs
 				// when both lists have the same count.
 				listView.VirtualListSize = 0;
 				listView.VirtualListSize = extTagsList.Count;							// set the size of the listview
-				listView.SelectedIndices.Add(0);										// select the first item
+				if (listView.VirtualListSize > 0)
+				{
+					listView.SelectedIndices.Add(0);									// select the first item
+				}
 				listView.Refresh();
 				// listView_SelectedIndexChanged ignores extended fields, so the plain string
 				// control and operators are set here.
