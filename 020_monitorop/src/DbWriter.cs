@@ -398,6 +398,8 @@ namespace monitorop
 							flushCount = 1001;
 						}
 					}
+					try
+					{
 					if(!m_messagesRS.IsNull())
 					{
 						if(messages.Count > 100 || (flushCount >= 1000))
@@ -454,6 +456,13 @@ namespace monitorop
 					}
 					else
 						machines.Clear();
+					}
+					catch(Exception ex)
+					{
+						LANDETROLog.LogEntry(LANDETROLogType.ErrorLog, "Unhandled exception: {0}", ex.Message);
+						messages.Clear();
+						machines.Clear();
+					}
 
 					if(flushCount >= 1000)
 						flushCount = 0;
