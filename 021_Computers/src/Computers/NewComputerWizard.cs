@@ -730,6 +730,14 @@ namespace Computers
         {
             // IsBusy is already false here, so FormClosing lets this close through.
             this.UseWaitCursor = false;
+            if (e.Error != null)
+            {
+                MsgBox.Show(e.Error.Message,
+                            System.Windows.Forms.MessageBoxButtons.OK,
+                            System.Windows.Forms.MessageBoxIcon.Error);
+                this.EnableComputersPage(true);
+                return;
+            }
             this.DialogResult = DialogResult.OK;
             this.Close();
         }
