@@ -107,8 +107,8 @@ namespace ConfigCustomLogs
             {
                 if (string.Compare(logTableInfo.TableName, CUSTOM_LOGS, true) == 0)
                 {
-                    // Both the item text and LogsData.LogName come from DisplayString.
-                    this.AddLogInList(logTableInfo.DisplayString, logTableInfo.Id, false);
+                    // Both the item text and LogsData.LogName come from the stored LogName.
+                    this.AddLogInList(logTableInfo.LogName, logTableInfo.Id, false);
                 }
             }
 
