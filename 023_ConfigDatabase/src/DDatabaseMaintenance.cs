@@ -933,7 +933,7 @@ namespace ConfigDatabase
 
         private void backgroundWorkerSQLServers_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            string[] servers = e.Result as string[];
+            string[] servers = (e.Error == null && !e.Cancelled) ? e.Result as string[] : null;
 
             if (servers != null)
             {
