@@ -159,9 +159,10 @@ namespace ScanningProfiles.Wizards
             }
             catch (Exception e)
             {
-                // A failure here is only logged and never reaches Save, so the rule is kept
-                // without a matching filter.
+                // A failure here is logged and shown to the user but never reaches Save, so the
+                // rule is kept without a matching filter.
                 LANDETROLog.LogEntry(LANDETROLogType.Error, "Failed to save the filtering conditions " + e.Message);
+                MsgBox.Show("Failed to save the filtering conditions " + e.Message, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
