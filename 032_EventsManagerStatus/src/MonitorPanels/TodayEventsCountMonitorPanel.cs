@@ -56,6 +56,9 @@ namespace EventsManagerStatus.MonitorPanels
 				// While a refresh is running, further requests are dropped, not queued.
 				if (!backgroundWorkerRefreshData.IsBusy)
 				{
+					// Stops redraws reading the point lists while the worker clears and refills
+					// them. The completion handler restarts it.
+					timerChart.Stop();
 					backgroundWorkerRefreshData.RunWorkerAsync();
 				}
 			}
@@ -415,6 +418,10 @@ namespace EventsManagerStatus.MonitorPanels
 		private void backgroundWorkerRefreshData_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
 		{
 			SetNewData();
+			if (todayEventsCountChart != null && !backgroundWorkerChangeMachine.IsBusy)
+			{
+				timerChart.Start();
+			}
 		}
 		private void backgroundWorkerChangeMachine_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
 		{
@@ -425,7 +432,7 @@ namespace EventsManagerStatus.MonitorPanels
 			PanelsCreator.SendRequest(Name, "", "computerChangedFinished");
 			SetNewData();
 			// Before the chart exists, timer_Tick starts timerChart instead.
-			if (todayEventsCountChart != null)
+			if (todayEventsCountChart != null && !backgroundWorkerRefreshData.IsBusy)
 			{
 				timerChart.Start();
 			}
