@@ -32,6 +32,7 @@ namespace EventsManagerStatus.MonitorPanels
         double[] yval = new double[7];
         string machineName = null;
         List<MonitorData.MachineStats> machineStatsList = new List<MonitorData.MachineStats>();
+        private readonly object statsLock = new object();
 
         List<string> winLogs;
         List<string> others;
@@ -72,6 +73,7 @@ namespace EventsManagerStatus.MonitorPanels
 
         private void MachineChanged()
         {
+            lock (statsLock)
             try
             {
                 // AddMachineStats only adds, so every slot is zeroed before summing again.
@@ -131,6 +133,7 @@ namespace EventsManagerStatus.MonitorPanels
             }
             catch (Exception ex)
             {
+                winLogs = null;
                 LANDETROLog.LogEntry(LANDETROLogType.LANDETROMessageW, "Exception: {0}", ex.Message);
             }
         }
@@ -164,6 +167,7 @@ namespace EventsManagerStatus.MonitorPanels
 
         private void RefreshData()
         {
+            lock (statsLock)
             try
             {
                 if ( winLogs == null )
