@@ -21,7 +21,10 @@ public class InternetConnectionStatus
 					isConnected = true;
 				}
 				else
+				{
+					objResponse.Close();
 					isConnected = false;
+				}
 			}
 			catch (System.Net.WebException)
 			{
