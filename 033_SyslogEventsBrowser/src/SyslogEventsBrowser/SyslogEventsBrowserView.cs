@@ -265,6 +265,7 @@ namespace SyslogEventsBrowser
                 {
                     logTableInfo = crmiGateway.GetLogTablesInfo(id);
                     databaseGateway.Filter = null;
+                    databaseGateway.ParentLinesCount = 0;
                     databaseGateway.TableName = logTableInfo.TableName;
 
                     Cursor = Cursors.WaitCursor;
@@ -391,7 +392,7 @@ namespace SyslogEventsBrowser
 				if (databaseGateway.ParentLinesCount > 0)
 				{
                     FilterLineCollection lines = databaseGateway.Filter.Lines;
-                    for (int i = databaseGateway.ParentLinesCount; i < databaseGateway.Filter.Lines.Count; i++)
+                    for (int i = lines.Lines.Count - 1; i >= databaseGateway.ParentLinesCount; i--)
                     {
                         lines.Lines.RemoveAt(i);
                     }
@@ -1398,6 +1399,7 @@ namespace SyslogEventsBrowser
                 {
                     // Any active search line is removed first, together with its bracket wrap, so
                     // it does not become part of the new filter.
+                    findResults = false;
                     databaseGateway.Filter.Lines.Lines.RemoveAt(databaseGateway.Filter.Lines.Count - 1);
                     if (databaseGateway.Filter.Lines.Count > 0)
                     {
@@ -1686,8 +1688,21 @@ namespace SyslogEventsBrowser
 					else
 					{
 						databaseGateway.Filter.Name = s;
+						// The search line and its bracket pair are left out of the saved copy; the
+						// shown lines are restored afterwards.
+						FilterLineCollection lines = crmiGateway.CloneFilterLineCollection(databaseGateway.Filter.Lines, 0);
+						if (findResults)
+						{
+							databaseGateway.Filter.Lines.Lines.RemoveAt(databaseGateway.Filter.Lines.Count - 1);
+							if (databaseGateway.Filter.Lines.Count > 0)
+							{
+								databaseGateway.Filter.Lines.Lines[0].OpenBracketsCount -= 1;
+								databaseGateway.Filter.Lines.Lines[databaseGateway.Filter.Lines.Count - 1].ClosedBracketsCount -= 1;
+							}
+						}
 						Filter filter = crmiGateway.CloneFilter(databaseGateway.Filter, databaseGateway.ParentLinesCount);
 						crmiGateway.UpdateFilter(filter);
+						databaseGateway.Filter.Lines = lines;
 						e.Node.Text = s;
 						SetViewerTitle();
 					}
