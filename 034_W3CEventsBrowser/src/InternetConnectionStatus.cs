@@ -29,6 +29,7 @@ public class InternetConnectionStatus
                 }
                 else
                 {
+                    response.Close();
                     ret = false;
                 }
             }
@@ -55,11 +56,9 @@ public class InternetConnectionStatus
         bool ret = false;
         try
         {
-            object isConnectedObject = framework.GetSharedObject("hasNetConnection");
-            // A cached false short-circuits the check, so once no connection is recorded this
-            // always returns false without a new request; null (never checked) or true triggers a
-            // fresh request.
-            if ((isConnectedObject == null || (bool)isConnectedObject) && IsConnectedToInternet(url))
+            // Every call makes a fresh request, so a recorded false is refreshed once the
+            // connection returns.
+            if (IsConnectedToInternet(url))
             {
                 ret = true;
             }
