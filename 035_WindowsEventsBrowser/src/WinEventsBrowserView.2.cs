@@ -262,9 +262,10 @@ namespace WindowsEventsBrowser
                     if (string.Compare(logTableInfo.TableName, customLogsTableName, true) == 0)
                     {
                         // The custom-log line goes in at index 0, ahead of the ParentLinesCount
-                        // lines counted above, so the ancestor block is shifted one place while
-                        // that count stays the same.
+                        // lines counted above, and is counted with them so it is kept as a
+                        // leading line.
                         filterLineCol.Lines.Insert(0, GetCustomLogFilterLine(logTableInfo.LogName));
+                        databaseGateway.ParentLinesCount += 1;
                     }
                  
                     // The lines assigned here are the merged list, so databaseGateway.Filter ends
@@ -337,10 +338,12 @@ namespace WindowsEventsBrowser
                     // If it's a customized log set filter line for own filter. TableName = xx
                     if (string.Compare(logTableInfo.TableName, customLogsTableName, true) == 0)
                     {
-                        // This inserts another custom-log line at index 0 on every call, while the
-                        // lines kept above come from the stored filter, which may already begin
-                        // with one.
-                        filterLineCol.Lines.Insert(0, GetCustomLogFilterLine(logTableInfo.LogName));
+                        // A custom-log line is inserted at index 0 only when the lines kept above
+                        // do not already begin with one.
+                        if (filterLineCol.Lines.Count == 0 || string.Compare(filterLineCol.Lines[0].SqlFieldName, customLogsLogName, true) != 0)
+                        {
+                            filterLineCol.Lines.Insert(0, GetCustomLogFilterLine(logTableInfo.LogName));
+                        }
                     }
 
                     // When there are no ancestor lines, the stored filter is used unchanged,
@@ -453,14 +456,30 @@ namespace WindowsEventsBrowser
                     // Get group values / filter lines
                     for (int j = 1; j < parentsId.Count; j++)
                     {
+                        int currentIndex = filterLineCol.Lines.Count;
+
                         List<selmcrmi.FiltersSettings.FilterLine> lines = crmiGateway.GetFilterLines(parentsId[j]).Lines;
                         for (int i = 0; i < lines.Count; i++)
                         {
                             filterLineCol.Add(lines[i]);
                         }
+
+                        // Add brackets for parenthesis to agrupate $OR clause.
+                        if (filterLineCol.Lines.Count > currentIndex)
+                        {
+                            filterLineCol.Lines[currentIndex].OpenBracketsCount += 1;
+                            filterLineCol.Lines[filterLineCol.Lines.Count - 1].ClosedBracketsCount += 1;
+                        }
                     }
-                    // The activity history version adds no brackets around each parent's lines or
-                    // around the ancestor block.
+
+                    // Add brackets for parenthesis between parent filter $AND child filter.
+                    if (filterLineCol.Lines.Count > 0 && parentsId.Count > 2)
+                    {
+                        filterLineCol.Lines[0].OpenBracketsCount += 1;
+                        filterLineCol.Lines[filterLineCol.Lines.Count - 1].ClosedBracketsCount += 1;
+                    }
+                    // The activity history version brackets each parent's lines and the ancestor
+                    // block in the same way as the log filters.
                     databaseGateway.ParentLinesCount = filterLineCol.Count;
 
                     // Add filters of the child node
