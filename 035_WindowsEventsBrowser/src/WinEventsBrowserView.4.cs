@@ -255,6 +255,7 @@ namespace WindowsEventsBrowser
                 if (findResults)
                 {
                     //Quit find filter
+                    findResults = false;
                     databaseGateway.Filter.Lines.Lines.RemoveAt(databaseGateway.Filter.Lines.Count - 1);
 
                     // With no lines left there are no outer brackets to undo, and indexing line 0
@@ -361,14 +362,12 @@ namespace WindowsEventsBrowser
             dialogFilter.ExtTagField = extTagField;
 
             dialogFilter.OnSaveFilter += new DialogFilter.DelegateSaveFilter(this.UpdateFilter);
-            // The dialog gets a copy, so cancelling leaves the live filter unchanged.
-            dialogFilter.Filter = crmiGateway.CloneFilter(databaseGateway.Filter, 0);
-
-            // The find line is removed only after the clone is taken, so the copy given to the
-            // dialog still holds it.
+            // The find line is removed before the clone is taken, so the copy given to the
+            // dialog does not hold it.
             if (findResults)
             {
                 //Quit find filter
+                findResults = false;
                 databaseGateway.Filter.Lines.Lines.RemoveAt(databaseGateway.Filter.Lines.Count - 1);
 
                 if (databaseGateway.Filter.Lines.Count > 0)
@@ -377,6 +376,9 @@ namespace WindowsEventsBrowser
                     databaseGateway.Filter.Lines.Lines[databaseGateway.Filter.Lines.Count - 1].ClosedBracketsCount--;
                 }
             }
+
+            // The dialog gets a copy, so cancelling leaves the live filter unchanged.
+            dialogFilter.Filter = crmiGateway.CloneFilter(databaseGateway.Filter, 0);
 
             dialogFilter.ShowDialog();
         }
@@ -435,10 +437,9 @@ namespace WindowsEventsBrowser
 					}
 				}
 
-				// The earlier column choice is kept across reopenings; if nothing was chosen the
-				// first column is used, and an index left past the end of a shorter list would
-				// throw.
-				cbColumn.SelectedIndex = (nSaveIndex > 0 ? nSaveIndex : 0);
+				// The earlier column choice is kept across reopenings; if nothing was chosen, or
+				// the index is past the end of a shorter list, the first column is used.
+				cbColumn.SelectedIndex = (nSaveIndex > 0 && nSaveIndex < cbColumn.Items.Count ? nSaveIndex : 0);
 
                 toolStripFind.Show();
                 cbLookFor.Focus();
@@ -744,10 +745,23 @@ namespace WindowsEventsBrowser
                     else
                     {
                         databaseGateway.Filter.Name = newName;
+                        // The find line and its bracket pair are left out of the saved copy; the
+                        // shown lines are restored afterwards.
+                        FilterLineCollection lines = crmiGateway.CloneFilterLineCollection(databaseGateway.Filter.Lines, 0);
+                        if (findResults)
+                        {
+                            databaseGateway.Filter.Lines.Lines.RemoveAt(databaseGateway.Filter.Lines.Count - 1);
+                            if (databaseGateway.Filter.Lines.Count > 0)
+                            {
+                                databaseGateway.Filter.Lines.Lines[0].OpenBracketsCount--;
+                                databaseGateway.Filter.Lines.Lines[databaseGateway.Filter.Lines.Count - 1].ClosedBracketsCount--;
+                            }
+                        }
                         // The filter is cloned from ParentLinesCount on, so only its own lines are
                         // stored and not the inherited parent lines.
                         Filter filter = crmiGateway.CloneFilter(databaseGateway.Filter, databaseGateway.ParentLinesCount);
                         crmiGateway.UpdateFilter(filter);
+                        databaseGateway.Filter.Lines = lines;
 
                         e.Node.Text = newName;
                         SetViewerTitle();
