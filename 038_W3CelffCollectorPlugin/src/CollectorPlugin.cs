@@ -83,6 +83,7 @@ namespace W3CelffCollectorPlugin
             string senderName, bool sync)
         {
             object res;
+            bool counted = false;
             try
             {
                 lock (this)
@@ -104,9 +105,10 @@ namespace W3CelffCollectorPlugin
                 }
                 lock (this)
                 {
-                    // The count rises before any branch and falls only on a normal return. An
-                    // exception leaves it raised, which keeps UnInitialize waiting.
+                    // The count rises before any branch and falls on a normal return. An
+                    // exception lowers it in the handler, so UnInitialize does not keep waiting.
                     ActiveScansCount += 1;
+                    counted = true;
                 }
                 Thread.Sleep(100);
                 LANDETROLog.LogEntry(LANDETROLogType.ftLog, "Processing start scan protocol ...");
@@ -175,11 +177,19 @@ namespace W3CelffCollectorPlugin
                 lock (this)
                 {
                     ActiveScansCount -= 1;
+                    counted = false;
                 }
             }
             catch (Exception e)
             {
                 LANDETROLog.LogEntry(LANDETROLogType.ftException, "Unhandled exception: {0}", e.Message);
+                if (counted)
+                {
+                    lock (this)
+                    {
+                        ActiveScansCount -= 1;
+                    }
+                }
                 res = 0xFFFFFFFFul;
                 return res;
             }
