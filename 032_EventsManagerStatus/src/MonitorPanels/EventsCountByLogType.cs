@@ -29,6 +29,7 @@ namespace EventsManagerStatus.MonitorPanels
                                 };
         private double[] yval = new double[3];
         private List<MachineStats> machineStatsList = new List<MachineStats>();
+        private readonly object statsLock = new object();
 
         private DatabaseGateway databaseGateway = new DatabaseGateway();
         private string selectSql = "";
@@ -90,6 +91,7 @@ namespace EventsManagerStatus.MonitorPanels
         /// </summary>
         private void MachineChanged()
         {
+            lock (this.statsLock)
             try
             {
                 for (int i = 0; i < this.yval.Length; i++)
@@ -171,6 +173,7 @@ namespace EventsManagerStatus.MonitorPanels
         /// </summary>
         private void RefreshData()
         {
+            lock (this.statsLock)
             try
             {
                 if (this.winLogs == null)

@@ -18,6 +18,7 @@ namespace EventsManagerStatus.MonitorPanels
 		private List<string> winLogs;
 		private List<string> w3cLogs;
 		private List<string> sysLogs;
+		private readonly object statsLock = new object();
 		#endregion
 
 		#region Constructor
@@ -112,6 +113,7 @@ namespace EventsManagerStatus.MonitorPanels
 		}
 		private void MachineChanged()
 		{
+			lock (statsLock)
 			try
 			{
 				winPoints.Clear();
@@ -312,6 +314,7 @@ namespace EventsManagerStatus.MonitorPanels
 		}
 		private void RefreshData()
 		{
+			lock (statsLock)
 			try
 			{
 				if (winLogs == null)
