@@ -984,10 +984,10 @@ namespace WindowsEventsBrowser
                         tagValue.Add("");
                 }
 
-                int num = tagValue.Count;
+                int tagCount = tagValue.Count;
                 // Numbers are replaced from highest to lowest, so "%1" does not eat the prefix of
                 // "%12".
-                for (int i = num; i > 0; i--)
+                for (int i = tagCount; i > 0; i--)
                 {
                     description = description.Replace("%" + i, tagValue[i - 1]);
                 }

@@ -46,25 +46,25 @@ namespace WindowsEventsBrowser
                     // The row is loaded before reading it, because every field below is read by
                     // the same row index.
                     this.databaseGateway.EnsureItemExist(this.dataGridView.SelectedRows[0].Index);
-                    string str2 = "";
-                    string str3 = "";
-                    string str4 = (string) this.databaseGateway.GetFieldValue(this.dataGridView.SelectedRows[0].Index, "SELMID");
-                    string str5 = (string) this.databaseGateway.GetFieldValue(this.dataGridView.SelectedRows[0].Index, "USERNAME");
-                    string str6 = (string) this.databaseGateway.GetFieldValue(this.dataGridView.SelectedRows[0].Index, "RULE_NAME");
-                    int num = (int) this.databaseGateway.GetFieldValue(this.dataGridView.SelectedRows[0].Index, "EVENTID");
-                    string str7 = (string) this.databaseGateway.GetFieldValue(this.dataGridView.SelectedRows[0].Index, "SOURCE");
-                    string str8 = ((DateTime) this.databaseGateway.GetFieldValue(this.dataGridView.SelectedRows[0].Index, "EVENT_DATE")).ToShortDateString();
-                    string str9 = ((DateTime) this.databaseGateway.GetFieldValue(this.dataGridView.SelectedRows[0].Index, "EVENT_TIME")).ToLongTimeString();
-                    string str10 = (string) this.databaseGateway.GetFieldValue(this.dataGridView.SelectedRows[0].Index, "CATEGORY");
-                    string str11 = (string) this.databaseGateway.GetFieldValue(this.dataGridView.SelectedRows[0].Index, "COMPUTER");
+                    string inWorkHours = "";
+                    string type = "";
+                    string selmId = (string) this.databaseGateway.GetFieldValue(this.dataGridView.SelectedRows[0].Index, "SELMID");
+                    string userName = (string) this.databaseGateway.GetFieldValue(this.dataGridView.SelectedRows[0].Index, "USERNAME");
+                    string ruleName = (string) this.databaseGateway.GetFieldValue(this.dataGridView.SelectedRows[0].Index, "RULE_NAME");
+                    int eventId = (int) this.databaseGateway.GetFieldValue(this.dataGridView.SelectedRows[0].Index, "EVENTID");
+                    string source = (string) this.databaseGateway.GetFieldValue(this.dataGridView.SelectedRows[0].Index, "SOURCE");
+                    string date = ((DateTime) this.databaseGateway.GetFieldValue(this.dataGridView.SelectedRows[0].Index, "EVENT_DATE")).ToShortDateString();
+                    string time = ((DateTime) this.databaseGateway.GetFieldValue(this.dataGridView.SelectedRows[0].Index, "EVENT_TIME")).ToLongTimeString();
+                    string category = (string) this.databaseGateway.GetFieldValue(this.dataGridView.SelectedRows[0].Index, "CATEGORY");
+                    string computer = (string) this.databaseGateway.GetFieldValue(this.dataGridView.SelectedRows[0].Index, "COMPUTER");
                     // The two row layouts store TYPE and IN_WORK_HOURS differently. The event
                     // layout holds them as strings, while the other layout holds ints that
                     // crmiGateway turns into display text.
                     if (this.columnType == this.evtColumnType)
                     {
-                        str2 = (string) this.databaseGateway.GetFieldValue(this.dataGridView.SelectedRows[0].Index, "IN_WORK_HOURS");
-                        str3 = (string) this.databaseGateway.GetFieldValue(this.dataGridView.SelectedRows[0].Index, "TYPE");
-                        string str12 = (string) this.databaseGateway.GetFieldValue(this.dataGridView.SelectedRows[0].Index, "EXT_TAGS");
+                        inWorkHours = (string) this.databaseGateway.GetFieldValue(this.dataGridView.SelectedRows[0].Index, "IN_WORK_HOURS");
+                        type = (string) this.databaseGateway.GetFieldValue(this.dataGridView.SelectedRows[0].Index, "TYPE");
+                        string extTags = (string) this.databaseGateway.GetFieldValue(this.dataGridView.SelectedRows[0].Index, "EXT_TAGS");
                         int key = (int) this.databaseGateway.GetFieldValue(this.dataGridView.SelectedRows[0].Index, "DESCRIPTION_ID");
                         // If the description id is not in descriptionsTable, the description stays
                         // empty and the text starts straight at the origin details block.
@@ -73,39 +73,39 @@ namespace WindowsEventsBrowser
                             description = (string) this.descriptionsTable[key];
                             // TrimEnd with an empty array strips trailing whitespace, so the two
                             // newlines added next always give exactly one blank line.
-                            description = this.ParseDescription(description, str12, 2, 2).TrimEnd(new char[0]);
+                            description = this.ParseDescription(description, extTags, 2, 2).TrimEnd(new char[0]);
                             description = description + "\n\n";
                         }
                     }
                     else
                     {
-                        str3 = this.crmiGateway.GetTypeDisplayValue((int) this.databaseGateway.GetFieldValue(this.dataGridView.SelectedRows[0].Index, "TYPE"));
-                        str2 = this.crmiGateway.GetInWorkHoursDisplayValue((int) this.databaseGateway.GetFieldValue(this.dataGridView.SelectedRows[0].Index, "IN_WORK_HOURS"));
+                        type = this.crmiGateway.GetTypeDisplayValue((int) this.databaseGateway.GetFieldValue(this.dataGridView.SelectedRows[0].Index, "TYPE"));
+                        inWorkHours = this.crmiGateway.GetInWorkHoursDisplayValue((int) this.databaseGateway.GetFieldValue(this.dataGridView.SelectedRows[0].Index, "IN_WORK_HOURS"));
                         description = this.GetAlternativeDescription(this.dataGridView.SelectedRows[0].Index) + "\n\n";
                     }
                     description = description + Resources.EventOriginDetails + "\n";
-                    description = description + "\t" + Resources.Date + "\t\t" + str8 + "\n";
-                    description = description + "\t" + Resources.Time + "\t\t" + str9 + "\n";
-                    description = description + "\t" + Resources.Type + "\t\t" + str3 + "\n";
-                    description = description + "\t" + Resources.Username + "\t" + str5 + "\n";
-                    description = description + "\t" + Resources.Computer + "\t" + str11 + "\n";
-                    description = description + "\t" + Resources.Source + "\t\t" + str7 + "\n";
-                    description = description + "\t" + Resources.Category + "\t\t" + str10 + "\n";
-                    description = description + "\t" + Resources.EventId + "\t\t" + num + "\n";
-                    description = description + "\t" + Resources.InternalEventId + "\t" + str4 + "\n";
-                    description = description + "\t" + Resources.RuleName + "\t" + str6 + "\n";
-                    description = description + "\t" + Resources.InWorkHours + "\t" + str2 + "\n";
+                    description = description + "\t" + Resources.Date + "\t\t" + date + "\n";
+                    description = description + "\t" + Resources.Time + "\t\t" + time + "\n";
+                    description = description + "\t" + Resources.Type + "\t\t" + type + "\n";
+                    description = description + "\t" + Resources.Username + "\t" + userName + "\n";
+                    description = description + "\t" + Resources.Computer + "\t" + computer + "\n";
+                    description = description + "\t" + Resources.Source + "\t\t" + source + "\n";
+                    description = description + "\t" + Resources.Category + "\t\t" + category + "\n";
+                    description = description + "\t" + Resources.EventId + "\t\t" + eventId + "\n";
+                    description = description + "\t" + Resources.InternalEventId + "\t" + selmId + "\n";
+                    description = description + "\t" + Resources.RuleName + "\t" + ruleName + "\n";
+                    description = description + "\t" + Resources.InWorkHours + "\t" + inWorkHours + "\n";
                     description = description + "\n" + Resources.MoreInformationAboutEvent + "\n";
                     // Spaces in the source are swapped for '+' so the value can go into the query
                     // string. For example, "Service Control Manager" becomes
                     // "Service+Control+Manager".
-                    description = description + string.Format("http://www.eventid.net/display.asp?eventid={0}&source={1}", num, str7.Replace(" ", "+")) + "\n";
+                    description = description + string.Format("http://www.eventid.net/display.asp?eventid={0}&source={1}", eventId, source.Replace(" ", "+")) + "\n";
                 }
                 return description;
             }
             catch (System.Exception exception)
             {
-                LANDETROLog.LogEntry(LANDETROLogType.Error, "Exception: {0}", new object[] { exception.Message });
+                LANDETROLog.LogEntry(LANDETROLogType.Error, "Exception: {0}", exception.Message);
                 return "";
             }
         }
@@ -119,7 +119,7 @@ namespace WindowsEventsBrowser
         {
             try
             {
-                string str = "N/A";
+                string notAvailable = "N/A";
                 string description = (string) this.databaseGateway.GetFieldValue(rowIndex, "DESCRIPTION");
                 if (!string.IsNullOrEmpty(description))
                 {
@@ -130,30 +130,30 @@ namespace WindowsEventsBrowser
                     if (description.Contains("%LOGON_NAME"))
                     {
                         replaceValue = (string) this.databaseGateway.GetFieldValue(rowIndex, "DOMAIN");
-                        string str3 = (string) this.databaseGateway.GetFieldValue(rowIndex, "USER_NAME");
+                        string userName = (string) this.databaseGateway.GetFieldValue(rowIndex, "USER_NAME");
                         // The backslash form is used when either part is present. An empty domain
                         // with user "bob" gives "\bob", and domain "CORP" with an empty user gives
                         // "CORP\".
-                        if ((replaceValue.Length > 0) || (str3.Length > 0))
+                        if ((replaceValue.Length > 0) || (userName.Length > 0))
                         {
-                            description = description.Replace("%LOGON_NAME", replaceValue + @"\" + str3);
+                            description = description.Replace("%LOGON_NAME", replaceValue + @"\" + userName);
                         }
                         else
                         {
-                            description = description.Replace("%LOGON_NAME", str);
+                            description = description.Replace("%LOGON_NAME", notAvailable);
                         }
                     }
                     if (description.Contains("%PARENT_LOGON_NAME"))
                     {
                         replaceValue = (string) this.databaseGateway.GetFieldValue(rowIndex, "PARENT_DOMAIN");
-                        string str4 = (string) this.databaseGateway.GetFieldValue(rowIndex, "PARENT_USER_NAME");
-                        if ((replaceValue.Length > 0) || (str4.Length > 0))
+                        string parentUserName = (string) this.databaseGateway.GetFieldValue(rowIndex, "PARENT_USER_NAME");
+                        if ((replaceValue.Length > 0) || (parentUserName.Length > 0))
                         {
-                            description = description.Replace("%PARENT_LOGON_NAME", replaceValue + @"\" + str4);
+                            description = description.Replace("%PARENT_LOGON_NAME", replaceValue + @"\" + parentUserName);
                         }
                         else
                         {
-                            description = description.Replace("%PARENT_LOGON_NAME", str);
+                            description = description.Replace("%PARENT_LOGON_NAME", notAvailable);
                         }
                     }
                     if (description.Contains("%FILE_NAME"))
@@ -165,7 +165,7 @@ namespace WindowsEventsBrowser
                         }
                         else
                         {
-                            description = description.Replace("%FILE_NAME", str);
+                            description = description.Replace("%FILE_NAME", notAvailable);
                         }
                     }
                     if (description.Contains("%PARENT_FILE_NAME"))
@@ -177,43 +177,43 @@ namespace WindowsEventsBrowser
                         }
                         else
                         {
-                            description = description.Replace("%PARENT_FILE_NAME", str);
+                            description = description.Replace("%PARENT_FILE_NAME", notAvailable);
                         }
                     }
                     if (description.Contains("%OTHERS"))
                     {
-                        string str5 = (string) this.databaseGateway.GetFieldValue(rowIndex, "OTHERS");
-                        if (str5.Length > 0)
+                        string others = (string) this.databaseGateway.GetFieldValue(rowIndex, "OTHERS");
+                        if (others.Length > 0)
                         {
-                            description = description.Replace("%OTHERS", str5);
+                            description = description.Replace("%OTHERS", others);
                         }
                         else
                         {
-                            description = description.Replace("%OTHERS", str);
+                            description = description.Replace("%OTHERS", notAvailable);
                         }
                     }
                     if (description.Contains("%NAME"))
                     {
-                        string str6 = (string) this.databaseGateway.GetFieldValue(rowIndex, "RESOURCE_NAME");
-                        if (str6.Length > 0)
+                        string resourceName = (string) this.databaseGateway.GetFieldValue(rowIndex, "RESOURCE_NAME");
+                        if (resourceName.Length > 0)
                         {
-                            description = description.Replace("%NAME", str6);
+                            description = description.Replace("%NAME", resourceName);
                         }
                         else
                         {
-                            description = description.Replace("%NAME", str);
+                            description = description.Replace("%NAME", notAvailable);
                         }
                     }
                     if (description.Contains("%TYPE"))
                     {
-                        string str7 = (string) this.databaseGateway.GetFieldValue(rowIndex, "RESOURCE_TYPE");
-                        if (str7.Length > 0)
+                        string resourceType = (string) this.databaseGateway.GetFieldValue(rowIndex, "RESOURCE_TYPE");
+                        if (resourceType.Length > 0)
                         {
-                            description = description.Replace("%TYPE", str7);
+                            description = description.Replace("%TYPE", resourceType);
                         }
                         else
                         {
-                            description = description.Replace("%TYPE", str);
+                            description = description.Replace("%TYPE", notAvailable);
                         }
                     }
                 }
@@ -221,7 +221,7 @@ namespace WindowsEventsBrowser
             }
             catch (System.Exception exception)
             {
-                LANDETROLog.LogEntry(LANDETROLogType.Error, "Exception: {0}", new object[] { exception.Message });
+                LANDETROLog.LogEntry(LANDETROLogType.Error, "Exception: {0}", exception.Message);
                 return "";
             }
         }
@@ -263,11 +263,11 @@ namespace WindowsEventsBrowser
             // extTagField column and are matched by a tag name.
             if (!selectedItem.Id.Contains("field"))
             {
-                string str2 = this.crmiGateway.GetFieldValue(fieldName, this.edValue.Text, line.FieldOperator == FieldOperator.Like);
+                string value = this.crmiGateway.GetFieldValue(fieldName, this.edValue.Text, line.FieldOperator == FieldOperator.Like);
                 line.DisplayValue = this.edValue.Text;
                 line.FieldName = selectedItem.Text;
                 line.SqlFieldName = fieldName;
-                line.Value = str2;
+                line.Value = value;
                 line.FieldType = this.crmiGateway.GetFieldType(fieldName);
             }
             else
@@ -276,16 +276,16 @@ namespace WindowsEventsBrowser
                 line.FieldName = selectedItem.Text;
                 line.SqlFieldName = this.extTagField;
                 line.FieldType = FieldType.String;
-                string str3 = selectedItem.Id;
+                string tagNumber = selectedItem.Id;
                 // The tag number is taken after the first space and padded to two digits, so
                 // "field 7" becomes "07". RetriveVirtualItemText pads header text the same way, so
                 // both sides must keep matching.
-                str3 = str3.Substring(str3.IndexOf(" ") + 1);
-                if (str3.Length == 1)
+                tagNumber = tagNumber.Substring(tagNumber.IndexOf(" ") + 1);
+                if (tagNumber.Length == 1)
                 {
-                    str3 = "0" + str3;
+                    tagNumber = "0" + tagNumber;
                 }
-                line.ExtendedFieldName = str3;
+                line.ExtendedFieldName = tagNumber;
                 line.DisplayValue = this.edValue.Text;
                 line.Value = this.edValue.Text;
             }
@@ -343,7 +343,7 @@ namespace WindowsEventsBrowser
             }
             catch (System.Exception exception)
             {
-                LANDETROLog.LogEntry(LANDETROLogType.Error, "Exception: {0}", new object[] { exception.Message });
+                LANDETROLog.LogEntry(LANDETROLogType.Error, "Exception: {0}", exception.Message);
             }
         }
 
@@ -382,7 +382,7 @@ namespace WindowsEventsBrowser
             }
             catch (System.Exception exception)
             {
-                LANDETROLog.LogEntry(LANDETROLogType.Error, "Exception: {0}", new object[] { exception.Message });
+                LANDETROLog.LogEntry(LANDETROLogType.Error, "Exception: {0}", exception.Message);
                 return Color.Black;
             }
         }
@@ -448,7 +448,7 @@ namespace WindowsEventsBrowser
             }
             catch (System.Exception exception)
             {
-                LANDETROLog.LogEntry(LANDETROLogType.Error, "Exception: {0}", new object[] { exception.Message });
+                LANDETROLog.LogEntry(LANDETROLogType.Error, "Exception: {0}", exception.Message);
             }
         }
 
@@ -597,7 +597,7 @@ namespace WindowsEventsBrowser
             {
                 int i;
                 LANDETROLog.LogEntry(LANDETROLogType.Info, "Deleting {0} records from {1} table.", new object[] { dataGridView.SelectedRows.Count, databaseGateway.TableName });
-                LANDETROLog.LogEntry(LANDETROLogType.Info, "Before deleting start {0} records.", new object[] { dbGateway.ItemCount });
+                LANDETROLog.LogEntry(LANDETROLogType.Info, "Before deleting start {0} records.", dbGateway.ItemCount);
                 for (i = 0; i < dataGridView.SelectedRows.Count; i++)
                 {
                     if (closing)
@@ -611,7 +611,7 @@ namespace WindowsEventsBrowser
                 }
                 dbGateway.UpdateData();
                 dbGateway.DestroySession();
-                LANDETROLog.LogEntry(LANDETROLogType.Info, "After deleting start {0} records.", new object[] { dbGateway.ItemCount });
+                LANDETROLog.LogEntry(LANDETROLogType.Info, "After deleting start {0} records.", dbGateway.ItemCount);
                 if (isSecurityNode)
                 {
                     this.DeleteParams(dbGateway);
@@ -620,7 +620,7 @@ namespace WindowsEventsBrowser
             }
             catch (System.Exception exception)
             {
-                LANDETROLog.LogEntry(LANDETROLogType.Error, "Exception: {0}", new object[] { exception.Message });
+                LANDETROLog.LogEntry(LANDETROLogType.Error, "Exception: {0}", exception.Message);
             }
         }
 
@@ -633,7 +633,7 @@ namespace WindowsEventsBrowser
             }
             catch (System.Exception exception)
             {
-                LANDETROLog.LogEntry(LANDETROLogType.Error, "Exception: {0}", new object[] { exception.Message });
+                LANDETROLog.LogEntry(LANDETROLogType.Error, "Exception: {0}", exception.Message);
             }
         }
 
@@ -671,8 +671,8 @@ namespace WindowsEventsBrowser
             if (this.columnType == this.evtColumnType)
             {
                 this.treeNavigationPanel.SelectedNode.Nodes.Add(selectedNode);
-                int num3 = ((this.navigationControl.Height - this.panelPlaceHolder.Height) - this.actionsNavigationPanelActions.Height) - this.actionsNavigationPanelCommonTasks.Height;
-                this.treeNavigationPanel.AutoResize(150, (num3 - this.actionsNavigationPanelEx.Height) - 10);
+                int height = ((this.navigationControl.Height - this.panelPlaceHolder.Height) - this.actionsNavigationPanelActions.Height) - this.actionsNavigationPanelCommonTasks.Height;
+                this.treeNavigationPanel.AutoResize(150, (height - this.actionsNavigationPanelEx.Height) - 10);
                 this.treeNavigationPanel.SelectedNode = selectedNode;
             }
             else
@@ -693,8 +693,8 @@ namespace WindowsEventsBrowser
         private void UpdateFilter(object sender, Filter filter, int parentLinesCount, int offset)
         {
             this.findResults = false;
-            Filter filter2 = this.crmiGateway.CloneFilter(filter, parentLinesCount + offset);
-            this.crmiGateway.UpdateFilter(filter2);
+            Filter ownLinesFilter = this.crmiGateway.CloneFilter(filter, parentLinesCount + offset);
+            this.crmiGateway.UpdateFilter(ownLinesFilter);
             TreeNode selectedNode;
             if (this.columnType == this.evtColumnType)
             {
@@ -733,10 +733,10 @@ namespace WindowsEventsBrowser
                 {
                     string fieldName = this.crmiGateway.GetFieldName(this.dataGridView.Columns[columnIndex].HeaderText);
                     object fieldValue = dbGateway.GetFieldValue(rowIndex, fieldName);
-                    string str3 = this.crmiGateway.GetFieldDisplayValue(fieldName, fieldValue);
-                    return str3.Trim();
+                    string displayValue = this.crmiGateway.GetFieldDisplayValue(fieldName, fieldValue);
+                    return displayValue.Trim();
                 }
-                string str4 = (string) dbGateway.GetFieldValue(rowIndex, this.extTagField);
+                string extTags = (string) dbGateway.GetFieldValue(rowIndex, this.extTagField);
                 string header = this.dataGridView.Columns[columnIndex].HeaderText;
                 header = header.Substring(header.IndexOf(" ") + 1);
                 if (header.Length == 1)
@@ -746,9 +746,9 @@ namespace WindowsEventsBrowser
                 string extTagValue = "";
                 // Newlines and tabs are turned into spaces, so a tag value stays on one line.
                 // Exported rows rely on tabs as separators.
-                if (str4.Contains(header))
+                if (extTags.Contains(header))
                 {
-                    extTagValue = this.GetExtTagValue(str4, header);
+                    extTagValue = this.GetExtTagValue(extTags, header);
                     extTagValue = extTagValue.Replace("\n", " ");
                     extTagValue = extTagValue.Replace("\t", " ");
                     extTagValue = extTagValue.Replace("\r", " ");
@@ -757,7 +757,7 @@ namespace WindowsEventsBrowser
             }
             catch (System.Exception exception)
             {
-                LANDETROLog.LogEntry(LANDETROLogType.Error, "Exception: {0}", new object[] { exception.Message });
+                LANDETROLog.LogEntry(LANDETROLogType.Error, "Exception: {0}", exception.Message);
                 return "";
             }
         }
@@ -771,70 +771,70 @@ namespace WindowsEventsBrowser
             try
             {
                 string id = ((ColumnHeaderItem) this.dataGridView.Columns[columnIndex].Tag).Id;
-                string str2 = "";
+                string text = "";
                 switch (id)
                 {
                     case "computer":
-                        str2 = (string) this.databaseGateway.GetFieldValue(rowIndex, "COMPUTER");
+                        text = (string) this.databaseGateway.GetFieldValue(rowIndex, "COMPUTER");
                         break;
 
                     case "eventid":
-                        str2 = this.databaseGateway.GetFieldValue(rowIndex, "EVENTID").ToString();
+                        text = this.databaseGateway.GetFieldValue(rowIndex, "EVENTID").ToString();
                         break;
 
                     case "selmid":
-                        str2 = (string) this.databaseGateway.GetFieldValue(rowIndex, "SELMID");
+                        text = (string) this.databaseGateway.GetFieldValue(rowIndex, "SELMID");
                         break;
 
                     case "caller":
-                        str2 = (string) this.databaseGateway.GetFieldValue(rowIndex, "USER_NAME");
+                        text = (string) this.databaseGateway.GetFieldValue(rowIndex, "USER_NAME");
                         break;
 
                     case "parent_caller":
-                        str2 = (string) this.databaseGateway.GetFieldValue(rowIndex, "PARENT_USER_NAME");
+                        text = (string) this.databaseGateway.GetFieldValue(rowIndex, "PARENT_USER_NAME");
                         break;
 
                     case "process":
-                        str2 = (string) this.databaseGateway.GetFieldValue(rowIndex, "FILE_NAME");
+                        text = (string) this.databaseGateway.GetFieldValue(rowIndex, "FILE_NAME");
                         break;
 
                     case "parent_process":
-                        str2 = (string) this.databaseGateway.GetFieldValue(rowIndex, "PARENT_FILE_NAME");
+                        text = (string) this.databaseGateway.GetFieldValue(rowIndex, "PARENT_FILE_NAME");
                         break;
 
                     case "resource":
-                        str2 = (string) this.databaseGateway.GetFieldValue(rowIndex, "RESOURCE_NAME");
+                        text = (string) this.databaseGateway.GetFieldValue(rowIndex, "RESOURCE_NAME");
                         break;
 
                     case "date":
                     {
-                        DateTime time = (DateTime) this.databaseGateway.GetFieldValue(rowIndex, "EVENT_DATE");
-                        str2 = time.ToShortDateString();
+                        DateTime date = (DateTime) this.databaseGateway.GetFieldValue(rowIndex, "EVENT_DATE");
+                        text = date.ToShortDateString();
                         break;
                     }
                     case "time":
                     {
-                        DateTime time2 = (DateTime) this.databaseGateway.GetFieldValue(rowIndex, "EVENT_TIME");
-                        str2 = time2.ToLongTimeString();
+                        DateTime time = (DateTime) this.databaseGateway.GetFieldValue(rowIndex, "EVENT_TIME");
+                        text = time.ToLongTimeString();
                         break;
                     }
                     case "type":
-                        str2 = this.crmiGateway.GetTypeDisplayValue((int) this.databaseGateway.GetFieldValue(rowIndex, "TYPE"));
+                        text = this.crmiGateway.GetTypeDisplayValue((int) this.databaseGateway.GetFieldValue(rowIndex, "TYPE"));
                         break;
 
                     case "action":
-                        str2 = this.GetAlternativeDescription(rowIndex);
+                        text = this.GetAlternativeDescription(rowIndex);
                         break;
                 }
-                if (str2.Length == 0)
+                if (text.Length == 0)
                 {
-                    str2 = "N/A";
+                    text = "N/A";
                 }
-                return str2.Trim();
+                return text.Trim();
             }
             catch (System.Exception exception)
             {
-                LANDETROLog.LogEntry(LANDETROLogType.Error, "Exception: {0}", new object[] { exception.Message });
+                LANDETROLog.LogEntry(LANDETROLogType.Error, "Exception: {0}", exception.Message);
                 return "";
             }
         }
