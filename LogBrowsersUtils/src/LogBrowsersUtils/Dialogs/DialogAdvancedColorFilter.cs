@@ -199,19 +199,19 @@ namespace LogBrowsersUtils.Dialogs
 		/// </summary>
 		private void SetColors()
 		{
-			foreach (Filter current in this.colorFiltersToRemove)
+			foreach (Filter removed in this.colorFiltersToRemove)
 			{
-				this.crmiGateway.DeleteFilter(current);
+				this.crmiGateway.DeleteFilter(removed);
 			}
 			this.colorFiltersToRemove.Clear();
-			foreach (Filter current2 in this.colorFiltersToUpdate)
+			foreach (Filter updated in this.colorFiltersToUpdate)
 			{
-				this.crmiGateway.UpdateFilter(current2);
+				this.crmiGateway.UpdateFilter(updated);
 			}
 			this.colorFiltersToUpdate.Clear();
-			foreach (Filter current3 in this.colorFiltersToAdd)
+			foreach (Filter added in this.colorFiltersToAdd)
 			{
-				this.crmiGateway.AddFilter(current3);
+				this.crmiGateway.AddFilter(added);
 			}
 			this.colorFiltersToAdd.Clear();
 		}
@@ -235,10 +235,7 @@ namespace LogBrowsersUtils.Dialogs
 			}
 			catch (Exception ex)
 			{
-				LANDETROLog.LogError("Exeption: {0}", new object[]
-				{
-					ex.Message
-				});
+				LANDETROLog.LogError("Exeption: {0}", ex.Message);
 			}
 			e.Item = listViewItem;
 		}
@@ -294,10 +291,7 @@ namespace LogBrowsersUtils.Dialogs
 			}
 			catch (Exception ex)
 			{
-				LANDETROLog.LogError("Exeption: {0}", new object[]
-				{
-					ex.Message
-				});
+				LANDETROLog.LogError("Exeption: {0}", ex.Message);
 			}
 		}
 
@@ -313,10 +307,7 @@ namespace LogBrowsersUtils.Dialogs
 			}
 			catch (Exception ex)
 			{
-				LANDETROLog.LogError("Exeption: {0}", new object[]
-				{
-					ex.Message
-				});
+				LANDETROLog.LogError("Exeption: {0}", ex.Message);
 			}
 		}
 
@@ -360,13 +351,13 @@ namespace LogBrowsersUtils.Dialogs
 		private void btnDelete_Click(object sender, EventArgs e)
 		{
 			// Only the first selected row is deleted, even when several are selected.
-			int num = this.listView.SelectedIndices[0];
-			Filter filter = this.colorFilters[num];
+			int selectedIndex = this.listView.SelectedIndices[0];
+			Filter filter = this.colorFilters[selectedIndex];
 			// An unsaved rule is just dropped from the add queue, since the store never had it.
-			int num2 = this.FindFilterInList(this.colorFiltersToAdd, filter.Id);
-			if (num2 >= 0)
+			int addIndex = this.FindFilterInList(this.colorFiltersToAdd, filter.Id);
+			if (addIndex >= 0)
 			{
-				this.colorFiltersToAdd.RemoveAt(num2);
+				this.colorFiltersToAdd.RemoveAt(addIndex);
 			}
 			else
 			{
@@ -376,7 +367,7 @@ namespace LogBrowsersUtils.Dialogs
 			// The list size shrinks before the removal, so the list never asks for an index past
 			// the end of colorFilters.
 			this.listView.VirtualListSize--;
-			this.colorFilters.RemoveAt(num);
+			this.colorFilters.RemoveAt(selectedIndex);
 			// Renumbers every remaining rule, e.g. deleting the 2nd of 4 turns Index 3,4 into 2,3.
 			// Each renumbered saved rule is queued for update unless it is already queued.
 			for (int i = 0; i < this.colorFilters.Count; i++)
@@ -389,10 +380,10 @@ namespace LogBrowsersUtils.Dialogs
 			}
 			// Moves the selection to the row that took the deleted one's place, or to the new last
 			// row when the last row was removed.
-			if (num < this.listView.VirtualListSize)
+			if (selectedIndex < this.listView.VirtualListSize)
 			{
 				this.listView.SelectedIndices.Clear();
-				this.listView.SelectedIndices.Add(num);
+				this.listView.SelectedIndices.Add(selectedIndex);
 				this.btnEdit.Enabled = true;
 				this.btnDelete.Enabled = true;
 			}
@@ -439,38 +430,35 @@ namespace LogBrowsersUtils.Dialogs
 		{
 			try
 			{
-				int num = this.listView.SelectedIndices[0];
-				Filter filter = this.colorFilters[num];
-				Filter filter2 = this.colorFilters[num - 1];
+				int selectedIndex = this.listView.SelectedIndices[0];
+				Filter filter = this.colorFilters[selectedIndex];
+				Filter previous = this.colorFilters[selectedIndex - 1];
 				// Swaps the Index values as well as the list positions, so the numbering still
 				// matches the order. Each saved rule is queued for update once.
 				int index = filter.Index;
-				int index2 = filter2.Index;
-				filter.Index = index2;
-				filter2.Index = index;
-				this.colorFilters[num] = filter2;
-				this.colorFilters[num - 1] = filter;
+				int previousIndex = previous.Index;
+				filter.Index = previousIndex;
+				previous.Index = index;
+				this.colorFilters[selectedIndex] = previous;
+				this.colorFilters[selectedIndex - 1] = filter;
 				if (this.FindFilterInList(this.colorFiltersToUpdate, filter.Id) == -1 && this.FindFilterInList(this.colorFiltersToAdd, filter.Id) == -1)
 				{
 					this.colorFiltersToUpdate.Add(filter);
 				}
-				if (this.FindFilterInList(this.colorFiltersToUpdate, filter2.Id) == -1 && this.FindFilterInList(this.colorFiltersToAdd, filter2.Id) == -1)
+				if (this.FindFilterInList(this.colorFiltersToUpdate, previous.Id) == -1 && this.FindFilterInList(this.colorFiltersToAdd, previous.Id) == -1)
 				{
-					this.colorFiltersToUpdate.Add(filter2);
+					this.colorFiltersToUpdate.Add(previous);
 				}
 				this.listView.Refresh();
 				this.listView.SelectedIndices.Clear();
 				// Selection follows the moved rule. The handler for a changed selection then
 				// updates the Up and Down buttons.
-				this.listView.SelectedIndices.Add(num - 1);
+				this.listView.SelectedIndices.Add(selectedIndex - 1);
 				this.btnApply.Enabled = true;
 			}
 			catch (Exception ex)
 			{
-				LANDETROLog.LogError("Exception: {0}", new object[]
-				{
-					ex.Message
-				});
+				LANDETROLog.LogError("Exception: {0}", ex.Message);
 			}
 		}
 
@@ -478,36 +466,33 @@ namespace LogBrowsersUtils.Dialogs
 		{
 			try
 			{
-				int num = this.listView.SelectedIndices[0];
-				Filter filter = this.colorFilters[num];
-				// The Down button is disabled on the last row, so num + 1 stays in range. A
+				int selectedIndex = this.listView.SelectedIndices[0];
+				Filter filter = this.colorFilters[selectedIndex];
+				// The Down button is disabled on the last row, so selectedIndex + 1 stays in range. A
 				// failure is logged and swallowed.
-				Filter filter2 = this.colorFilters[num + 1];
+				Filter next = this.colorFilters[selectedIndex + 1];
 				int index = filter.Index;
-				int index2 = filter2.Index;
-				filter.Index = index2;
-				filter2.Index = index;
-				this.colorFilters[num] = filter2;
-				this.colorFilters[num + 1] = filter;
+				int nextIndex = next.Index;
+				filter.Index = nextIndex;
+				next.Index = index;
+				this.colorFilters[selectedIndex] = next;
+				this.colorFilters[selectedIndex + 1] = filter;
 				if (this.FindFilterInList(this.colorFiltersToUpdate, filter.Id) == -1 && this.FindFilterInList(this.colorFiltersToAdd, filter.Id) == -1)
 				{
 					this.colorFiltersToUpdate.Add(filter);
 				}
-				if (this.FindFilterInList(this.colorFiltersToUpdate, filter2.Id) == -1 && this.FindFilterInList(this.colorFiltersToAdd, filter2.Id) == -1)
+				if (this.FindFilterInList(this.colorFiltersToUpdate, next.Id) == -1 && this.FindFilterInList(this.colorFiltersToAdd, next.Id) == -1)
 				{
-					this.colorFiltersToUpdate.Add(filter2);
+					this.colorFiltersToUpdate.Add(next);
 				}
 				this.listView.Refresh();
 				this.listView.SelectedIndices.Clear();
-				this.listView.SelectedIndices.Add(num + 1);
+				this.listView.SelectedIndices.Add(selectedIndex + 1);
 				this.btnApply.Enabled = true;
 			}
 			catch (Exception ex)
 			{
-				LANDETROLog.LogError("Exception: {0}", new object[]
-				{
-					ex.Message
-				});
+				LANDETROLog.LogError("Exception: {0}", ex.Message);
 			}
 		}
 
