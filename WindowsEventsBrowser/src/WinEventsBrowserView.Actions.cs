@@ -249,13 +249,15 @@ namespace WindowsEventsBrowser
         {
             int nColor = 0;
             FilterLineCollection lines = new FilterLineCollection();
+            FilterLineCollection liveLines = null;
 
             if (this.databaseGateway.Filter != null)
             {
+                // The live lines are snapshotted, so a cancelled dialog puts the find line back.
+                liveLines = crmiGateway.CloneFilterLineCollection(databaseGateway.Filter.Lines, 0);
                 if (findResults)
                 {
                     //Quit find filter
-                    findResults = false;
                     databaseGateway.Filter.Lines.Lines.RemoveAt(databaseGateway.Filter.Lines.Count - 1);
 
                     // With no lines left there are no outer brackets to undo, and indexing line 0
@@ -328,7 +330,10 @@ namespace WindowsEventsBrowser
             dialogFilter.Filter = new Filter();
             dialogFilter.Filter.Lines = lines;
 
-            dialogFilter.ShowDialog();
+            if (dialogFilter.ShowDialog() != DialogResult.OK && liveLines != null)
+            {
+                databaseGateway.Filter.Lines = liveLines;
+            }
         }
 
         private void OnEditFilter()
@@ -357,17 +362,18 @@ namespace WindowsEventsBrowser
             }
 
             // Unlike create, edit passes ParentLinesCount and the parent's tag, so the dialog can
-            // tell inherited lines from the filter's own.
-            DialogFilter dialogFilter = new DialogFilter(logType, IsSecurityNode(), columnType, databaseGateway.TableName, databaseGateway.IsBackupDatabase, databaseGateway.ParentLinesCount, nColor, isCustomLogsTable);
+            // tell inherited lines from the filter's own. ParentLinesCount already counts a
+            // custom log's line, which the dialog adds back as its offset.
+            DialogFilter dialogFilter = new DialogFilter(logType, IsSecurityNode(), columnType, databaseGateway.TableName, databaseGateway.IsBackupDatabase, databaseGateway.ParentLinesCount - isCustomLogsTable, nColor, isCustomLogsTable);
             dialogFilter.ExtTagField = extTagField;
 
             dialogFilter.OnSaveFilter += new DialogFilter.DelegateSaveFilter(this.UpdateFilter);
             // The find line is removed before the clone is taken, so the copy given to the
-            // dialog does not hold it.
+            // dialog does not hold it; a cancelled dialog puts the snapshot back.
+            FilterLineCollection liveLines = crmiGateway.CloneFilterLineCollection(databaseGateway.Filter.Lines, 0);
             if (findResults)
             {
                 //Quit find filter
-                findResults = false;
                 databaseGateway.Filter.Lines.Lines.RemoveAt(databaseGateway.Filter.Lines.Count - 1);
 
                 if (databaseGateway.Filter.Lines.Count > 0)
@@ -380,7 +386,10 @@ namespace WindowsEventsBrowser
             // The dialog gets a copy, so cancelling leaves the live filter unchanged.
             dialogFilter.Filter = crmiGateway.CloneFilter(databaseGateway.Filter, 0);
 
-            dialogFilter.ShowDialog();
+            if (dialogFilter.ShowDialog() != DialogResult.OK)
+            {
+                databaseGateway.Filter.Lines = liveLines;
+            }
         }
 
         private void OnDeleteFilter()

@@ -1,12 +1,16 @@
 using System;
 using System.Data.SqlClient;
 using System.Drawing;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using CalvaTro;
 using ConfigParts.Tests;
 using DbMaintenanceDataProtocols;
 using MultipleControls;
+using selmcrmi;
+using selmcrmi.DbStructure;
+using static selmcrmi.FiltersSettings;
 using WindowsEventsBrowser;
 using Xunit;
 
@@ -131,6 +135,66 @@ namespace WinBrowser.Tests
                 Assert.Equal("Host A", UI.Get<Label>(page, "lblViewerTitle").Text.Substring(0, 6));
                 Assert.Equal(125, Grid(page).RowCount);
                 Assert.Equal("hostA", Grid(page).Rows[124].Cells["COMPUTER"].Value);
+            }
+        }
+
+        /// <summary>
+        /// A custom log's filter, made with Create Filter, then edited: the view puts the log's
+        /// LOG_NAME line in front of the filter's own line.
+        /// </summary>
+        [Fact]
+        public void EditingACustomLogFilterSavesItsNewDescriptionAndKeepsItsOwnLine()
+        {
+            LogTableInfo log = new LogTableInfo();
+            log.LogName = "AppX";
+            log.DisplayString = "";
+            log.TableName = "CUSTOM_LOGS";
+            log.Type = LogType.CustomLogs;
+            new DbStructureInfo().AddLogTableInfo(log);
+            Sql(Name, "INSERT INTO CUSTOM_LOGS (EVENTID, TYPE, EVENT_DATE, EVENT_TIME, SOURCE, CATEGORY, USERNAME, COMPUTER, EXT_TAGS, DESCRIPTION_ID, LOG_NAME) VALUES "
+                + "(1, 1, @p0, @p0, 'App', '', 'bob', 'h', '', 1, 'AppX'), (2, 1, @p0, @p0, 'App', '', 'bob', 'h', '', 1, 'AppX'), "
+                + "(3, 1, @p0, @p0, 'App', '', 'carol', 'h', '', 1, 'AppX'), (4, 1, @p0, @p0, 'App', '', 'bob', 'h', '', 1, 'AppY')", DateTime.Today);
+            Form mainForm;
+            WinEventsBrowserView page = Open(out mainForm);
+            using (mainForm)
+            {
+                TreeView logs = UI.Get<Control>(page, "treeNavigationPanel").Controls.Find("navigationTree", true)[0] as TreeView;
+                Select(page, "treeNavigationPanel", logs.Nodes.Cast<TreeNode>().First(n => n.Text == "AppX").Index);
+                UI.WhenShown("DialogFilter", delegate(Form dlg)
+                {
+                    UI.Get<TextBox>(dlg, "edName").Text = "CL Bob";
+                    UI.WhenShown("DialogFilterCondition", delegate(Form condition)
+                    {
+                        ListView fields = UI.Get<ListView>(condition, "listView");
+                        for (int i = 0; i < fields.VirtualListSize; i++)
+                            if (fields.Items[i].Text == "User")
+                                fields.SelectedIndices.Add(i);
+                        UI.Get<MultipleControl>(condition, "multipleControl").Value = "bob";
+                        UI.Get<Button>(condition, "btnOk").PerformClick();
+                    });
+                    UI.Get<Button>(dlg, "btnAdd").PerformClick();
+                    UI.Get<Button>(dlg, "btnOk").PerformClick();
+                });
+                UI.Call(page, "OnCreateFilter");
+                UI.Wait(page);
+
+                bool refused = false;
+                UI.WhenShown("DialogFilter", delegate(Form dlg)
+                {
+                    UI.Get<TextBox>(dlg, "edDescription").Text = "only bob";
+                    EventHandler warning = UI.WhenShown("MessageBoxForm", delegate(Form box) { refused = true; box.Close(); });
+                    UI.Get<Button>(dlg, "btnOk").PerformClick();
+                    Application.Idle -= warning;
+                    if (dlg.Visible)
+                        UI.Get<Button>(dlg, "btnCancel").PerformClick();
+                });
+                UI.Call(page, "OnEditFilter");
+                UI.Wait(page);
+
+                Assert.False(refused);
+                Filter saved = new FiltersSettings().GetFilterById((int)logs.SelectedNode.Tag);
+                Assert.Equal(new[] { "CL Bob", "only bob", "USERNAME" }, new[] { saved.Name, saved.Description, Assert.Single(saved.Lines.Lines).SqlFieldName });
+                Assert.Equal(2, Grid(page).RowCount);
             }
         }
 

@@ -1393,13 +1393,14 @@ namespace SyslogEventsBrowser
 		{
 			int currentFilterCount = 0;
 			FilterLineCollection lines = new FilterLineCollection();
+			FilterLineCollection liveLines = null;
 			if (databaseGateway.Filter != null)
 			{
+                // Any active search line is removed first, together with its bracket wrap, so
+                // it does not become part of the new filter; a cancelled dialog puts it back.
+                liveLines = crmiGateway.CloneFilterLineCollection(databaseGateway.Filter.Lines, 0);
                 if (findResults)
                 {
-                    // Any active search line is removed first, together with its bracket wrap, so
-                    // it does not become part of the new filter.
-                    findResults = false;
                     databaseGateway.Filter.Lines.Lines.RemoveAt(databaseGateway.Filter.Lines.Count - 1);
                     if (databaseGateway.Filter.Lines.Count > 0)
                     {
@@ -1438,7 +1439,10 @@ namespace SyslogEventsBrowser
 			dlg.OnSaveFilter += AddNewFilter;
 		    dlg.Filter = new Filter();
 			dlg.Filter.Lines = lines;
-			dlg.ShowDialog();
+			if (dlg.ShowDialog() != DialogResult.OK && liveLines != null)
+			{
+				databaseGateway.Filter.Lines = liveLines;
+			}
 		}
 
 		private void OnEditFilter()
