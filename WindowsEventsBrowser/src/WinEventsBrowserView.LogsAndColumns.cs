@@ -401,6 +401,7 @@ namespace WindowsEventsBrowser
                     dataGridView.RowCount = 0;
                     dataGridView.Enabled = false;
                     databaseGateway.Filter = null;
+                    databaseGateway.ParentLinesCount = 0;
 
                     reloadData = backgroundWorkerGetData.IsBusy;
                     if (!backgroundWorkerGetData.IsBusy)

@@ -2,11 +2,13 @@ using System;
 using System.Data.SqlClient;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using CalvaTro;
 using ConfigParts.Tests;
 using DbMaintenanceDataProtocols;
+using LogBrowsersUtils;
 using MultipleControls;
 using selmcrmi;
 using selmcrmi.DbStructure;
@@ -222,6 +224,68 @@ namespace WinBrowser.Tests
                 logs.SelectedNode = logs.Nodes[1];
                 UI.Wait(page);
                 Assert.Equal(250, grid.RowCount);
+            }
+        }
+
+        /// <summary>
+        /// A viewer filter as the filter dialog stores it: the field equal to each value, OR-linked.
+        /// </summary>
+        private static int StoreFilter(int groupId, string name, string field, params string[] values)
+        {
+            Filter filter = new Filter();
+            filter.Name = name;
+            filter.IsViewer = true;
+            filter.GroupId = groupId;
+            foreach (string value in values)
+            {
+                FilterLine line = new FilterLine();
+                line.FieldName = line.SqlFieldName = field;
+                line.FieldType = FieldType.String;
+                line.FieldOperator = FieldOperator.Equal;
+                line.Value = value;
+                line.LineLinkOperator = value != values[values.Length - 1] ? LineLinkOperator.Or : LineLinkOperator.And;
+                filter.Lines.Add(line);
+            }
+            new FiltersSettings().AddFilter(filter);
+            return filter.Id;
+        }
+
+        /// <summary>
+        /// In Activity History, "AH HostAB" (Computer = hostA OR hostB) and under it "AH bobOrAlice"
+        /// (User = bob OR alice); a logon of alice on hostC lies outside the parent.
+        /// </summary>
+        [Fact]
+        public void ActivityHistoryChildFilterStaysInsideItsParentAndTheRootThenTakesANewFilter()
+        {
+            Sql(Name, "INSERT INTO EVENTS (EVENTID, TYPE, EVENT_DATE, EVENT_TIME, USERNAME, COMPUTER, LOGON_KEY) VALUES (4634, 1, @p0, @p0, 'alice', 'hostC', 'L1')", DateTime.Today);
+            int history = new DbStructureInfo().GetLogTablesInfo(LogType.ActivityHistory).Cast<LogTableInfo>().Single().Id;
+            StoreFilter(StoreFilter(history, "AH HostAB", "COMPUTER", "hostA", "hostB"), "AH bobOrAlice", "USERNAME", "bob", "alice");
+            Form mainForm;
+            WinEventsBrowserView page = Open(out mainForm);
+            using (mainForm)
+            {
+                TreeView tree = UI.Get<Control>(page, "treeNavigationPanelActivityHistory").Controls.Find("navigationTree", true)[0] as TreeView;
+                tree.SelectedNode = tree.Nodes[0].Nodes[0].Nodes[0];
+                UI.Wait(page);
+                Assert.Equal(2, Grid(page).RowCount);
+
+                // The root, then a find there and Create Filter
+                tree.SelectedNode = tree.Nodes[0];
+                UI.Wait(page);
+                UI.Call(page, "OnFindEvents");
+                ToolStripComboBox column = (ToolStripComboBox)typeof(WinEventsBrowserView).GetField("cbColumn", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page);
+                column.SelectedItem = column.Items.Cast<ColumnHeaderItem>().First(c => c.Id == "computer");
+                ((ToolStripComboBox)typeof(WinEventsBrowserView).GetField("cbLookFor", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page)).ComboBox.Text = "hostC";
+                UI.Call(page, "btnFind_Click", null, null);
+                Assert.Equal(1, Grid(page).RowCount);
+                int lines = -1;
+                UI.WhenShown("DialogFilter", delegate(Form dlg)
+                {
+                    lines = UI.Get<ListView>(dlg, "listView").Items.Count;
+                    UI.Get<Button>(dlg, "btnCancel").PerformClick();
+                });
+                UI.Call(page, "OnCreateFilter");
+                Assert.Equal(0, lines);
             }
         }
 

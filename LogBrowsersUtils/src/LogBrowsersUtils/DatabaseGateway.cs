@@ -1100,9 +1100,21 @@ namespace LogBrowsersUtils
                 string sqlString = sqlStatement;
                 if (filter != null && filter.Lines.Count > 0)
                 {
+                    // As in GetTable, the filter's own lines (from parentLinesCount on) are grouped
+                    // apart from the inherited ones, for the conversion only.
+                    if (parentLinesCount > 0)
+                    {
+                        filter.Lines.Lines[parentLinesCount].OpenBracketsCount += 1;
+                        filter.Lines.Lines[filter.Lines.Count - 1].ClosedBracketsCount += 1;
+                    }
                     var converter = new DbEngineBase.FilterConverter();
                     converter.Init(filter.Lines);
                     converter.Convert(false);
+                    if (parentLinesCount > 0)
+                    {
+                        filter.Lines.Lines[parentLinesCount].OpenBracketsCount -= 1;
+                        filter.Lines.Lines[filter.Lines.Count - 1].ClosedBracketsCount -= 1;
+                    }
                     // NUL characters in the converted conditions are turned into the % wildcard.
                     sqlString = sqlString + " AND ( " + converter.SqlConditions.Replace('\0', '%') + " )";
                 }
