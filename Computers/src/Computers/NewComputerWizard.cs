@@ -735,8 +735,13 @@ namespace Computers
                 MsgBox.Show(e.Error.Message,
                             System.Windows.Forms.MessageBoxButtons.OK,
                             System.Windows.Forms.MessageBoxIcon.Error);
-                this.EnableComputersPage(true);
-                return;
+                // The wizard stays open only when nothing was stored; computers already stored
+                // close it with OK, so the page queues and lists them.
+                if (this.ComputersIds.Count == 0)
+                {
+                    this.EnableComputersPage(true);
+                    return;
+                }
             }
             this.DialogResult = DialogResult.OK;
             this.Close();
