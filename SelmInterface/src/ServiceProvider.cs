@@ -38,7 +38,8 @@ namespace Sp
         /************************************************************************/
         public UInt64 Initialize(Object initializeObject)
         {
-            // Without a dependency file the host loads nothing (003 creates one this way).
+            // Without a dependency file the host loads nothing (W3CELFFCollectorPlugin003
+            // creates one this way).
             String depFile = initializeObject as String;
             if (depFile == null)
                 return Globals.S_OK;
@@ -185,8 +186,8 @@ namespace Sp
 }
 
 /// <summary>
-/// The same host under the bare name that the service (008) and the console's database gateway
-/// (018) use.
+/// The same host under the bare name that the service (SelmProcessor) and the console's database
+/// gateway (LogBrowsersUtils) use.
 /// </summary>
 public class ServiceProvider : Sp.ServiceProvider
 {

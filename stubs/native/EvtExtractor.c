@@ -1,7 +1,7 @@
 /*
  * Stand-in for EvtExtractor.dll, the product's native reader of the Windows event logs of the
  * scanned computers, which can't be had here (and no other computer's event log can be read).
- * It accepts each scan the collector (002 WinCollectorEngine) starts, records what it was asked,
+ * It accepts each scan the collector (WinNTCollector WinCollectorEngine) starts, records what it was asked,
  * and reports that there is nothing new to collect: the last event number stays the one it was
  * given, with 0 events read and 0 ignored. It frees what it hands out.
  * - SetExtractorState keeps the folder it is given (the debug folder); InitScanMachine appends
@@ -19,7 +19,7 @@
 #include <string.h>
 #include "utf16.h"
 
-/* The codes of the collector's ErrorCode enum (002 ErrorCode.cs). */
+/* The codes of the collector's ErrorCode enum (WinNTCollector ErrorCode.cs). */
 #define ERR_SUCCESS      0u
 #define ERR_NOTHING_TODO 2u
 #define ERR_FAILURE      0xFFFFFFFFu

@@ -193,7 +193,7 @@ namespace Computers.Tests
             Call(page, "menuComputerScanNow_Click", null, null);
             Call(page, "menuComputerResetAndScan_Click", null, null);
 
-            // Read as 008's ScanOrderManager reads them: an action character, then the id.
+            // Read as SelmProcessor's ScanOrderManager reads them: an action character, then the id.
             List<string> requests = new List<string>();
             foreach (string line in File.ReadAllLines(Path.Combine(new GlobalConfig().DataFolder, "reset.dat")))
                 requests.Add(line[0] + ":" + Convert.ToInt32(line.Substring(1)));

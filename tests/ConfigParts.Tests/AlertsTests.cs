@@ -33,7 +33,7 @@ namespace ConfigParts.Tests
                 UI.Get<Button>(dlg, "btnOK").PerformClick();
             }
 
-            // read as 001 EmailSender and 019 LogicProcessorPlugin read them
+            // read as Alerter's EmailSender and LogicProcessorPlugin read them
             Assert.Equal("mail.example.com", ServerName());
             AlertingOptions options = new AlertingOptions();
             Assert.Equal("587", options.GetMailServerProperty("Port"));

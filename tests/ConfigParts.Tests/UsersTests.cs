@@ -49,7 +49,7 @@ namespace ConfigParts.Tests
             }
             Assert.True(warned);
 
-            // read as 001 Alerter.CreateUserDefinitionsFromIds reads them (day 0 = Sunday)
+            // read as Alerter.CreateUserDefinitionsFromIds reads them (day 0 = Sunday)
             User user = new UsersManager().GetUserByName("Operator");
             NormalOpTimeEncoder noe = new NormalOpTimeEncoder(user.WorkingHours);
             Assert.True(noe[(int)DayOfWeek.Monday, 9] && noe[(int)DayOfWeek.Monday, 16]);
