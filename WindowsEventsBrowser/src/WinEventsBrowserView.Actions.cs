@@ -923,7 +923,7 @@ namespace WindowsEventsBrowser
             {
                 if (dataGridView.SelectedRows.Count == 1)
                 {
-                    int index = (dataGridView.SelectedRows[0] as DataGridViewRow).Index;
+                    int index = dataGridView.SelectedRows[0].Index;
                     // Makes sure the row is loaded in the gateway cache before its cell text is
                     // read from the virtual grid.
                     databaseGateway.EnsureItemExist(index);

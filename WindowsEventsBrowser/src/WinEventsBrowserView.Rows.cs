@@ -244,9 +244,8 @@ namespace WindowsEventsBrowser
                     fieldName = fieldName.Substring(fieldName.IndexOf(".") + 1);
                 }
             }
-            Filter filter1 = new Filter();
-            filter1.Color = this.colorBtn.Color.ToArgb();
-            Filter filter = filter1;
+            Filter filter = new Filter();
+            filter.Color = this.colorBtn.Color.ToArgb();
             FilterLine line = new FilterLine();
             // "Not equal" has no operator of its own here. It is stored as Equal with NotOperator
             // set.
@@ -307,9 +306,9 @@ namespace WindowsEventsBrowser
             {
                 for (int i = 0; i < this.colorFiltersList.Count; i++)
                 {
-                    Filter tag = (Filter) this.colorFiltersList[i].Tag;
-                    tag.Index = i + 2;
-                    this.crmiGateway.UpdateFilter(tag);
+                    Filter colorFilter = (Filter) this.colorFiltersList[i].Tag;
+                    colorFilter.Index = i + 2;
+                    this.crmiGateway.UpdateFilter(colorFilter);
                 }
             }
             this.LoadColorFilters();
@@ -358,21 +357,19 @@ namespace WindowsEventsBrowser
             {
                 if (this.colorFiltersList.Count > 0)
                 {
-                    ODBCRowWr rowAt;
-                    FilterWr wr;
-                    Color empty;
+                    ODBCRowWr row;
+                    FilterWr colorFilter;
                     if ((itemIndex >= 0) && (itemIndex < this.databaseGateway.ItemCount))
                     {
-                        rowAt = this.databaseGateway.GetRowAt(itemIndex);
-                        if (rowAt != null)
+                        row = this.databaseGateway.GetRowAt(itemIndex);
+                        if (row != null)
                         {
                             for (int j = 0; j < this.colorFiltersList.Count; j++)
                             {
-                                wr = this.colorFiltersList[j];
-                                if (wr.IsMatch(rowAt))
+                                colorFilter = this.colorFiltersList[j];
+                                if (colorFilter.IsMatch(row))
                                 {
-                                    empty = Color.FromArgb((wr.Tag as Filter).Color);
-                                    return empty;
+                                    return Color.FromArgb((colorFilter.Tag as Filter).Color);
                                 }
                             }
                         }
@@ -484,13 +481,13 @@ namespace WindowsEventsBrowser
         /// </summary>
         private void BackupEvents()
         {
-            DialogBackupEvents events = new DialogBackupEvents();
-            if (events.ShowDialog() == DialogResult.OK)
+            DialogBackupEvents backupDialog = new DialogBackupEvents();
+            if (backupDialog.ShowDialog() == DialogResult.OK)
             {
                 if (dataGridView.RowCount > 0)
                 {
-                    TimeSpan value = new TimeSpan((int) events.spinHours.Value, 0, 0);
-                    DateTime time = DateTime.Now - value;
+                    TimeSpan period = new TimeSpan((int) backupDialog.spinHours.Value, 0, 0);
+                    DateTime cutOffTime = DateTime.Now - period;
                     FilterLineCollection lines = null;
                     FilterLine line;
                     if (databaseGateway.Filter != null)
@@ -513,7 +510,7 @@ namespace WindowsEventsBrowser
                     }
                     line = new FilterLine();
                     // The three lines form (EVENT_DATE > day) OR ((EVENT_DATE = day) AND
-                    // (EVENT_TIME >= time)), as the Syslog browser's lines do.
+                    // (EVENT_TIME >= cutOffTime)), as the Syslog browser's lines do.
                     // Opening brackets across the three appended lines total 2 + 2 + 1 = 5, and
                     // closing brackets total 1 + 1 + 3 = 5. Any change to one count must keep that
                     // sum balanced.
@@ -523,7 +520,7 @@ namespace WindowsEventsBrowser
                     line.FieldType = FieldType.DateTime;
                     line.SqlFieldName = "EVENT_DATE";
                     line.LineLinkOperator = LineLinkOperator.Or;
-                    line.Value = time.ToShortDateString();
+                    line.Value = cutOffTime.ToShortDateString();
                     lines.Add(line);
                     line = new FilterLine();
                     line.OpenBracketsCount = 2;
@@ -532,7 +529,7 @@ namespace WindowsEventsBrowser
                     line.FieldType = FieldType.DateTime;
                     line.SqlFieldName = "EVENT_DATE";
                     line.LineLinkOperator = LineLinkOperator.And;
-                    line.Value = time.ToShortDateString();
+                    line.Value = cutOffTime.ToShortDateString();
                     lines.Add(line);
                     line = new FilterLine();
                     line.OpenBracketsCount = 1;
@@ -541,13 +538,13 @@ namespace WindowsEventsBrowser
                     line.FieldType = FieldType.Time;
                     line.SqlFieldName = "EVENT_TIME";
                     line.LineLinkOperator = LineLinkOperator.Or;
-                    line.Value = time.ToLongTimeString();
+                    line.Value = cutOffTime.ToLongTimeString();
                     lines.Add(line);
                     int itemsToExport = databaseGateway.BackupEvents(lines);
                     new DialogBackupProgress(itemsToExport).ShowDialog();
                     // The list is reloaded through whichever navigation tree matches the current
                     // layout.
-                    this.RefreshEventsLog((this.columnType == this.evtColumnType) ? ((object) this.treeNavigationPanel) : ((object) this.treeNavigationPanelActivityHistory));
+                    this.RefreshEventsLog((this.columnType == this.evtColumnType) ? this.treeNavigationPanel : this.treeNavigationPanelActivityHistory);
                 }
             }
         }
@@ -596,7 +593,7 @@ namespace WindowsEventsBrowser
             try
             {
                 int i;
-                LANDETROLog.LogEntry(LANDETROLogType.Info, "Deleting {0} records from {1} table.", new object[] { dataGridView.SelectedRows.Count, databaseGateway.TableName });
+                LANDETROLog.LogEntry(LANDETROLogType.Info, "Deleting {0} records from {1} table.", dataGridView.SelectedRows.Count, databaseGateway.TableName);
                 LANDETROLog.LogEntry(LANDETROLogType.Info, "Before deleting start {0} records.", dbGateway.ItemCount);
                 for (i = 0; i < dataGridView.SelectedRows.Count; i++)
                 {
@@ -706,17 +703,17 @@ namespace WindowsEventsBrowser
                 this.treeNavigationPanelActivityHistory.SelectedNode.Text = filter.Name;
                 selectedNode = this.treeNavigationPanelActivityHistory.SelectedNode;
             }
-            TreeNode node2 = selectedNode;
-            List<int> list = new List<int>();
+            TreeNode renamedNode = selectedNode;
+            List<int> ancestorIds = new List<int>();
             // Ancestor ids are collected from the parent upward, then reversed, so
             // InitializeFilter gets them root first.
             while (selectedNode.Parent != null)
             {
                 selectedNode = selectedNode.Parent;
-                list.Add((int) selectedNode.Tag);
+                ancestorIds.Add((int) selectedNode.Tag);
             }
-            list.Reverse();
-            this.InitializeFilter((int) node2.Tag, list);
+            ancestorIds.Reverse();
+            this.InitializeFilter((int) renamedNode.Tag, ancestorIds);
         }
 
         /// <summary>
