@@ -266,13 +266,13 @@ namespace WindowsEventsBrowser
     {
       if (btnColors.Checked)
       {
-        int index = cbColumnColor.SelectedIndex < 0 ? 0 : cbColumnColor.SelectedIndex;
-        int index1 = cbOperator.SelectedIndex < 0 ? 0 : cbOperator.SelectedIndex;
+        int columnIndex = cbColumnColor.SelectedIndex < 0 ? 0 : cbColumnColor.SelectedIndex;
+        int operatorIndex = cbOperator.SelectedIndex < 0 ? 0 : cbOperator.SelectedIndex;
 
         panelDescription.Hide();
         PopulateColumnHeadersCombo();
-        cbColumnColor.SelectedIndex = index;
-        cbOperator.SelectedIndex = index1;
+        cbColumnColor.SelectedIndex = columnIndex;
+        cbOperator.SelectedIndex = operatorIndex;
         SetColorFilterValue();
         panelColors.BringToFront();
       }
