@@ -301,11 +301,9 @@ namespace Alerter
 						return returnValue;
 					}
 
-					object obj = inputObject;
-
 					if(dataProtocol == m_dataProtocols.SEND_ALERT_PROTOCOL)
 					{
-						SendAlert alertSend = (SendAlert)obj;
+						SendAlert alertSend = (SendAlert)inputObject;
 
 						// The last argument is the plain-text flag, hence the negation of
 						// SendHtmlEmail.
@@ -314,19 +312,19 @@ namespace Alerter
 					}
 					if(dataProtocol == m_dataProtocols.SEND_EMAIL_ALERT_PROTOCOL)
 					{
-						SendEmailAlert emailSend = (SendEmailAlert)obj;
+						SendEmailAlert emailSend = (SendEmailAlert)inputObject;
 
 							m_messageDispatcher.SendEmailMessage(emailSend);
 					}
 					if(dataProtocol == m_dataProtocols.SEND_SMS_ALERT_PROTOCOL)
 					{
-						SendSMSAlert smsSend = (SendSMSAlert)obj;
+						SendSMSAlert smsSend = (SendSMSAlert)inputObject;
 
 						m_messageDispatcher.SendSMSMessage(smsSend);
 					}
 					if(dataProtocol == m_dataProtocols.SEND_NETWORK_ALERT_PROTOCOL)
 					{
-						SendNetworkAlert networkSend = (SendNetworkAlert)obj;
+						SendNetworkAlert networkSend = (SendNetworkAlert)inputObject;
 
 						m_messageDispatcher.SendNetworkMessage(networkSend);
 					}

@@ -337,7 +337,7 @@ public class WinCollectorEngine
 							modified_job.TargetComputer = orderInfo.MachineName; // machine name
 							modified_job.TargetLog = (string)orderInfo.ScanLogs[i]; // log
 
-							MonitorDataManager.AddNotificationObject((object)modified_job);
+							MonitorDataManager.AddNotificationObject(modified_job);
 						}
 
 
@@ -369,7 +369,7 @@ public class WinCollectorEngine
 						modified_job.TargetComputer = orderInfo.MachineName; // machine name
 						modified_job.TargetLog = (string)orderInfo.ScanLogs[j]; // log
 
-						MonitorDataManager.AddNotificationObject((object)modified_job);
+						MonitorDataManager.AddNotificationObject(modified_job);
 					}
 
 					LANDETROLog.LogEntry(LANDETROLogType.gfiltINFORMATION, "Ended the jobs for machine {0}",machineName);
@@ -553,7 +553,7 @@ public class WinCollectorEngine
 					monEvt.TargetLog = logName; // log
 
 					//add the job info in the notification system
-					MonitorDataManager.AddNotificationObject((object)monEvt);
+					MonitorDataManager.AddNotificationObject(monEvt);
 
 					continue;
 				}
@@ -811,7 +811,7 @@ public class WinCollectorEngine
 					monEvt.StartTime = timeStart;
 					monEvt.TargetComputer = scanOrder.MachineName;// machine name
 					monEvt.TargetLog = logName; // log
-					MonitorDataManager.AddNotificationObject((object)monEvt);
+					MonitorDataManager.AddNotificationObject(monEvt);
 				}
 			}
 
