@@ -77,6 +77,30 @@ namespace WinBrowser.Tests
             UI.Wait(page);
         }
 
+        /// <summary>
+        /// Create Filter on the selected node, answered with a name and one condition: field = value.
+        /// </summary>
+        private static void CreateFilter(WinEventsBrowserView page, string name, string field, string value)
+        {
+            UI.WhenShown("DialogFilter", delegate(Form dlg)
+            {
+                UI.Get<TextBox>(dlg, "edName").Text = name;
+                UI.WhenShown("DialogFilterCondition", delegate(Form condition)
+                {
+                    ListView fields = UI.Get<ListView>(condition, "listView");
+                    for (int i = 0; i < fields.VirtualListSize; i++)
+                        if (fields.Items[i].Text == field)
+                            fields.SelectedIndices.Add(i);
+                    UI.Get<MultipleControl>(condition, "multipleControl").Value = value;
+                    UI.Get<Button>(condition, "btnOk").PerformClick();
+                });
+                UI.Get<Button>(dlg, "btnAdd").PerformClick();
+                UI.Get<Button>(dlg, "btnOk").PerformClick();
+            });
+            UI.Call(page, "OnCreateFilter");
+            UI.Wait(page);
+        }
+
         private int Count(string sql)
         {
             return Convert.ToInt32(Sql(Name, "SELECT COUNT(*) FROM " + sql));
@@ -116,23 +140,7 @@ namespace WinBrowser.Tests
             using (mainForm)
             {
                 Select(page, "treeNavigationPanel", 1);
-                UI.WhenShown("DialogFilter", delegate(Form dlg)
-                {
-                    UI.Get<TextBox>(dlg, "edName").Text = "Host A";
-                    UI.WhenShown("DialogFilterCondition", delegate(Form condition)
-                    {
-                        ListView fields = UI.Get<ListView>(condition, "listView");
-                        for (int i = 0; i < fields.VirtualListSize; i++)
-                            if (fields.Items[i].Text == "Computer")
-                                fields.SelectedIndices.Add(i);
-                        UI.Get<MultipleControl>(condition, "multipleControl").Value = "hostA";
-                        UI.Get<Button>(condition, "btnOk").PerformClick();
-                    });
-                    UI.Get<Button>(dlg, "btnAdd").PerformClick();
-                    UI.Get<Button>(dlg, "btnOk").PerformClick();
-                });
-                UI.Call(page, "OnCreateFilter");
-                UI.Wait(page);
+                CreateFilter(page, "Host A", "Computer", "hostA");
 
                 Assert.Equal("Host A", UI.Get<Label>(page, "lblViewerTitle").Text.Substring(0, 6));
                 Assert.Equal(125, Grid(page).RowCount);
@@ -162,23 +170,7 @@ namespace WinBrowser.Tests
             {
                 TreeView logs = UI.Get<Control>(page, "treeNavigationPanel").Controls.Find("navigationTree", true)[0] as TreeView;
                 Select(page, "treeNavigationPanel", logs.Nodes.Cast<TreeNode>().First(n => n.Text == "AppX").Index);
-                UI.WhenShown("DialogFilter", delegate(Form dlg)
-                {
-                    UI.Get<TextBox>(dlg, "edName").Text = "CL Bob";
-                    UI.WhenShown("DialogFilterCondition", delegate(Form condition)
-                    {
-                        ListView fields = UI.Get<ListView>(condition, "listView");
-                        for (int i = 0; i < fields.VirtualListSize; i++)
-                            if (fields.Items[i].Text == "User")
-                                fields.SelectedIndices.Add(i);
-                        UI.Get<MultipleControl>(condition, "multipleControl").Value = "bob";
-                        UI.Get<Button>(condition, "btnOk").PerformClick();
-                    });
-                    UI.Get<Button>(dlg, "btnAdd").PerformClick();
-                    UI.Get<Button>(dlg, "btnOk").PerformClick();
-                });
-                UI.Call(page, "OnCreateFilter");
-                UI.Wait(page);
+                CreateFilter(page, "CL Bob", "User", "bob");
 
                 bool refused = false;
                 UI.WhenShown("DialogFilter", delegate(Form dlg)
