@@ -228,14 +228,14 @@ namespace WinBrowser.Tests
             filter.Name = name;
             filter.IsViewer = true;
             filter.GroupId = groupId;
-            foreach (string value in values)
+            for (int i = 0; i < values.Length; i++)
             {
                 FilterLine line = new FilterLine();
                 line.FieldName = line.SqlFieldName = field;
                 line.FieldType = FieldType.String;
                 line.FieldOperator = FieldOperator.Equal;
-                line.Value = value;
-                line.LineLinkOperator = value != values[values.Length - 1] ? LineLinkOperator.Or : LineLinkOperator.And;
+                line.Value = values[i];
+                line.LineLinkOperator = i < values.Length - 1 ? LineLinkOperator.Or : LineLinkOperator.And;
                 filter.Lines.Add(line);
             }
             new FiltersSettings().AddFilter(filter);
