@@ -705,15 +705,22 @@ namespace WindowsEventsBrowser
             }
             TreeNode renamedNode = selectedNode;
             List<int> ancestorIds = new List<int>();
-            // Ancestor ids are collected from the parent upward, then reversed, so
-            // InitializeFilter gets them root first.
+            // Ancestor ids are collected from the parent upward, then reversed, so the
+            // filter is re-applied with them root first.
             while (selectedNode.Parent != null)
             {
                 selectedNode = selectedNode.Parent;
                 ancestorIds.Add((int) selectedNode.Tag);
             }
             ancestorIds.Reverse();
-            this.InitializeFilter((int) renamedNode.Tag, ancestorIds);
+            if (this.columnType == this.evtColumnType)
+            {
+                this.InitializeFilter((int) renamedNode.Tag, ancestorIds);
+            }
+            else
+            {
+                this.InitializeActivityHistoryFilter((int) renamedNode.Tag, ancestorIds);
+            }
         }
 
         /// <summary>

@@ -244,7 +244,7 @@ namespace WinBrowser.Tests
 
         /// <summary>
         /// In Activity History, "AH HostAB" (Computer = hostA OR hostB) and under it "AH bobOrAlice"
-        /// (User = bob OR alice); a logon of alice on hostC lies outside the parent.
+        /// (User = bob OR alice), edited once; a logon of alice on hostC lies outside the parent.
         /// </summary>
         [Fact]
         public void ActivityHistoryChildFilterStaysInsideItsParentAndTheRootThenTakesANewFilter()
@@ -260,6 +260,17 @@ namespace WinBrowser.Tests
                 tree.SelectedNode = tree.Nodes[0].Nodes[0].Nodes[0];
                 UI.Wait(page);
                 Assert.Equal(2, Grid(page).RowCount);
+
+                // Edit Filter + OK on the child keeps the Activity History layout and its rows
+                UI.WhenShown("DialogFilter", delegate(Form dlg)
+                {
+                    UI.Get<TextBox>(dlg, "edDescription").Text = "bob or alice";
+                    UI.Get<Button>(dlg, "btnOk").PerformClick();
+                });
+                UI.Call(page, "OnEditFilter");
+                UI.Wait(page);
+                Assert.Equal(2, Grid(page).RowCount);
+                Assert.Equal("Caller", Grid(page).Columns["caller"].HeaderText);
 
                 // The root, then a find there and Create Filter
                 tree.SelectedNode = tree.Nodes[0];
