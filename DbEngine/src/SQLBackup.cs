@@ -130,15 +130,21 @@ namespace DbEngine
             "SELECT * FROM {0} WHERE {1}";
 
         /// <summary>
+        /// The 1000 matching rows of lowest ID, so a copy and the delete after it take the same rows.
+        /// </summary>
+        private const String BATCH_OF_TABLE =
+            "ID IN ( SELECT TOP 1000 ID FROM {0} WHERE {1} ORDER BY ID )";
+
+        /// <summary>
         /// Deletes at most 1000 matching rows per call so each statement stays bounded; callers
         /// repeat it the number of times GetNumSteps returns.
         /// </summary>
         private const String DELETE_FROM_TABLE =
-            "DELETE FROM {0} where ID IN ( SELECT TOP 1000 ID FROM {0} WHERE {1} )";
+            "DELETE FROM {0} where " + BATCH_OF_TABLE;
 
         /// <summary>
-        /// Copies at most 1000 rows per call; run before the matching delete in the same pass, so
-        /// the rows it copies are the oldest ones still left.
+        /// Copies at most 1000 rows per call; run before the matching delete in the same pass, on
+        /// the batch of rows that the delete then removes.
         /// </summary>
         private const String INSERT_QUERY_TEMPLATE =
             "INSERT INTO {0} SELECT TOP 1000 * FROM ( {1} ) tlb1";
@@ -331,7 +337,7 @@ namespace DbEngine
                 String evtFilter = GetFilterForEvt(m_mainDbPeriod);
                 
                 String windowsEventsQuery = SELECT_FROM_SECURITY_EVENTS + " WHERE " + evtFilter;
-                String storeSecEventsQry = String.Format(INSERT_QUERY_TEMPLATE, m_bckDbName + ".EVENTS", windowsEventsQuery);
+                String storeSecEventsQry = String.Format(INSERT_QUERY_TEMPLATE, m_bckDbName + ".EVENTS", SELECT_FROM_SECURITY_EVENTS + " WHERE " + String.Format(BATCH_OF_TABLE, "EVENTS", evtFilter));
                 String deleteSecEventsQry = String.Format(DELETE_FROM_TABLE, "EVENTS", evtFilter);
                 String countEvtQuery = String.Format(COUNT_QUERY_TEMPLATE, windowsEventsQuery);
 
@@ -349,7 +355,7 @@ namespace DbEngine
 
                 // Custom Logs
                 String customLogsQuery = SELECT_FROM_CUSTOM_LOGS + " WHERE " + evtFilter;
-                String storeCustomLogsQry = String.Format(INSERT_QUERY_TEMPLATE, m_bckDbName + ".CUSTOM_LOGS", customLogsQuery);
+                String storeCustomLogsQry = String.Format(INSERT_QUERY_TEMPLATE, m_bckDbName + ".CUSTOM_LOGS", SELECT_FROM_CUSTOM_LOGS + " WHERE " + String.Format(BATCH_OF_TABLE, "CUSTOM_LOGS", evtFilter));
                 String deleteCustomLogsQry = String.Format(DELETE_FROM_TABLE, "CUSTOM_LOGS", evtFilter);
                 String countCustomQuery = String.Format(COUNT_QUERY_TEMPLATE, customLogsQuery);
 
@@ -365,7 +371,7 @@ namespace DbEngine
                 foreach (string table in SIMPLE_EVENTS_TABLES)
                 {
                     String simpleEventsQuery =  SELECT_FROM_EVENTS + " " + table + " WHERE " + evtFilter;
-                    String storeSimpleEventsQry = String.Format(INSERT_QUERY_TEMPLATE, m_bckDbName + "." + table, simpleEventsQuery);
+                    String storeSimpleEventsQry = String.Format(INSERT_QUERY_TEMPLATE, m_bckDbName + "." + table, SELECT_FROM_EVENTS + " " + table + " WHERE " + String.Format(BATCH_OF_TABLE, table, evtFilter));
                     String deleteSimpleEventsQry = String.Format(DELETE_FROM_TABLE, table, evtFilter);
                     String countSimpleQuery = String.Format(COUNT_QUERY_TEMPLATE, simpleEventsQuery);
 
@@ -442,7 +448,7 @@ namespace DbEngine
                 String evtFilter = GetFilterForSyslogOrW3C(m_mainDbPeriod);
                 
                 String syslogQuery = SELECT_FROM_SYSLOG + " WHERE " + evtFilter;
-                String storeSyslogQuery = String.Format(INSERT_QUERY_TEMPLATE, m_bckDbName + ".SYSLOG_MESSAGES", syslogQuery);
+                String storeSyslogQuery = String.Format(INSERT_QUERY_TEMPLATE, m_bckDbName + ".SYSLOG_MESSAGES", SELECT_FROM_SYSLOG + " WHERE " + String.Format(BATCH_OF_TABLE, "SYSLOG_MESSAGES", evtFilter));
                 String deleteSyslogQuery = String.Format(DELETE_FROM_TABLE, "SYSLOG_MESSAGES", evtFilter);
                 String countSyslogQuery = String.Format(COUNT_QUERY_TEMPLATE, syslogQuery);
 
@@ -475,7 +481,7 @@ namespace DbEngine
                 String evtFilter = GetFilterForSyslogOrW3C(m_mainDbPeriod);
                 
                 String w3cQuery = SELECT_FROM_W3CELF_ENTRIES + " WHERE " + evtFilter;
-                String storew3cQuery = String.Format(INSERT_QUERY_TEMPLATE, m_bckDbName + ".W3CELF_ENTRIES", w3cQuery);
+                String storew3cQuery = String.Format(INSERT_QUERY_TEMPLATE, m_bckDbName + ".W3CELF_ENTRIES", SELECT_FROM_W3CELF_ENTRIES + " WHERE " + String.Format(BATCH_OF_TABLE, "W3CELF_ENTRIES", evtFilter));
                 String deletew3cQuery = String.Format(DELETE_FROM_TABLE, "W3CELF_ENTRIES", evtFilter);
                 String countw3cQuery = String.Format(COUNT_QUERY_TEMPLATE, w3cQuery);
 

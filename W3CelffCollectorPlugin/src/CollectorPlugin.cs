@@ -115,6 +115,7 @@ namespace W3CelffCollectorPlugin
                 W3celffScanStart sp = (W3celffScanStart)inputObject;
                 W3CScanner scanner;
                 bool newScanner;
+                bool startScan;
                 lock (this)
                 {
                     LANDETROLog.LogEntry(LANDETROLogType.ftLog, "Check for existing scanner ...");
@@ -131,10 +132,18 @@ namespace W3CelffCollectorPlugin
                         m_scanners[sp.ComputerName] = scanner;
                         newScanner = true;
                     }
+                    // The scan is claimed under the lock, so a second request for the computer
+                    // finds it running and does not start another one on the same scanner.
+                    startScan = scanner.ScanFinished || newScanner;
+                    if (startScan)
+                    {
+                        scanner.ScanFinished = false;
+                        scanner.ProcessingDone = false;
+                    }
                 }
                 // The scan runs synchronously on the calling thread. A new scanner starts with
                 // ScanFinished false, so newScanner is needed to let its first scan run.
-                if (scanner.ScanFinished || newScanner)
+                if (startScan)
                 {
                     LANDETROLog.LogEntry(LANDETROLogType.ftLog, "Scanning computer, job id is: {0} ...", sp.JobId);
                     scanner.ScanComputer(inputObject);

@@ -229,10 +229,7 @@ namespace W3CelffCollectorPlugin
 
             // The file is marked complete only when the loop was not stopped. A stopped file is
             // not treated as complete, so the next scan does not skip it as unchanged.
-            if (ScanFinished == false)
-            {
-                fileInfo.CollectedAllRecords = true;
-            }
+            fileInfo.CollectedAllRecords = (ScanFinished == false);
         
             fileInfo.LastScanDate = System.DateTime.Now;
             fileInfo.Machine = data.ComputerName;
@@ -300,6 +297,7 @@ namespace W3CelffCollectorPlugin
                 m_scanFinished = false;
                 m_processingDone = false;
             }
+            Guid processorGuid = Guid.Empty;
             try
             {
                 bool haveScanInfo = false;
@@ -319,7 +317,7 @@ namespace W3CelffCollectorPlugin
                     m_computerName = data.ComputerName;
 
                     LANDETROLog.LogEntry(LANDETROLogType.ftLog, "Attempting to create lp instance ... ");
-                    Guid processorGuid = CreateLogicProcessor();
+                    processorGuid = CreateLogicProcessor();
                     LANDETROLog.LogEntry(LANDETROLogType.ftLog, "Lp instance created... ");
 
                     ComputerGroupInfo parent = mgr.GetGroup(info.GroupId);
@@ -456,8 +454,8 @@ namespace W3CelffCollectorPlugin
                     m_collector.ShutDownCollector();
                     LANDETROLog.LogEntry(LANDETROLogType.ftLog, "Ending scan ...");
                     AddEndScanMessage(data, scanSuccedded);
-                    // The logic processor is released only on a normal finish. When a stop was
-                    // requested, the release call is not made.
+                    // The logic processor is released here on a normal finish (after a failure, in
+                    // the handler below). When a stop was requested, the release call is not made.
                     if (false == ScanFinished)
                     {
                         ReleaseLogicProcessor releaseProcessor = new ReleaseLogicProcessor();
@@ -473,6 +471,16 @@ namespace W3CelffCollectorPlugin
             catch (Exception e)
             {
                 LANDETROLog.LogEntry(LANDETROLogType.ftException, "Unhandled exception: {0}", e.Message);
+                // A failed scan is closed as failed: the collector is shut down, the job ended and
+                // the logic processor released.
+                m_collector.ShutDownCollector();
+                AddEndScanMessage((W3celffScanStart)inputObject, false);
+                if (processorGuid != Guid.Empty)
+                {
+                    ReleaseLogicProcessor releaseProcessor = new ReleaseLogicProcessor();
+                    releaseProcessor.ProcessorId = processorGuid;
+                    m_sp.ProcessData("ReleaseLogicProcessor", releaseProcessor, false, m_implementorName, false);
+                }
             }
             
             lock (this)

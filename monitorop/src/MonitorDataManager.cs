@@ -48,7 +48,11 @@ namespace monitorop
                 if (!m_serverRunning)
                 {
                     LANDETROLog.LogEntry(LANDETROLogType.gfilogtypeInformation, "Registering channel");
-                    m_channel = new System.Runtime.Remoting.Channels.Tcp.TcpChannel(MONITOR_DATA_PROVIDER_PORT);
+                    IDictionary channelProperties = new Hashtable();
+                    channelProperties["port"] = MONITOR_DATA_PROVIDER_PORT;
+                    // The console reaches the monitor at localhost, so callers from other hosts are refused.
+                    channelProperties["rejectRemoteRequests"] = true;
+                    m_channel = new System.Runtime.Remoting.Channels.Tcp.TcpChannel(channelProperties, null, null);
                     System.Runtime.Remoting.Channels.ChannelServices.RegisterChannel(m_channel, false);
 
                     LANDETROLog.LogEntry(LANDETROLogType.gfilogtypeInformation, "Registering service");

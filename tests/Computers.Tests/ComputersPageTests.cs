@@ -141,6 +141,15 @@ namespace Computers.Tests
         }
 
         [Fact]
+        public void ADamagedComputersFileShowsAnEmptyListAndKeepsTheNavigation()
+        {
+            File.WriteAllText(Path.Combine(new GlobalConfig().DataFolder, "computers.xml"), "<Store>");
+            OpenPage();
+            Assert.Equal(0, List.VirtualListSize);
+            Assert.False(page.UseWaitCursor);
+        }
+
+        [Fact]
         public void EditingAComputerKeepsItsScanState()
         {
             AddComputer("PC01", "offset=1");

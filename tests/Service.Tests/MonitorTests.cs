@@ -1,4 +1,6 @@
 using System;
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
 using System.Runtime.Remoting;
 using System.Threading;
 using monitorop;
@@ -43,6 +45,12 @@ namespace Service.Tests
                     count = Sql(Name, "SELECT COUNT(*) FROM MESSAGES WHERE MESSAGE = @p0 AND MACHINE = @p1 AND SOURCE = @p2", "scan finished", "PC1", (int)MessageSource.EvtCollector);
                 }
                 Assert.Equal(1, count);
+
+                // Only this machine reaches the monitor: its other addresses are refused.
+                foreach (NetworkInterface card in NetworkInterface.GetAllNetworkInterfaces())
+                    foreach (UnicastIPAddressInformation address in card.GetIPProperties().UnicastAddresses)
+                        if (address.Address.AddressFamily == AddressFamily.InterNetwork && !System.Net.IPAddress.IsLoopback(address.Address))
+                            Assert.Throws<SocketException>(delegate { new TcpClient().Connect(address.Address, port); });
             }
             finally
             {

@@ -2,9 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using DbMaintenanceDataProtocols;
 using selmcrmi.ComputersSettings;
+using selmcrmi.W3CScanStats;
 using Service.Tests;
 using W3celffDP;
 using Xunit;
@@ -76,11 +78,40 @@ namespace W3C.Tests
                 for (int i = 0; i < 100 && !RecordingObserver.Messages.Contains(notFound); i++)
                     Thread.Sleep(100);
                 Assert.Contains(notFound, RecordingObserver.Messages.ToArray());
+
+                // A scan that fails (the computer's group is gone) still ends its job.
+                ComputersManager computers = new ComputersManager();
+                ComputerInfo web1 = computers.GetComputerByName("WEB1");
+                web1.GroupId = 99;
+                computers.UpdateComputer(web1);
+                RecordingObserver.FinishedJobs.Clear();
+                Scan();
+                for (int i = 0; i < 100 && RecordingObserver.FinishedJobs.Count == 0; i++)
+                    Thread.Sleep(100);
+                Assert.Single(RecordingObserver.FinishedJobs);
             }
             finally
             {
                 MonitorServer.Stop(observer);
             }
+        }
+
+        [Fact]
+        public void AReadStoppedInAFileMarkedCompleteLeavesItToBeReadAgain()
+        {
+            string file = Path.Combine(logs, "ex1.log");
+            File.WriteAllText(file, "#Fields: time\n10:00:00\n");
+            Type scannerType = typeof(W3CelffCollectorPlugin.CollectorPlugin).Assembly.GetType("W3CelffCollectorPlugin.W3CScanner");
+            object scanner = Activator.CreateInstance(scannerType, sp, "W3celffCollectorPlugin");
+            object collector = scannerType.GetField("m_collector", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(scanner);
+            collector.GetType().GetMethod("BeginFile").Invoke(collector, new object[] { file });
+            W3CFileInfo fileInfo = new W3CFileInfo { FileName = file, CollectedAllRecords = true };
+
+            // The scan is asked to stop while it reads the file.
+            scannerType.GetProperty("ScanFinished").SetValue(scanner, true);
+            scannerType.GetMethod("FetchEntries", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(scanner, new object[] { Guid.Empty, new W3celffScanStart { ComputerName = "WEB1", JobId = "1" }, 0, fileInfo });
+            Assert.False(fileInfo.CollectedAllRecords);
         }
 
         // file, W3CELF_ID, c-ip, cs-method, cs-uri-stem, sc-status, cs(User-Agent)

@@ -291,6 +291,13 @@ namespace Computers
         {
             LANDETROLog.LogEntry(LANDETROLogType.Trace, "The worker thread completed.");
 
+            // A failed load shows an empty list.
+            if (e.Error != null)
+            {
+                LANDETROLog.LogEntry(LANDETROLogType.Error, "Unable to load the computers: {0}", e.Error.Message);
+                computersList = new List<ComputerInfo>();
+            }
+
             // The virtual size is set from the new list only now, back on the UI thread.
             lvComputers.VirtualListSize = computersList.Count;
             lblEmptyList.Visible = (lvComputers.VirtualListSize == 0);
@@ -555,6 +562,8 @@ namespace Computers
                 catch (UnauthorizedAccessException ex)
                 {
                     LANDETROLog.LogEntry(LANDETROLogType.Error, "Unable to change permissions to the reset event: {0}", ex.Message);
+                    // A handle opened only to change the permissions cannot be set.
+                    synchronizationEvt = null;
                 }
             }
         }
